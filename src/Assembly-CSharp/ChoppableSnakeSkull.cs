@@ -1,0 +1,75 @@
+using UnityEngine;
+
+public class ChoppableSnakeSkull : InteractableDestructable
+{
+    public Collectible collectible;
+
+    public Collider clickBounds;
+
+    public Animator skullAnimator;
+
+    private bool _spitPuzzle;
+
+    private float _itemSpitTimer;
+
+    private Vector3 _itemStart;
+
+    private Vector3 _itemEnd;
+
+    private float _itemSpitTime = 0.65f;
+
+    private float _itemSpitDelay = 0.75f;
+
+    private void Awake()
+    {
+        if ((bool)collectible)
+        {
+            collectible.canCollect = false;
+            collectible.collider.enabled = false;
+            _itemStart = collectible.transform.position;
+            _itemEnd = _itemStart;
+            _itemEnd.x += 12f;
+        }
+    }
+
+    public override void OnDeath()
+    {
+        base.OnDeath();
+        clickBounds.enabled = false;
+        if ((bool)collectible)
+        {
+            _itemSpitTimer = 0f;
+            _spitPuzzle = true;
+        }
+    }
+
+    public override void OnInteraction()
+    {
+        base.OnInteraction();
+        skullAnimator.SetTrigger("Hit");
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        if (_spitPuzzle && (bool)collectible)
+        {
+            _itemSpitTimer += Time.deltaTime;
+            if (_itemSpitTimer > _itemSpitDelay)
+            {
+                Vector3 vector = (_itemStart + _itemEnd) * 0.5f;
+                vector -= Vector3.up;
+                Vector3 vector2 = _itemStart - vector;
+                Vector3 vector3 = _itemEnd - vector;
+                collectible.transform.position = Vector3.Slerp(vector2, vector3, (_itemSpitTimer - _itemSpitDelay) / _itemSpitTime);
+                collectible.transform.position += vector;
+                if (_itemSpitTimer > _itemSpitTime + _itemSpitDelay)
+                {
+                    collectible.canCollect = true;
+                    collectible.collider.enabled = true;
+                    _spitPuzzle = false;
+                }
+            }
+        }
+    }
+}

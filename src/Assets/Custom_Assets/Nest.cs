@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class Nest : MonoBehaviour {
+    [Header("DLC")]
+    public string puzzleKey;
+
+	public Feather feather;
+    public Feather[] extraFeathers;
+	public HatchType hatchType = HatchType.Bird;
+    public Transform dropOff;
+    public Transform midPoint;
+    public bool limitBillboard;
+
+	public int nestID;
+	public Hatchable hatchable;
+	public bool occupied;
+
+    private Animator _animator;
+
+    void Awake() {
+        _animator = GetComponentInChildren<Animator>();
+    }
+
+    public bool IsEmpty() {
+        if (hatchable)
+            return false;
+
+        return true;
+    }
+
+    public void SetOccupied () {
+        occupied = true;
+        if (!string.IsNullOrEmpty(puzzleKey) && !MonoSingleton<SaveGameManager>.instance.drawnBelowData.completedPuzzles.Contains(puzzleKey)) {
+            MonoSingleton<SaveGameManager>.instance.drawnBelowData.completedPuzzles.Add(puzzleKey);
+            MonoSingleton<SaveGameManager>.instance.SaveGameData();
+        }
+    }
+    
+    public void BurnUp() {
+        if(_animator) {
+            _animator.SetTrigger("Hatch");
+            Destroy(gameObject, 2f);
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+using System.Collections;
+
+public class PageFragments : Collectible
+{
+    public int level;
+
+    protected override IEnumerator StartCollection () {
+        yield return new WaitForEndOfFrame();
+
+        if (cutsceneInfo.enabled) {
+            MusicController.instance.ItemCollect();
+            MonoSingleton<MainCamera>.instance.StartCinematic(transform.position + cutsceneInfo.targetOffset, cutsceneInfo.zoomLevel, true, true, true);
+        }
+        yield return new WaitForSeconds(pickUpTime);
+        if (cutsceneInfo.enabled) {
+            MonoSingleton<MainCamera>.instance.EndCinematic(true);
+            Player.instance.DisableMovement();
+            yield return new WaitForSeconds(0.5f);
+        }
+
+        OnCollectFinished();
+        Destroy(gameObject);
+    }
+
+    public override void OnCollectFinished()
+    {
+        base.OnCollectFinished();
+
+        if (MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked < level + 1)
+        {
+            MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked = level + 1;
+            MonoSingleton<SaveGameManager>.instance.saveData.lastLevel = MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked;
+            MonoSingleton<SaveGameManager>.instance.SaveGameData();
+
+            LevelManager.justUnlocked = true;
+        }
+        
+        UIChapterCompleteDropDown.instance.Show();
+        AnalyticsService.instance.TrackLevelCompleted();
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroyIfFullGame : MonoBehaviour {
+
+	void Start () 
+	{
+		if (SaveGameManager.instance.purchaseData.fullGameUnlocked)
+			Destroy(gameObject);
+	}
+}

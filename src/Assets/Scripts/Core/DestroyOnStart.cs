@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroyOnStart : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MeshCleanup : MonoBehaviour
+{
+    public MeshCleanup()
+    {
+
+    }
+}

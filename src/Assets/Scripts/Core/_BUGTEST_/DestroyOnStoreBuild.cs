@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyOnStoreBuild : MonoBehaviour {
+
+	void Awake () 
+	{
+		Destroy(gameObject);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WindowsLocalNotificationService : LocalNotificationService
+{
+	public WindowsLocalNotificationService()
+	{
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+
+public class Message
+{
+	public object sender;
+	public string message;
+	
+	public Message(object sender, string message)
+	{
+		if (sender == null)
+		{
+			throw new ArgumentNullException("sender");
+		}
+		this.sender = sender;
+		this.message = message;
+	}
+}

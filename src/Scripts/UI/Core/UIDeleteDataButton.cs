@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/* Simple test button for deleting player preferences data. */
+public class UIDeleteDataButton : MonoBehaviour 
+{
+	public void Delete() 
+	{
+		PlayerPrefs.DeleteAll();
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.Purchasing;
+
+public class WindowsPurchaseService : PurchaseService
+{
+    public WindowsPurchaseService()
+    {
+    }
+}

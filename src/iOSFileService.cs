@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class iOSFileService : FileService
+{
+	public iOSFileService()
+	{
+	}
+}

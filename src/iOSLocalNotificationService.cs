@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class iOSLocalNotificationService : LocalNotificationService
+{
+	public iOSLocalNotificationService()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class iOSSharingService : SharingService
+{
+    public iOSSharingService()
+    {
+    }
+}
