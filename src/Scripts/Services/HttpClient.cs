@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class HttpClient
 {
-	public string baseUrl = "http://api.example/api/";
+	public string baseUrl = Environment.GetEnvironmentVariable("SHARING_BASE_URL") ?? "http://api.example/api/";
 
 	JsonSerializer _serializer = new JsonSerializer();
 

@@ -1,0 +1,8 @@
+// What a camera instruction does (MainCamera.ExecuteInstruction).
+public enum CameraCutsceneAction
+{
+    Start,
+    Update,
+    End,
+    Shake
+}

@@ -1,0 +1,7 @@
+// Result of Drawing.Undo.
+public enum UndoResult
+{
+    UndoFailed,
+    LineRemoved,
+    FinalLineRemoved
+}

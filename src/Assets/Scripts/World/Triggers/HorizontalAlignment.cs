@@ -1,0 +1,7 @@
+// Where a speech bubble sits relative to its speaker (SpeechBubble.bubbleAlignment).
+public enum HorizontalAlignment
+{
+    Center,
+    Left,
+    Right
+}

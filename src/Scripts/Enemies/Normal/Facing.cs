@@ -1,0 +1,6 @@
+// Which way a creature faces.
+public enum Facing
+{
+    Left,
+    Right
+}

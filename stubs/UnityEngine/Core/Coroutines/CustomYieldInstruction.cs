@@ -1,0 +1,25 @@
+// Stand-in for UnityEngine.CustomYieldInstruction (Unity engine): a coroutine waits while keepWaiting is true
+// (asked each frame after Update).
+using System.Collections;
+
+namespace UnityEngine
+{
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public virtual void Reset()
+        {
+        }
+    }
+}

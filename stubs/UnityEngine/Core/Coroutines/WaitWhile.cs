@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.WaitWhile (Unity engine): a coroutine waits while the condition is true.
+using System;
+
+namespace UnityEngine
+{
+    public sealed class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+
+        public WaitWhile(Func<bool> predicate)
+        {
+            this.predicate = predicate;
+        }
+
+        public override bool keepWaiting
+        {
+            get { return predicate(); }
+        }
+    }
+}
