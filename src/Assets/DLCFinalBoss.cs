@@ -221,7 +221,7 @@ public class DLCFinalBoss : InteractableObject
 
         EvilStickmanClone clone = Instantiate(stickmanClonePrefab);
         clone.aware = false;
-        clone.maxHealth = clone.health = 6;
+        clone.health = clone.maxHealth = 6;
 
         switch (_clonesSpawned)
         {

@@ -725,6 +725,15 @@ public class GameScreen : MonoBehaviour {
         explainShareDropDown.Show();
     }
 
+    public IEnumerator CaptureScreen()
+    {
+        yield return new WaitForEndOfFrame();
+        var screenShot = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+        screenShot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+        screenShot.Apply();
+        ShareService.instance.screenShot = screenShot;
+    }
+
     public void ShowErrorPopup()
     {
         if (UISketchbook.instance)

@@ -177,12 +177,12 @@ public class NPC : Stickman
         base.UpdateAlive();
 
         if (followPlayer && !pathWalking) { // Follow the player
-            float d = Vector3.Distance(MonoSingleton<Player>.instance.transform.position, transform.position);
+            float d = Vector3.Distance(Player.instance.transform.position, transform.position);
             if (_following) { // Continue following the player
                 // Lets speed up if we're falling behind, if it's jumpy too bad
                 if (d > followDistance) {
                     cutsceneSpeedMod = Mathf.Clamp(d / (followDistance * 3), 0.5f, 1);
-                    Vector3 followPoint = MonoSingleton<Player>.instance.transform.position + (transform.position - MonoSingleton<Player>.instance.transform.position).normalized * followDistance;
+                    Vector3 followPoint = Player.instance.transform.position + (transform.position - Player.instance.transform.position).normalized * followDistance;
                     WalkToPoint(followPoint);
                     CorrectAnimatorSpeed();
                 } else _following = false;

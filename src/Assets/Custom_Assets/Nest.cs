@@ -30,9 +30,9 @@ public class Nest : MonoBehaviour {
 
     public void SetOccupied () {
         occupied = true;
-        if (!string.IsNullOrEmpty(puzzleKey) && !MonoSingleton<SaveGameManager>.instance.drawnBelowData.completedPuzzles.Contains(puzzleKey)) {
-            MonoSingleton<SaveGameManager>.instance.drawnBelowData.completedPuzzles.Add(puzzleKey);
-            MonoSingleton<SaveGameManager>.instance.SaveGameData();
+        if (!string.IsNullOrEmpty(puzzleKey) && !SaveGameManager.instance.drawnBelowData.completedPuzzles.Contains(puzzleKey)) {
+            SaveGameManager.instance.drawnBelowData.completedPuzzles.Add(puzzleKey);
+            SaveGameManager.instance.SaveGameData();
         }
     }
     

@@ -10,11 +10,11 @@ public class PageFragments : Collectible
 
         if (cutsceneInfo.enabled) {
             MusicController.instance.ItemCollect();
-            MonoSingleton<MainCamera>.instance.StartCinematic(transform.position + cutsceneInfo.targetOffset, cutsceneInfo.zoomLevel, true, true, true);
+            MainCamera.instance.StartCinematic(transform.position + cutsceneInfo.targetOffset, cutsceneInfo.zoomLevel, true, true, true);
         }
         yield return new WaitForSeconds(pickUpTime);
         if (cutsceneInfo.enabled) {
-            MonoSingleton<MainCamera>.instance.EndCinematic(true);
+            MainCamera.instance.EndCinematic(true);
             Player.instance.DisableMovement();
             yield return new WaitForSeconds(0.5f);
         }
@@ -27,11 +27,11 @@ public class PageFragments : Collectible
     {
         base.OnCollectFinished();
 
-        if (MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked < level + 1)
+        if (SaveGameManager.instance.saveData.levelsUnlocked < level + 1)
         {
-            MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked = level + 1;
-            MonoSingleton<SaveGameManager>.instance.saveData.lastLevel = MonoSingleton<SaveGameManager>.instance.saveData.levelsUnlocked;
-            MonoSingleton<SaveGameManager>.instance.SaveGameData();
+            SaveGameManager.instance.saveData.levelsUnlocked = level + 1;
+            SaveGameManager.instance.saveData.lastLevel = SaveGameManager.instance.saveData.levelsUnlocked;
+            SaveGameManager.instance.SaveGameData();
 
             LevelManager.justUnlocked = true;
         }

@@ -23,7 +23,7 @@ public class FarmerTree : MonoBehaviour
         }
 
         yield return new WaitForSeconds(1f);
-        MainCamera.instance.EndCinematic(isMajor:true);
+        MainCamera.instance.EndCinematic(handleUI:true);
         MainCamera.instance.StartCinematic(transform);
         CutsceneController.instance.Reset();
 
@@ -41,7 +41,7 @@ public class FarmerTree : MonoBehaviour
         farmer.WalkToPoint(farmerTarget2.position);
 
         yield return new WaitForSeconds(1f);
-        MainCamera.instance.EndCinematic(isMajor:true);
+        MainCamera.instance.EndCinematic(handleUI:true);
     }
 
     void OnTriggerEnter(Collider other)

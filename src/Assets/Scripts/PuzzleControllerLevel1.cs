@@ -150,23 +150,23 @@ public class PuzzleControllerLevel1 : MonoBehaviour
         switch (message.message)
         {
             case "appear":
-                chef.SetStickman(StickmanVariant.Sad, instant: true);
+                chef.SetStickman(StickmanVariant.Sad, true);
                 chef.speechTrigger.soundOnShow = chefPanic;
                 chef.speechTrigger.useIdleText = false;
                 chef.speechBubble.SetTextKey("WatchOut", 36);
-                farmer.SetStickman(StickmanVariant.Sad, instant: true);
+                farmer.SetStickman(StickmanVariant.Sad, true);
                 farmer.speechTrigger.soundOnShow = farmerPanic;
                 farmer.speechTrigger.useIdleText = false;
                 farmer.speechBubble.SetTextKey("WatchOut", 36);
-                scientist.SetStickman(StickmanVariant.Sad, instant: true);
+                scientist.SetStickman(StickmanVariant.Sad, true);
                 scientist.speechTrigger.soundOnShow = scientistPanic;
                 scientist.speechTrigger.useIdleText = false;
                 scientist.speechBubble.SetTextKey("WatchOut", 36);
-                miner.SetStickman(StickmanVariant.Sad, instant: true);
+                miner.SetStickman(StickmanVariant.Sad, true);
                 miner.speechTrigger.soundOnShow = minerPanic;
                 miner.speechTrigger.useIdleText = false;
                 miner.speechBubble.SetTextKey("WatchOut", 36);
-                fisherman.SetStickman(StickmanVariant.Sad, instant: true);
+                fisherman.SetStickman(StickmanVariant.Sad, true);
                 fisherman.speechTrigger.soundOnShow = fishermanPanic;
                 fisherman.speechTrigger.useIdleText = false;
                 fisherman.speechBubble.SetTextKey("WatchOut", 36);

@@ -5,7 +5,7 @@ public class Message
 	public object sender;
 	public string message;
 	
-	public Message(object sender, string message)
+	public Message(object sender, string message = null)
 	{
 		if (sender == null)
 		{

@@ -7,7 +7,6 @@ public static class LayerMaskConstants
 
     public const int Terrain = 1 << LayerConstants.Terrain;
     public const int NoDraw = 1 << LayerConstants.NoDraw;
-    public const int DrawOnTop = 1 << LayerConstants.DrawOnTop;
     public const int NGUI = 1 << LayerConstants.NGUI;
     public const int Stickman = 1 << LayerConstants.Stickman;
     public const int Rainable = 1 << LayerConstants.Rainable;

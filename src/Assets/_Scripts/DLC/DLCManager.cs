@@ -99,16 +99,19 @@ public class DLCManager : MonoBehaviour {
 		if (SteamManager.Initialized) {
 			_gameOverlayActivated = new Callback<GameOverlayActivated_t>(OnGameOverlayActivated);
 			_drawnInstalled = new Callback<DlcInstalled_t>(OnDLCInstalled);
-			bool dlcInstalled = SteamApps.BIsDlcInstalled(drawnBelowDLCAppID);
-			Debug.Log("dlcInstalled = " + dlcInstalled);
-			if (dlcInstalled != SaveGameManager.instance.purchaseData.fullDrawnBelowUnlocked) {
-				SaveGameManager.instance.purchaseData.fullDrawnBelowUnlocked = dlcInstalled;
-				SaveGameManager.instance.SavePurchaseData();
-			}
+			GetDLCInstallStatus();
 		}else{
 			Debug.LogWarning("Could not check for DLC. Steam not initialized");
 		}
 		yield return null;
+	}
+	public void GetDLCInstallStatus(){
+		bool dlcInstalled = SteamApps.BIsDlcInstalled(drawnBelowDLCAppID);
+		Debug.Log("dlcInstalled = " + dlcInstalled);
+		if (dlcInstalled != SaveGameManager.instance.purchaseData.fullDrawnBelowUnlocked) {
+			SaveGameManager.instance.purchaseData.fullDrawnBelowUnlocked = dlcInstalled;
+			SaveGameManager.instance.SavePurchaseData();
+		}
 	}
 
 	public AssetBundleLoadOperation EnterDungeon(){

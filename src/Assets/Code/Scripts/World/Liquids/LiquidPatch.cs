@@ -214,6 +214,79 @@ public class LiquidPatch : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Whether the circle at pos (on the XZ plane) with the given radius touches this patch's water, and if so the
+	/// nearest position where it no longer does, pushed away from the water it touches.
+	/// </summary>
+	/// <returns><c>true</c>, if the circle touches water.</returns>
+	/// <param name="pos">Centre of the circle in world.</param>
+	/// <param name="radius">Radius in world units.</param>
+	/// <param name="newPos">The nearest position outside the water (pos itself when none is touched or none is found).</param>
+	protected bool CollidePosition(Vector3 pos, float radius, out Vector3 newPos) {
+		newPos = pos;
+		Vector2 away;
+		if (!TouchesWater(pos, radius, out away))
+			return false;
+
+		// Step outwards one pixel at a time; on each ring take the free position that points most away from the water.
+		float step = Mathf.Min(_size.x / _maskBounds.width, _size.y / _maskBounds.height);
+		float awayLength = away.magnitude;
+		away = awayLength > 0f ? away / awayLength : new Vector2(0f, 1f);
+		const int directions = 16;
+		for (int ring = 1; ring <= 64; ring++) {
+			float distance = ring * step;
+			float bestAlignment = float.MinValue;
+			bool found = false;
+			for (int i = 0; i < directions; i++) {
+				float angle = i * Mathf.PI * 2f / directions;
+				Vector2 dir = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+				Vector3 candidate = new Vector3(pos.x + dir.x * distance, pos.y, pos.z + dir.y * distance);
+				Vector2 unused;
+				if (TouchesWater(candidate, radius, out unused))
+					continue;
+				float alignment = dir.x * away.x + dir.y * away.y;
+				if (alignment > bestAlignment) {
+					bestAlignment = alignment;
+					newPos = candidate;
+					found = true;
+				}
+			}
+			if (found)
+				break;
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Whether any water pixel of the cached mask lies within the circle; away is the summed direction (XZ) from those
+	/// pixels towards the centre.
+	/// </summary>
+	private bool TouchesWater(Vector3 pos, float radius, out Vector2 away) {
+		away = Vector2.zero;
+		if (_cachedTexture == null || _size.x <= 0f || _size.y <= 0f || _maskBounds.width <= 0f || _maskBounds.height <= 0f)
+			return false;
+
+		float pixelsPerUnitX = _maskBounds.width / _size.x;
+		float pixelsPerUnitY = _maskBounds.height / _size.y;
+		Vector2 center = WorldPointToPixelPoint(pos);
+		int reachX = (int)Mathf.Ceil(radius * pixelsPerUnitX);
+		int reachY = (int)Mathf.Ceil(radius * pixelsPerUnitY);
+		bool touched = false;
+		for (int x = (int)center.x - reachX; x <= (int)center.x + reachX; x++) {
+			for (int y = (int)center.y - reachY; y <= (int)center.y + reachY; y++) {
+				Vector2 offset = new Vector2((x - center.x) / pixelsPerUnitX, (y - center.y) / pixelsPerUnitY);
+				if (offset.sqrMagnitude > radius * radius || !_cachedBounds.Contains(new Vector2(x, y)))
+					continue;
+				var color = _cachedTexture.GetPixel(x, y);
+				if (color.b > 0.3f && color.r < 0.2f) {
+					touched = true;
+					away -= offset;
+				}
+			}
+		}
+		return touched;
+	}
+
+	/// <summary>
 	/// Updates the cached texture.
 	/// </summary>
 	public IEnumerator UpdateCachedTexture() {

@@ -36,7 +36,7 @@ public class InkSpiderBoss : Creature
 	public IEnumerator AppearCinematic()
 	{
 		MusicController.instance.QueueMusic(MusicQueue.Boss);
-		MainCamera.instance.StartCinematic(transform.position, 0f, locked: true, zoomOut: true);
+		MainCamera.instance.StartCinematic(transform.position, 0f, true, true, true);
 		yield return new WaitForSeconds(1f);
 		animator.SetTrigger("Drop");
 		yield return new WaitForSeconds(2.5f);
@@ -230,7 +230,7 @@ public class InkSpiderBoss : Creature
 		yield return new WaitForSeconds(1f);
 		inkTendrils.Hide();
 		yield return new WaitForSeconds(1f);
-		MainCamera.instance.StartCinematic(finalDoor.transform.position, 0f, locked: true, zoomOut: true);
+		MainCamera.instance.StartCinematic(finalDoor.transform.position, 0f, true, true, true);
 		yield return new WaitForSeconds(2f);
 		finalDoor.Open();
 		yield return new WaitForSeconds(2f);

@@ -1,0 +1,149 @@
+using UnityEngine;
+
+/* UIReceiveDrawingScreen shows a drawing the player was given: one shared with them through a link, a secret developer
+stickman found in a level, or the stickman given as thanks for sharing. Keep stores it in the first free sketchbook slot
+of its type (a secret stickman is also marked as collected, so it is never given twice); a shared drawing may be declined.
+In the game, the game stands still while the screen is open and its UI comes back when it closes. */
+[RequireComponent(typeof(TweenPosition))]
+public class UIReceiveDrawingScreen : MonoBehaviour
+{
+	public static UIReceiveDrawingScreen instance;
+
+	public UIDrawing preview;
+	public UILabel nameLabel;
+	public UILabel typeLabel;
+	public GameObject receivedTitle;
+	public GameObject secretTitle;
+	public GameObject rewardTitle;
+	public GameObject declineButton;
+
+	private DrawingData _drawing;
+	private bool _devDrawing;
+	private bool _visible = false;
+	private bool _hiding = false;
+	private TweenPosition _tweenPosition;
+
+	public bool visible
+	{
+		get { return _visible; }
+	}
+
+	void Awake()
+	{
+		instance = this;
+		_tweenPosition = GetComponent<TweenPosition>();
+		_tweenPosition.enabled = false;
+		EventDelegate.Add(_tweenPosition.onFinished, TweenFinished);
+	}
+
+	void Start()
+	{
+		if(!_visible)
+		{
+			gameObject.SetActive(false);
+		}
+	}
+
+	public void Show(DrawingData drawing, bool devDrawing = false, bool shareReward = false)
+	{
+		_drawing = drawing;
+		_devDrawing = devDrawing;
+		_visible = true;
+		_hiding = false;
+
+		if(GameScreen.instance)
+		{
+			GameScreen.instance.SetTimeScale(0f);
+		}
+		gameObject.SetActive(true);
+
+		if(receivedTitle != null) receivedTitle.SetActive(!devDrawing);
+		if(secretTitle != null) secretTitle.SetActive(devDrawing && !shareReward);
+		if(rewardTitle != null) rewardTitle.SetActive(devDrawing && shareReward);
+		if(declineButton != null) declineButton.SetActive(!devDrawing);
+
+		if(nameLabel != null)
+		{
+			nameLabel.text = string.IsNullOrEmpty(drawing.name) ? string.Empty : drawing.name.ToUpperInvariant();
+		}
+		if(typeLabel != null)
+		{
+			typeLabel.text = Localization.Get(drawing.type.ToString()).ToUpperInvariant();
+		}
+		if(preview != null && drawing.lines != null)
+		{
+			preview.LoadDrawing(drawing);
+		}
+
+		if(_tweenPosition.tweenFactor < 0.5f)
+		{
+			UISoundController.instance.PlayMenuShowSound();
+		}
+		_tweenPosition.PlayForward();
+	}
+
+	public void Keep()
+	{
+		if(!_visible || _hiding)
+		{
+			return;
+		}
+
+		var saveGameManager = SaveGameManager.instance;
+		if(saveGameManager.SaveDrawingToFirstAvailable(_drawing) < 0)
+		{
+			Debug.LogWarning("UIReceiveDrawingScreen: a " + _drawing.type + " drawing has no sketchbook slots to be kept in");
+		}
+		if(_devDrawing && !string.IsNullOrEmpty(_drawing.name) && !saveGameManager.saveData.collectedSecretStickmen.Contains(_drawing.name))
+		{
+			saveGameManager.saveData.collectedSecretStickmen.Add(_drawing.name);
+			saveGameManager.SaveGameData();
+		}
+		Close();
+	}
+
+	public void Decline()
+	{
+		Close();
+	}
+
+	private void Close()
+	{
+		Hide();
+		if(GameScreen.instance)
+		{
+			GameScreen.instance.ShowGameUI();
+		}
+	}
+
+	public void Hide()
+	{
+		if(_visible && !_hiding)
+		{
+			_hiding = true;
+			if(_tweenPosition.tweenFactor > 0.5f)
+			{
+				UISoundController.instance.PlayMenuHideSound();
+			}
+			_tweenPosition.PlayReverse();
+		}
+	}
+
+	public void TweenFinished()
+	{
+		if(_hiding)
+		{
+			_hiding = false;
+			_visible = false;
+			gameObject.SetActive(false);
+		}
+	}
+
+	void OnDestroy()
+	{
+		if(instance == this)
+		{
+			instance = null;
+		}
+	}
+}
