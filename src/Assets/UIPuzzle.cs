@@ -2,8 +2,7 @@ using UnityEngine;
 
 /* UIPuzzle is the puzzle-piece screen opened from the game: the puzzle with the pieces the player has collected so far
 and how many of them there are. The game stands still while it is open; Done goes back to the game. */
-[RequireComponent(typeof(TweenPosition))]
-public class UIPuzzle : MonoBehaviour
+public class UIPuzzle : UITweenScreen
 {
 	public static UIPuzzle instance;
 
@@ -11,17 +10,11 @@ public class UIPuzzle : MonoBehaviour
 	public UIWidget[] pieces = new UIWidget[0];
 	public UILabel countLabel;
 	public UIButton doneButton;
-	public bool visible = false;
 
-	private TweenPosition _tweenPosition;
-	private bool _hiding = false;
-
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		instance = this;
-		_tweenPosition = GetComponent<TweenPosition>();
-		_tweenPosition.enabled = false;
-		EventDelegate.Add(_tweenPosition.onFinished, TweenFinished);
 	}
 
 	void Start()
@@ -38,42 +31,9 @@ public class UIPuzzle : MonoBehaviour
 
 	public void Show()
 	{
-		visible = true;
-		_hiding = false;
-		if(GameScreen.instance)
-		{
-			GameScreen.instance.SetTimeScale(0f);
-		}
-		gameObject.SetActive(true);
+		Open(true);
 		RefreshPieces();
-		if(_tweenPosition.tweenFactor < 0.5f)
-		{
-			UISoundController.instance.PlayMenuShowSound();
-		}
-		_tweenPosition.PlayForward();
-	}
-
-	public void Hide()
-	{
-		if(visible && !_hiding)
-		{
-			_hiding = true;
-			if(_tweenPosition.tweenFactor > 0.5f)
-			{
-				UISoundController.instance.PlayMenuHideSound();
-			}
-			_tweenPosition.PlayReverse();
-		}
-	}
-
-	public void TweenFinished()
-	{
-		if(_hiding)
-		{
-			_hiding = false;
-			visible = false;
-			gameObject.SetActive(false);
-		}
+		SlideIn();
 	}
 
 	public void RefreshPieces()

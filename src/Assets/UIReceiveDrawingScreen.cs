@@ -4,8 +4,7 @@ using UnityEngine;
 stickman found in a level, or the stickman given as thanks for sharing. Keep stores it in the first free sketchbook slot
 of its type (a secret stickman is also marked as collected, so it is never given twice); a shared drawing may be declined.
 In the game, the game stands still while the screen is open and its UI comes back when it closes. */
-[RequireComponent(typeof(TweenPosition))]
-public class UIReceiveDrawingScreen : MonoBehaviour
+public class UIReceiveDrawingScreen : UITweenScreen
 {
 	public static UIReceiveDrawingScreen instance;
 
@@ -19,26 +18,16 @@ public class UIReceiveDrawingScreen : MonoBehaviour
 
 	private DrawingData _drawing;
 	private bool _devDrawing;
-	private bool _visible = false;
-	private bool _hiding = false;
-	private TweenPosition _tweenPosition;
 
-	public bool visible
+	protected override void Awake()
 	{
-		get { return _visible; }
-	}
-
-	void Awake()
-	{
+		base.Awake();
 		instance = this;
-		_tweenPosition = GetComponent<TweenPosition>();
-		_tweenPosition.enabled = false;
-		EventDelegate.Add(_tweenPosition.onFinished, TweenFinished);
 	}
 
 	void Start()
 	{
-		if(!_visible)
+		if(!visible)
 		{
 			gameObject.SetActive(false);
 		}
@@ -48,14 +37,7 @@ public class UIReceiveDrawingScreen : MonoBehaviour
 	{
 		_drawing = drawing;
 		_devDrawing = devDrawing;
-		_visible = true;
-		_hiding = false;
-
-		if(GameScreen.instance)
-		{
-			GameScreen.instance.SetTimeScale(0f);
-		}
-		gameObject.SetActive(true);
+		Open(true);
 
 		if(receivedTitle != null) receivedTitle.SetActive(!devDrawing);
 		if(secretTitle != null) secretTitle.SetActive(devDrawing && !shareReward);
@@ -75,16 +57,12 @@ public class UIReceiveDrawingScreen : MonoBehaviour
 			preview.LoadDrawing(drawing);
 		}
 
-		if(_tweenPosition.tweenFactor < 0.5f)
-		{
-			UISoundController.instance.PlayMenuShowSound();
-		}
-		_tweenPosition.PlayForward();
+		SlideIn();
 	}
 
 	public void Keep()
 	{
-		if(!_visible || _hiding)
+		if(!visible || _hiding)
 		{
 			return;
 		}
@@ -113,29 +91,6 @@ public class UIReceiveDrawingScreen : MonoBehaviour
 		if(GameScreen.instance)
 		{
 			GameScreen.instance.ShowGameUI();
-		}
-	}
-
-	public void Hide()
-	{
-		if(_visible && !_hiding)
-		{
-			_hiding = true;
-			if(_tweenPosition.tweenFactor > 0.5f)
-			{
-				UISoundController.instance.PlayMenuHideSound();
-			}
-			_tweenPosition.PlayReverse();
-		}
-	}
-
-	public void TweenFinished()
-	{
-		if(_hiding)
-		{
-			_hiding = false;
-			_visible = false;
-			gameObject.SetActive(false);
 		}
 	}
 

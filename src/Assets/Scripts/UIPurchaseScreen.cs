@@ -3,8 +3,7 @@ using System;
 
 /* UIPurchaseScreen offers the full game from the level select. Buying and restoring go through PurchaseService,
 which unlocks what the store sold; this screen only asks for it and then shows the result (CorrectUI). */
-[RequireComponent(typeof(TweenPosition))]
-public class UIPurchaseScreen : MonoBehaviour
+public class UIPurchaseScreen : UITweenScreen
 {
 	public static UIPurchaseScreen instance;
 
@@ -13,17 +12,10 @@ public class UIPurchaseScreen : MonoBehaviour
 	public GameObject restoreButton;
 	public GameObject spinner;
 	public GameObject errorMessage;
-	public bool visible = false;
-
-	private TweenPosition _tweenPosition;
-	private bool _hiding = false;
-
-	void Awake()
+	protected override void Awake()
 	{
+		base.Awake();
 		instance = this;
-		_tweenPosition = GetComponent<TweenPosition>();
-		_tweenPosition.enabled = false;
-		EventDelegate.Add(_tweenPosition.onFinished, TweenFinished);
 	}
 
 	void Start()
@@ -36,40 +28,11 @@ public class UIPurchaseScreen : MonoBehaviour
 
 	public void Show()
 	{
-		visible = true;
-		_hiding = false;
-		gameObject.SetActive(true);
+		Open(false);
 		if(spinner != null) spinner.SetActive(false);
 		if(errorMessage != null) errorMessage.SetActive(false);
 		CorrectUI();
-		if(_tweenPosition.tweenFactor < 0.5f)
-		{
-			UISoundController.instance.PlayMenuShowSound();
-		}
-		_tweenPosition.PlayForward();
-	}
-
-	public void Hide()
-	{
-		if(visible && !_hiding)
-		{
-			_hiding = true;
-			if(_tweenPosition.tweenFactor > 0.5f)
-			{
-				UISoundController.instance.PlayMenuHideSound();
-			}
-			_tweenPosition.PlayReverse();
-		}
-	}
-
-	public void TweenFinished()
-	{
-		if(_hiding)
-		{
-			_hiding = false;
-			visible = false;
-			gameObject.SetActive(false);
-		}
+		SlideIn();
 	}
 
 	/* Matches the screen to what is owned: the price while the full game is locked; once it is unlocked the screen
