@@ -12,6 +12,7 @@ public class UIPurchaseScreen : UITweenScreen
 	public GameObject restoreButton;
 	public GameObject spinner;
 	public GameObject errorMessage;
+
 	protected override void Awake()
 	{
 		base.Awake();
