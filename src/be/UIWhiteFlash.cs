@@ -57,7 +57,7 @@ public class UIWhiteFlash : MonoBehaviour {
 
 	void OnDestroy () {
 		if (Messenger.instance) {
-			Messenger.instance.Subscribe ("Flash", OnFlashMessage);
+			Messenger.instance.Unsubscribe ("Flash", OnFlashMessage);
 		}
 	}
 }

@@ -2,18 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using GameHost;
+using Plugins.StandIn;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 
 // The program's start as the host does it, for the tests: the boot scene, then the title screen through the loading
-// screen. Keeps the exceptions logged since the last Runner.Reset.
+// screen. Keeps the exceptions logged since the last Runner.Reset. The game's sharing server is played by the stand-in
+// server on this machine, set before the game first reads SHARING_BASE_URL.
 public static class GameStart
 {
     static readonly List<string> exceptions = new List<string>();
+    public static readonly SharingServerStandIn sharingServer = new SharingServerStandIn();
 
     static GameStart()
     {
+        Environment.SetEnvironmentVariable("SHARING_BASE_URL", sharingServer.Start());
         Application.logMessageReceived += (condition, stackTrace, type) =>
         {
             if (type == LogType.Exception)

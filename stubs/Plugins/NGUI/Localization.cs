@@ -1,5 +1,6 @@
 // Stand-in for NGUI's Localization (NGUI package): reads the game's table Resources/Localization.txt (NGUI's CSV: a header
-// "KEY,English[,other languages]", then one row per key) on first use; Get returns the current language's text, or the key itself.
+// "KEY,English[,other languages]", then one row per key) on first use; Get returns the current language's text (the English
+// text where that language's is empty), or the key itself when the table lacks it.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
@@ -47,11 +48,10 @@ public static class Localization
         Load();
         if (key == null) return null;
         string[] values;
-        if (_table.TryGetValue(key, out values) && _languageIndex < values.Length && !string.IsNullOrEmpty(values[_languageIndex]))
-        {
-            return values[_languageIndex];
-        }
-        return key;
+        if (!_table.TryGetValue(key, out values)) return key;
+        if (_languageIndex < values.Length && !string.IsNullOrEmpty(values[_languageIndex])) return values[_languageIndex];
+        int english = EnglishIndex();
+        return english < values.Length && !string.IsNullOrEmpty(values[english]) ? values[english] : key;
     }
 
     private static void StandInReset()

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's NGUITools (NGUI package): AddChild really creates the child; PlaySound plays nothing.
+// Stand-in for NGUI's NGUITools (NGUI package): AddChild really creates the child; PlaySound hands the clip to an AudioSource.
 using UnityEngine;
 
 public static class NGUITools
@@ -19,9 +19,18 @@ public static class NGUITools
         return go;
     }
 
-    // No audio is played; NGUI returns the source that played the clip, here none.
+    // As NGUI: a clip loud enough is played once by an AudioSource on the scene's listener (else the main camera);
+    // returns that source, or null when nothing was played.
     public static AudioSource PlaySound(AudioClip clip, float volume = 1f, float pitch = 1f)
     {
-        return null;
+        if (clip == null || volume <= 0.01f) return null;
+        AudioListener listener = Object.FindObjectOfType<AudioListener>();
+        GameObject go = listener != null ? listener.gameObject : Camera.main != null ? Camera.main.gameObject : null;
+        if (go == null) return null;
+        AudioSource source = go.GetComponent<AudioSource>();
+        if (source == null) source = go.AddComponent<AudioSource>();
+        source.pitch = pitch;
+        source.PlayOneShot(clip, volume);
+        return source;
     }
 }

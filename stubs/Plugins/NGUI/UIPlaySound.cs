@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIPlaySound (NGUI package): Play hands its clip to NGUITools.PlaySound, which plays nothing.
+// Stand-in for NGUI's UIPlaySound (NGUI package): Play hands its clip to NGUITools.PlaySound.
 using UnityEngine;
 
 public class UIPlaySound : MonoBehaviour

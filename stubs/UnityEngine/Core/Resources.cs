@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Resources (Unity engine): a TextAsset is read from <build output>/Resources/<path>.<any
 // extension>; any other asset is a blank placeholder of the asked type named by the path's last part (the same object
 // for the same path and type). GameObject placeholders are assets: in no scene, sent no messages, found by no Find;
-// Instantiate makes a live copy.
+// Instantiate makes a live copy. A prefab registered with UnityEngine.StandIn.Runner.RegisterPrefab is built on its first
+// load from its builder, as the prefab file would hold it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +13,7 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Action<GameObject>> prefabBuilders = new Dictionary<string, Action<GameObject>>();
 
         public static Object Load(string path)
         {
@@ -105,7 +107,14 @@ namespace UnityEngine
             }
             string name = LastPart(path);
             Object asset;
-            if (type == typeof(GameObject))
+            Action<GameObject> build;
+            if ((type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) && prefabBuilders.TryGetValue(path, out build))
+            {
+                GameObject prefab = new GameObject(name, true);
+                build(prefab);
+                asset = type == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(type);
+            }
+            else if (type == typeof(GameObject))
             {
                 asset = new GameObject(name, true);
             }
@@ -129,9 +138,15 @@ namespace UnityEngine
             return slash >= 0 ? trimmed.Substring(slash + 1) : trimmed;
         }
 
+        internal static void RegisterPrefab(string path, Action<GameObject> build)
+        {
+            prefabBuilders[path] = build;
+        }
+
         internal static void StandInReset()
         {
             cache.Clear();
+            prefabBuilders.Clear();
         }
     }
 }

@@ -78,7 +78,7 @@ namespace UnityEngine.StandIn
             }
         }
 
-        // Back to a fresh start: every object destroyed (DontDestroyOnLoad ones too), scenes and scene builders
+        // Back to a fresh start: every object destroyed (DontDestroyOnLoad ones too), scenes, scene and prefab builders
         // forgotten, time at 0, Random.seed = 0, input, screen, physics and application state cleared, Resetting
         // raised. Unless keepSavedData (a restart of the program), Application.persistentDataPath is emptied and
         // PlayerPrefs with it.
@@ -117,6 +117,14 @@ namespace UnityEngine.StandIn
         public static void RegisterScene(string name, Action build)
         {
             SceneManager.RegisterBuilder(name, build);
+        }
+
+        // What a prefab under Resources holds: `build` gets the prefab's root (an asset: its components get no messages)
+        // on the first Resources.Load of `path`, and adds its components and children (parent a child to the root
+        // before adding its components). Instantiate makes live copies.
+        public static void RegisterPrefab(string path, Action<GameObject> build)
+        {
+            Resources.RegisterPrefab(path, build);
         }
 
         static void EmptyFolder(string path)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.AudioSource (Unity engine): keeps its settings and whether it is playing; makes no sound.
+// Stand-in for UnityEngine.AudioSource (Unity engine): keeps its settings and whether it is playing; makes no sound, but
+// lists the clips it starts (UnityEngine.StandIn.AudioLog).
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -102,18 +103,22 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip clip)
         {
+            StandIn.AudioLog.Add(clip);
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
+            StandIn.AudioLog.Add(clip);
         }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {
+            StandIn.AudioLog.Add(clip);
         }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
         {
+            StandIn.AudioLog.Add(clip);
         }
 
         private void StartAt(float delay)
@@ -121,6 +126,7 @@ namespace UnityEngine
             _startTime = Time.unscaledTime + delay;
             _pausedAt = 0f;
             _playing = true;
+            StandIn.AudioLog.Add(clip);
         }
     }
 }
