@@ -75,13 +75,7 @@ namespace GameHost
         {
             new GameObject("DLCManager").AddComponent<DLCManager>();
             MainCamera(new Color(0.93f, 0.91f, 0.85f));
-            UISoundController sounds = new GameObject("UISoundController").AddComponent<UISoundController>();
-            sounds.menuShowSound = Resources.Load<AudioClip>("Sounds/MenuShow");
-            sounds.menuHideSound = Resources.Load<AudioClip>("Sounds/MenuHide");
-            sounds.barShowSound = Resources.Load<AudioClip>("Sounds/BarShow");
-            sounds.barHideSound = Resources.Load<AudioClip>("Sounds/BarHide");
-            sounds.errorSound = Resources.Load<AudioClip>("Sounds/Error");
-
+            MenuSounds();
             TitleScreenActors();
 
             GameObject root = Inactive("UI Root", null);
@@ -149,6 +143,18 @@ namespace GameHost
             ReceiveDrawingScreen(ui);
 
             root.SetActive(true);
+        }
+
+        // The sounds of the menus and bars (the scenes that have menus hold one).
+        public static UISoundController MenuSounds()
+        {
+            UISoundController sounds = new GameObject("UISoundController").AddComponent<UISoundController>();
+            sounds.menuShowSound = Resources.Load<AudioClip>("Sounds/MenuShow");
+            sounds.menuHideSound = Resources.Load<AudioClip>("Sounds/MenuHide");
+            sounds.barShowSound = Resources.Load<AudioClip>("Sounds/BarShow");
+            sounds.barHideSound = Resources.Load<AudioClip>("Sounds/BarHide");
+            sounds.errorSound = Resources.Load<AudioClip>("Sounds/Error");
+            return sounds;
         }
 
         // The player's stickman and friend walking on the title screen, the friend with the evil parts it wears until

@@ -1,10 +1,11 @@
-// Stand-in for UnityEngine.RenderTexture (Unity engine): a render target with a size; nothing is rendered into it,
-// so reading it back (Texture2D.ReadPixels) gives the clear colour of the camera that targets it.
+// Stand-in for UnityEngine.RenderTexture (Unity engine): a render target with a size and pixels (row 0 at the bottom);
+// the cameras that target it draw into it when it is read back (Texture2D.ReadPixels), see CameraDrawing.
 namespace UnityEngine
 {
     public class RenderTexture : Texture
     {
         bool _created;
+        Color32[] _pixels;
 
         public int depth;
 
@@ -35,6 +36,13 @@ namespace UnityEngine
         public bool IsCreated()
         {
             return _created;
+        }
+
+        internal Color32[] StandInPixels()
+        {
+            if (_pixels == null || _pixels.Length != _width * _height)
+                _pixels = new Color32[_width * _height];
+            return _pixels;
         }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Texture2D (Unity engine): keeps its pixels (8 bits a channel, row 0 at the bottom);
-// EncodeToPNG writes a real PNG; ReadPixels copies from the current render target, where nothing is drawn.
+// EncodeToPNG writes a real PNG; ReadPixels copies from the current render target (see CameraDrawing).
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -121,13 +121,25 @@ namespace UnityEngine
             }
         }
 
-        // Copies the given rectangle of the current render target (RenderTexture.active, else the screen) to
-        // (destX, destY). Nothing is rendered, so the target holds the clear colour of the camera drawing into it:
-        // its background colour when it clears to a solid colour, otherwise transparent black.
+        // Copies the given rectangle of the current render target to (destX, destY), the rectangle's bottom row to destY.
+        // A render texture (RenderTexture.active) is first drawn by the cameras that target it; its rectangle's y counts
+        // from the top, as on the desktop's Direct3D-style targets (LiquidPatch counts from the bottom on Android
+        // only). The screen (no active texture) holds the clear colour of the main camera, since nothing is drawn.
         public void ReadPixels(Rect source, int destX, int destY)
         {
-            Color32 fill = ToColor32(TargetClearColour(RenderTexture.active));
+            RenderTexture target = RenderTexture.active;
+            Color32[] read = null;
+            int readWidth = 0, readHeight = 0;
+            if (target != null)
+            {
+                CameraDrawing.DrawInto(target);
+                read = target.StandInPixels();
+                readWidth = target.width;
+                readHeight = target.height;
+            }
+            Color32 fill = ToColor32(ScreenClearColour());
             int w = (int)source.width, h = (int)source.height;
+            int top = Application.platform == RuntimePlatform.Android ? (int)source.y : readHeight - (int)source.y - h;
             for (int y = 0; y < h; y++)
             {
                 int ty = destY + y;
@@ -136,8 +148,16 @@ namespace UnityEngine
                 for (int x = 0; x < w; x++)
                 {
                     int tx = destX + x;
-                    if (tx >= 0 && tx < _width)
+                    if (tx < 0 || tx >= _width)
+                        continue;
+                    if (read == null)
+                    {
                         _pixels[ty * _width + tx] = fill;
+                        continue;
+                    }
+                    int sx = (int)source.x + x, sy = top + y;
+                    bool inside = sx >= 0 && sx < readWidth && sy >= 0 && sy < readHeight;
+                    _pixels[ty * _width + tx] = inside ? read[sy * readWidth + sx] : new Color32(0, 0, 0, 0);
                 }
             }
         }
@@ -191,22 +211,9 @@ namespace UnityEngine
             }
         }
 
-        static Color TargetClearColour(RenderTexture target)
+        static Color ScreenClearColour()
         {
-            Camera camera = null;
-            if (target == null)
-            {
-                camera = Camera.main;
-            }
-            else
-            {
-                Camera[] cameras = FindObjectsOfType<Camera>();
-                for (int i = 0; i < cameras.Length && camera == null; i++)
-                {
-                    if (cameras[i].targetTexture == target)
-                        camera = cameras[i];
-                }
-            }
+            Camera camera = Camera.main;
             if (camera != null && camera.clearFlags == CameraClearFlags.SolidColor)
                 return camera.backgroundColor;
             return new Color(0f, 0f, 0f, 0f);

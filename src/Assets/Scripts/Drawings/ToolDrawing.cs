@@ -55,6 +55,10 @@ public class ToolDrawing : CanvasDrawing, ITool {
         base.Complete();
 
         FindHandle();
+        if(toolType == ToolType.Pickaxe)
+            masterTool = this.name == "Master Axe" || this.name == "Master Pick";
+        else
+		    masterTool = this.name == ("Master " + toolType.ToString());
         toolPower = SetPower();
 
         float highestAmount = 0;
@@ -75,11 +79,6 @@ public class ToolDrawing : CanvasDrawing, ITool {
                 toolColor = color;
             }
         }
-
-        if(toolType == ToolType.Pickaxe)
-            masterTool = this.name == "Master Axe" || this.name == "Master Pick";
-        else
-		    masterTool = this.name == ("Master " + toolType.ToString());
 	}
 
     public void SetHand(Hand newHand, Transform handTransform){

@@ -47,6 +47,7 @@ public sealed class Messenger : MonoBehaviour {
 		List<Action<Message>> actions;
 		if (_messages.TryGetValue(key, out actions)) {
 			if (actions.Count > 0) {
+				actions = new List<Action<Message>>(actions);
 				for (int i = 0; i < actions.Count; i++) {
 					actions[i](message);
 				}
