@@ -166,7 +166,7 @@ public class CreditsController : MonoBehaviour
     {
         if (m.message == "advance")
         {
-            PlaySceneImmediate(instructionIndex);
+            PlaySceneImmediate(instructionIndex + 1);
         }
 
         if (m.message == "textfinished")

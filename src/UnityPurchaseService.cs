@@ -119,7 +119,7 @@ public class UnityPurchaseService : PurchaseService, IStoreListener
             {
                 if (product.hasReceipt)
                 {
-                    Analytics.Transaction(fullGameId, product.metadata.localizedPrice, product.metadata.isoCurrencyCode);
+                    Analytics.Transaction(product.definition.id, product.metadata.localizedPrice, product.metadata.isoCurrencyCode);
                     Debug.Log("Purchase: product already has receipt");
                     GiveProduct(product.definition.id);
                 }

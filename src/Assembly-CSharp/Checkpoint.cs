@@ -74,8 +74,9 @@ public class Checkpoint : MonoBehaviour
         }
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
-        Messenger.instance.Unsubscribe("checkpoint", OnCheckpointMessage);
+        if (Messenger.instance)
+            Messenger.instance.Unsubscribe("checkpoint", OnCheckpointMessage);
     }
 }

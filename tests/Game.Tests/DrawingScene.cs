@@ -55,7 +55,8 @@ public static class DrawingScene
         return player;
     }
 
-    public static DrawingManager Build(bool intro = false)
+    // addToUI adds what a level's UI holds besides (given the UI root, before it wakes).
+    public static DrawingManager Build(bool intro = false, Action<Transform> addToUI = null)
     {
         GameHost.Prefabs.RegisterAll();
         new GameObject("Messenger").AddComponent<Messenger>();
@@ -165,6 +166,10 @@ public static class DrawingScene
         manager.intro = intro;
         manager.drawingNoise = Child<AudioSource>("Drawing Noise", manager.transform);
         manager.lineEndSound = Resources.Load<AudioClip>("Sounds/LineEnd");
+        if (addToUI != null)
+        {
+            addToUI(ui);
+        }
         root.SetActive(true);
         return manager;
     }

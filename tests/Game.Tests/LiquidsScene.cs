@@ -53,6 +53,12 @@ public static class LiquidsScene
     public static Liquids Build(Texture2D art, params Patch[] patches)
     {
         MainCamera();
+        return Patches(art, patches);
+    }
+
+    // The same without a main camera and Messenger, for a level whose camera is built elsewhere (DrawingScene).
+    public static Liquids Patches(Texture2D art, params Patch[] patches)
+    {
         RenderTexture mask = new RenderTexture(Pixels, Pixels, 0);
 
         GameObject maskCamera = new GameObject("LiquidMaskCamera");

@@ -1,5 +1,5 @@
-// Stand-in for Steamworks.SteamFriends (Steamworks.NET): an empty friends list; overlay and invite calls are recorded
-// (SteamState.OverlayCalls) and the store overlay reports itself opened and then closed.
+// Stand-in for Steamworks.SteamFriends (Steamworks.NET): no friends but those a test added (SteamState.AddFriend); overlay
+// and invite calls are recorded (SteamState.OverlayCalls) and the store overlay reports itself opened and then closed.
 using System;
 
 namespace Steamworks
@@ -19,12 +19,16 @@ namespace Steamworks
 
         public static int GetFriendCount(EFriendFlags iFriendFlags)
         {
-            return 0;
+            return StandIn.SteamState.friends.Count;
         }
 
         public static CSteamID GetFriendByIndex(int iFriend, EFriendFlags iFriendFlags)
         {
-            return new CSteamID(0UL);
+            if (iFriend < 0 || iFriend >= StandIn.SteamState.friends.Count)
+            {
+                return new CSteamID(0UL);
+            }
+            return StandIn.SteamState.friends[iFriend].Key;
         }
 
         public static string GetFriendPersonaName(CSteamID steamIDFriend)
@@ -32,6 +36,13 @@ namespace Steamworks
             if (steamIDFriend == StandIn.SteamState.userId)
             {
                 return Environment.UserName;
+            }
+            foreach (var friend in StandIn.SteamState.friends)
+            {
+                if (friend.Key == steamIDFriend)
+                {
+                    return friend.Value;
+                }
             }
             return string.Empty;
         }

@@ -13,6 +13,7 @@ namespace Steamworks.StandIn
         private static readonly HashSet<string> _achievements = new HashSet<string>();
         private static readonly List<string> _overlayCalls = new List<string>();
         private static readonly Dictionary<Type, List<object>> _callbacks = new Dictionary<Type, List<object>>();
+        private static readonly List<KeyValuePair<CSteamID, string>> _friends = new List<KeyValuePair<CSteamID, string>>();
 
         static SteamState()
         {
@@ -23,6 +24,12 @@ namespace Steamworks.StandIn
         public static void OwnDlc(AppId_t appId)
         {
             _ownedDlc.Add(appId.m_AppId);
+        }
+
+        // Test-only: the user now has this immediate friend (the friends list is empty until then).
+        public static void AddFriend(CSteamID friendId, string personaName)
+        {
+            _friends.Add(new KeyValuePair<CSteamID, string>(friendId, personaName));
         }
 
         // Test-only: delivers a callback to every handler registered for its type, as Steam's callback dispatch does.
@@ -61,6 +68,11 @@ namespace Steamworks.StandIn
             get { return _achievements; }
         }
 
+        internal static List<KeyValuePair<CSteamID, string>> friends
+        {
+            get { return _friends; }
+        }
+
         internal static void Register(Type callbackType, object callback)
         {
             List<object> handlers;
@@ -91,6 +103,7 @@ namespace Steamworks.StandIn
             _achievements.Clear();
             _overlayCalls.Clear();
             _callbacks.Clear();
+            _friends.Clear();
         }
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in machinery for a Unity camera drawing into its RenderTexture (Unity engine): the enabled mesh renderers on
-// the layers the camera sees are drawn over its clear colour, unlit: material colour times its main texture (point
+// Stand-in machinery for a Unity camera drawing into its RenderTexture (Unity engine): the enabled mesh renderers and
+// the meshes asked for with Graphics.DrawMesh on the layers the camera sees are drawn over its clear colour, unlit: material colour times its main texture (point
 // sampled, tiled by its scale and offset) times the mesh's vertex colours, the nearest surface in front.
 namespace UnityEngine
 {
@@ -40,11 +40,16 @@ namespace UnityEngine
                 Material material = renderer.sharedMaterial;
                 if (filter == null || filter.sharedMesh == null || material == null)
                     continue;
-                DrawMesh(camera, filter.sharedMesh, renderer.transform, material, pixels, depths, width, height);
+                DrawMesh(camera, filter.sharedMesh, renderer.transform.localToWorldMatrix, material, pixels, depths, width, height);
+            }
+            foreach (Graphics.MeshCall call in Graphics.CallsToDraw())
+            {
+                if ((camera.cullingMask & (1 << call.layer)) != 0)
+                    DrawMesh(camera, call.mesh, call.matrix, call.material, pixels, depths, width, height);
             }
         }
 
-        static void DrawMesh(Camera camera, Mesh mesh, Transform transform, Material material, Color32[] pixels,
+        static void DrawMesh(Camera camera, Mesh mesh, Matrix4x4 matrix, Material material, Color32[] pixels,
             float[] depths, int width, int height)
         {
             Vector3[] vertices = mesh.vertices;
@@ -53,7 +58,13 @@ namespace UnityEngine
             int[] triangles = mesh.triangles;
             Vector3[] screen = new Vector3[vertices.Length];
             for (int i = 0; i < vertices.Length; i++)
-                screen[i] = camera.WorldToScreenPoint(transform.TransformPoint(vertices[i]));
+            {
+                Vector3 v = vertices[i];
+                Vector3 world = new Vector3(matrix.m00 * v.x + matrix.m01 * v.y + matrix.m02 * v.z + matrix.m03,
+                    matrix.m10 * v.x + matrix.m11 * v.y + matrix.m12 * v.z + matrix.m13,
+                    matrix.m20 * v.x + matrix.m21 * v.y + matrix.m22 * v.z + matrix.m23);
+                screen[i] = camera.WorldToScreenPoint(world);
+            }
 
             Texture2D texture = material.mainTexture as Texture2D;
             Vector2 scale = material.mainTextureScale, offset = material.mainTextureOffset;

@@ -61,7 +61,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                _owned[0] = true;
             }
         }
 
@@ -77,8 +76,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterials = value;
-                for (int i = 0; i < _owned.Length; i++)
-                    _owned[i] = true;
             }
         }
 

@@ -5,11 +5,12 @@ namespace UnityEngine.UI
 {
     public class Button : MonoBehaviour
     {
+        [System.Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        ButtonClickedEvent _onClick = new ButtonClickedEvent();
+        [SerializeField] ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
         public Button()
         {
