@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class DebugToolTests
 {
@@ -117,9 +118,25 @@ public class DebugToolTests
         new GameObject("Stud A").transform.parent = wardrobe.helmetStud;
         new GameObject("Stud B").transform.parent = wardrobe.helmetStud;
 
+        GUIText accelerometer = new GameObject("Accelerometer").AddComponent<DevTest>().GetComponent<GUIText>();
+        UITest widget = new GameObject("Widget").AddComponent<UIWidget>().gameObject.AddComponent<UITest>();
+        GameObject box = new GameObject("Box");
+        box.AddComponent<BoxCollider>();
+        box.AddComponent<Rigidbody>();
+        box.AddComponent<DebugCollisions>();
+        new GameObject("Floor").AddComponent<BoxCollider>();
+        System.Collections.Generic.List<string> logged = new System.Collections.Generic.List<string>();
+        Application.LogCallback log = (message, stack, type) => logged.Add(message);
+        Application.logMessageReceived += log;
+
         InputState.SetAcceleration(new Vector3(0.5f, 2f, -1f));
-        Runner.Frame();
-        Runner.Frame();
+        Runner.Run(0.6f);
+        Application.logMessageReceived -= log;
+        widget.MakeItRed();
+
+        Assert.Equal(new Vector3(0.5f, 2f, -1f).ToString(), accelerometer.text);
+        Assert.Equal(Color.red, widget.GetComponent<UIWidget>().color);
+        Assert.Contains(logged, m => m.StartsWith("Box collided with Floor at "));
         Assert.Equal(new Vector3(1f, 2f, 1f), controller.bar2.transform.localScale);
         Assert.Equal(1f, controller.bar2.transform.position.y);
         Assert.True(polyTrans.trans.activeSelf && !polyTrans.polys.activeSelf);
@@ -132,5 +149,44 @@ public class DebugToolTests
         Assert.False(wardrobe.helmetStud.GetChild(0).gameObject.activeSelf);
         Assert.True(wardrobe.helmetStud.GetChild(1).gameObject.activeSelf);
         Assert.Empty(GameStart.Exceptions);
+    }
+
+    // A command typed in the player's console: the text field's text, then Return (IMGUI delivers no typing here).
+    static void Type(Player player, string command)
+    {
+        player.input = command;
+        player.hitEnter = true;
+        Runner.Frame();
+    }
+
+    [Fact]
+    public void ThePlayersConsoleOpensOnTabAndRunsItsCommands()
+    {
+        Runner.Reset();
+        StoryScene.Build();
+        Player player = StoryScene.player;
+        new GameObject("NPCChef");
+
+        InputState.PressKey(KeyCode.Tab);
+        Runner.Frame();
+        InputState.ReleaseKey(KeyCode.Tab);
+        Assert.True(player.showConsole);
+
+        Type(player, "god");
+        Assert.Equal(Mathf.Infinity, player.health);
+        Assert.Equal("", player.input);
+        Type(player, "god");
+        Assert.Equal(5f, player.health);
+        Type(player, "noclip");
+        Assert.False(player.GetComponent<CapsuleCollider>().enabled);
+        Type(player, "ink mode");
+        Assert.True(Player.evil);
+        Type(player, "ink mode");
+        Assert.False(Player.evil);
+        Type(player, "spawn chef");
+        Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name.StartsWith("NPCChef")));
+        Type(player, "anticlimax");
+        Runner.Frame();
+        Assert.Equal("Credits", SceneManager.GetActiveScene().name);
     }
 }
