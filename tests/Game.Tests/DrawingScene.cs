@@ -143,7 +143,7 @@ public static class DrawingScene
         }
 
         UISketchbook sketchbook = Child<UISketchbook>("Sketchbook", ui);
-        Tween(sketchbook.gameObject);
+        EventDelegate.Add(Tween(sketchbook.gameObject).onFinished, sketchbook.TweenFinished);
         sketchbook.friendTab = Tab("Friend", sketchbook.transform);
         sketchbook.keyTab = Tab("Key", sketchbook.transform);
         sketchbook.pickaxeTab = Tab("Pickaxe", sketchbook.transform);

@@ -78,6 +78,7 @@ public static class HudScene
         Player player = go.AddComponent<Player>();
         DrawingScene.Child<ParticleSystem>("Ink Particles", go.transform);
         SpeechBubble bubble = DrawingScene.Child<SpeechBubble>("Speech Bubble", go.transform);
+        bubble.speechAnimations = new System.Collections.Generic.List<SpeechBubbleAnimation>();
         bubble.gameObject.AddComponent<TweenScale>();
         bubble.gameObject.AddComponent<TweenPosition>();
         DrawingScene.Child<UILabel>("Text", bubble.transform);

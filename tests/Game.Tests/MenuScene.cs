@@ -31,7 +31,6 @@ public static class MenuScene
     static void SketchbookParts(UISketchbook book)
     {
         Transform t = book.transform;
-        EventDelegate.Add(book.GetComponent<TweenPosition>().onFinished, book.TweenFinished);
         for (int i = 0; i < 8; i++)
         {
             GameObject go = new GameObject("Entry " + i);

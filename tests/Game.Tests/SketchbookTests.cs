@@ -283,23 +283,27 @@ public class SketchbookTests
     }
 
     [Fact]
-    public void TheDevStickmanOfALevelAlreadyCollectedIsGone()
+    public void ALevelsDevStickmanIsOfferedOnceThenGone()
     {
         Runner.Reset();
         GameStart.Boot();
-        SaveGameManager.instance.saveData.collectedDevStickmenLevels.Add(LevelID.Level2);
         SaveGameManager.instance.SaveDrawing(DrawingScene.StickmanData(1), 0);
-        HudScene.Build();
-        GameObject trigger = new GameObject("Dev Stickman");
-        trigger.transform.position = new Vector3(30, 0, 0);
-        trigger.AddComponent<BoxCollider>().isTrigger = true;
-        trigger.AddComponent<DevStickmanShareTrigger>().levelID = LevelID.Level2;
-        Runner.Frame();
-        HudScene.player.transform.position = new Vector3(30, 0, 0);
-        Runner.Run(0.5f);
+        for (int visit = 0; visit < 2; visit++)
+        {
+            HudScene.Build();
+            GameObject trigger = new GameObject("Dev Stickman");
+            trigger.transform.position = new Vector3(30, 0, 0);
+            trigger.AddComponent<BoxCollider>().isTrigger = true;
+            trigger.AddComponent<DevStickmanShareTrigger>().levelID = LevelID.Level2;
+            Runner.Frame();
+            HudScene.player.transform.position = new Vector3(30, 0, 0);
+            Runner.Run(1.5f);
 
-        Assert.True(trigger == null);
-        Assert.False(UIReceiveDrawingScreen.instance.visible);
+            Assert.True(trigger == null);
+            Assert.Equal(visit == 0, UIReceiveDrawingScreen.instance.visible);
+            Assert.Equal(visit == 0, UIReceiveDrawingScreen.instance.nameLabel.text.StartsWith("DEV"));
+        }
+        Assert.Equal(new[] { LevelID.Level2 }, SaveGameManager.instance.saveData.collectedDevStickmenLevels);
         Assert.Empty(GameStart.Exceptions);
     }
 }

@@ -127,7 +127,8 @@ public class Elevator : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (_state != ElevatorState.Bottom || newCarriedEnemy != null)
+        // only an enemy's body boards: its sight and attack triggers reach far beyond it
+        if (_state != ElevatorState.Bottom || newCarriedEnemy != null || other.isTrigger)
         {
             return;
         }
@@ -141,7 +142,7 @@ public class Elevator : MonoBehaviour
 
     void OnTriggerExit(Collider other)
     {
-        if (_state == ElevatorState.Bottom && newCarriedEnemy && other.GetComponentInParent<Creature>() == newCarriedEnemy)
+        if (_state == ElevatorState.Bottom && newCarriedEnemy && !other.isTrigger && other.GetComponentInParent<Creature>() == newCarriedEnemy)
         {
             newCarriedEnemy = null;
         }

@@ -4,7 +4,9 @@ using System.Collections;
 
 /* TransitionBlack is Drawn Below's full-screen black image that covers the moves between rooms. FadeToBlack and
 FadeFromBlack are coroutines: the caller yields on them to wait until the screen is black (or clear again). The fade
-is the image's own cross-fade, so a caller may also snap it to black directly (image.CrossFadeAlpha(1, 0, true)). */
+is the image's own cross-fade, so a caller may also snap it to black directly (image.CrossFadeAlpha(1, 0, true)).
+It lives in DungeonCore, which is loaded again at each move between rooms: the copy kept with the core (CoreLoader)
+stays the instance, and a later copy, dropped with its core, never takes its place. */
 public class TransitionBlack : MonoBehaviour
 {
 	public static TransitionBlack instance;
@@ -14,7 +16,10 @@ public class TransitionBlack : MonoBehaviour
 
 	void Awake()
 	{
-		instance = this;
+		if(instance == null)
+		{
+			instance = this;
+		}
 		if(image == null)
 		{
 			image = GetComponent<Image>();

@@ -16,6 +16,15 @@ public class PuzzleControllerLevel3Middle : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		Messenger.instance.Subscribe("metaltree",OnMetalTreeMessage);
+		Messenger.instance.Subscribe("bushlingevil",OnBushlingEvilMessage);
+	}
+
+	private void OnBushlingEvilMessage(Message message)
+	{
+		if(message.message == "killed")
+		{
+			IntimidatorKilled();
+		}
 	}
 
 	private void OnMetalTreeMessage(Message message)
@@ -56,6 +65,7 @@ public class PuzzleControllerLevel3Middle : MonoBehaviour {
 		if(Messenger.instance)
 		{
 			Messenger.instance.Unsubscribe("metaltree",OnMetalTreeMessage);
+			Messenger.instance.Unsubscribe("bushlingevil",OnBushlingEvilMessage);
 		}
 	}
 }

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class FrogsGoblinKingFinaleTests
+{
+    public FrogsGoblinKingFinaleTests()
+    {
+        GameStart.UseOwnDataFolder("FrogsGoblinKingFinaleTests");
+    }
+
+    // The possessing evil friend flies with the player; defeated (the final scene's event sends "DeathAnim"), evil
+    // defeated and friend saved (every puzzle piece collected) are saved with their achievements; the credits load.
+    [Fact]
+    public void TheEvilFriendFliesWithThePlayerIsDefeatedAndTheCreditsLoad()
+    {
+        Runner.Reset();
+        GameStart.Boot();
+        SaveData save = SaveGameManager.instance.saveData;
+        save.collectedPuzzlePieces.AddRange((PuzzlePieceID[])Enum.GetValues(typeof(PuzzlePieceID)));
+        StoryScene.Build();
+        EvilFriend friend = FinaleScene.EvilFriend(Vector3.zero, new Vector3(20, 10, 0));
+        Runner.Frame();
+        Assert.True(friend.evil);
+        friend.PossessPlayer();
+        StoryScene.cutscenes.StartCutscene(StoryScene.Cutscene("Possess", false, StoryScene.Publish("friend", "fly")));
+        Runner.Run(4f);
+        Assert.Equal(new Vector3(20, 10, 0), friend.transform.position);
+        Assert.Equal(friend.transform, StoryScene.player.transform.parent);
+        friend.gameObject.SendMessage("DeathAnim");
+        Runner.Frame();
+        Assert.True(save.evilDefeated && save.friendSaved);
+        Assert.Contains(GameAchievement.DefeatEvilInk, save.collectedAchievements);
+        Assert.Contains(GameAchievement.SaveFriend, save.collectedAchievements);
+        Runner.Run(8f);
+        Assert.Equal("Credits", SceneLoader.levelName);
+        Assert.Equal("LoadingScreen", SceneManager.GetActiveScene().name);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    // A level with its HUD and the player's saved stickman, started.
+    static Vector3 Level()
+    {
+        Runner.Reset();
+        GameStart.Boot();
+        SaveGameManager.instance.SaveDrawing(DrawingScene.StickmanData(2), 0);
+        HudScene.Build();
+        CreatureScene.Effects();
+        Runner.Run(1.1f);
+        return HudScene.player.transform.position;
+    }
+
+    static void Slash(EnemyBossFrog frog)
+    {
+        frog.GetComponentInChildren<InteractableObject>().Interact(ToolType.Sword, 5f, EpicColor.None, HudScene.player);
+        Runner.Frame();
+    }
+
+    // The player walks into the arena: the frogs leap in, hop, leap and lick; both killed with the sword, the pole
+    // never hit, the secret stickman is given.
+    [Fact]
+    public void TheFrogsAppearHopLeapAndLickAndKilledWithThePoleNeverHitGiveTheSecretStickman()
+    {
+        EnemyBossFrog[] frogs = FinaleScene.Frogs(Level(), new Vector3(0, 0, 30));
+        BossFrogController controller = UnityEngine.Object.FindObjectOfType<BossFrogController>();
+        Runner.Run(1f);
+        Assert.Equal(CreatureAction.Appearing, controller.currentAction);
+        HashSet<CreatureAction> seen = new HashSet<CreatureAction>();
+        for (int i = 0; i < 25 * 60; i++, Runner.Frame())
+            seen.UnionWith(new[] { frogs[0].currentAction, frogs[1].currentAction });
+        Assert.Superset(new HashSet<CreatureAction> { CreatureAction.Chasing, CreatureAction.Special1, CreatureAction.Special2, CreatureAction.Attack1 }, seen);
+        Slash(frogs[0]);
+        Runner.Run(1f);
+        Slash(frogs[1]);
+        Runner.Run(3f);
+        Assert.True(frogs[0] == null && frogs[1].IsDisabled());
+        Assert.True(UIReceiveDrawingScreen.instance.visible);
+        Assert.False(controller.enabled);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    // The player beside the iced pole: the leaping frog licks it, sticks and dies on it; the pole thaws and counts
+    // the hit, so no secret stickman.
+    [Fact]
+    public void AFrogLickingTheFrozenPoleDiesOnItAndThenNoSecretStickman()
+    {
+        EnemyBossFrog[] frogs = FinaleScene.Frogs(Level(), new Vector3(3, 0, 0));
+        WeatherPole pole = UnityEngine.Object.FindObjectOfType<WeatherPole>();
+        pole.GetComponentInChildren<IceableBounds>().OnIced();
+        Runner.Run(26f);
+        Assert.Equal(1, pole.hitCount);
+        Assert.False(pole.frozen);
+        Assert.True(frogs[0] == null);
+        Slash(frogs[1]);
+        Runner.Run(3f);
+        Assert.False(UIReceiveDrawingScreen.instance.visible);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    // The Goblin King's arms pound and the last hit claws; a sword hit (its event calls SwordHit) breaks a nest rock.
+    // Each hatched dragon attacks and breaks a horn; the sixth ends it with the dragons' cutscene (after the town's
+    // safe cutscene: no goblinks left).
+    [Fact]
+    public void TheGoblinKingPoundsAndClawsBreaksANestWhenHitAndSixDragonsEndIt()
+    {
+        GoblinKing king = FinaleScene.GoblinKing(Level());
+        List<string> heard = StoryScene.Heard("test");
+        Runner.Frame();
+        king.EnableActions();
+        Runner.Run(0.5f);
+        Assert.True(king.controller.left.hitting || king.controller.right.hitting);
+        Runner.Run(3f);
+        Assert.True(king.controller.anim.StandInIsTriggerSet("StuckRight"));
+        king.SwordHit();
+        Runner.Run(3.5f);
+        Assert.True(king.nests[0].broken && king.nests[0].GetComponent<Nest>().enabled);
+        foreach (DragonNestRock rock in king.nests)
+        {
+            FinaleScene.Dragon(rock.GetComponent<Nest>());
+            Runner.Run(1f);
+        }
+        Runner.Run(3f);
+        Assert.Equal(6, king.attackingDragons);
+        Assert.All(king.horns, h => Assert.True(h.StandInIsTriggerSet("Destroy")));
+        Assert.True(king.controller.anim.StandInIsTriggerSet("Die"));
+        Assert.Equal(new[] { "safe", "dragons" }, heard);
+        Assert.Empty(GameStart.Exceptions);
+    }
+}
