@@ -68,4 +68,45 @@ public class WalkTests
         Assert.Equal(rock.maxHealth, rock.hp);
         Assert.Empty(GameStart.Exceptions);
     }
+
+    [Fact]
+    public void AClickBeyondAPondMakesThePlayerWalkTheGridPathAroundTheWater()
+    {
+        Runner.Reset();
+        GameStart.Boot();
+        PlayerScene.Build();
+        Player player = PlayerScene.player;
+        // The player's prefab holds a PathfindingComponent; Stickman.Start (already run here) finds it as its pathfinder.
+        PathfindingComponent pathfinding = player.gameObject.AddComponent<PathfindingComponent>();
+        pathfinding.gridStep = 3f;
+        pathfinding.calculationLimit = 500;
+        pathfinding.collisionMask = LayerMaskConstants.Default;
+        player.pathfinder = pathfinding;
+        player.rigidbody.isKinematic = false; // walking in a level (liquids skip a kinematic stickman)
+        // A pond between the player and the click.
+        Texture2D art = LiquidsScene.Art();
+        LiquidsScene.Paint(art, 6f, -4f, 12f, 4f, LiquidsScene.Water);
+        LiquidsScene.Patches(art, new LiquidsScene.Patch(typeof(WaterPatch), LiquidType.Water, -32f, -32f, 32f, 32f));
+        Runner.Run(1.2f); // Liquids become ready a second after Start
+
+        PlayerScene.Click(new Vector3(22f, 0f, -2.5f));
+        bool wet = false, pathed = false;
+        float widest = 0f;
+        for (int i = 0; i < 300; i++)
+        {
+            Runner.Frame();
+            wet |= Liquids.instance.IsWater(player.transform.position);
+            pathed |= player.pathWalking;
+            widest = Mathf.Max(widest, Mathf.Abs(player.transform.position.z));
+        }
+
+        Assert.False(wet);
+        Assert.Equal(22f, player.transform.position.x, 0);
+        Assert.Equal(0f, player.transform.position.z, 0);
+        // The water turned the walk onto a grid path; one straight leg would keep to z = 0, so the path has more than
+        // one point: it bent round the pond's side.
+        Assert.True(pathed && !player.pathWalking);
+        Assert.True(widest > 4f, "widest " + widest);
+        Assert.Empty(GameStart.Exceptions);
+    }
 }
