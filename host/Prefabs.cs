@@ -20,7 +20,9 @@ namespace GameHost
             Runner.RegisterPrefab("Prefabs/WireSparks", WireSparks);
             Runner.RegisterPrefab("Prefabs/EggEffect", EggEffect);
             Runner.RegisterPrefab("Prefabs/Bird", Bird);
-            Runner.RegisterPrefab("Prefabs/RedDragon", RedDragon);
+            Runner.RegisterPrefab("Prefabs/FatBird", FatBird);
+            Runner.RegisterPrefab("Prefabs/RedDragon", Dragon);
+            Runner.RegisterPrefab("Prefabs/BlueDragon", Dragon);
         }
 
         // The lattice that bends a drawing as it is animated: an Animator moves its four corners. At rest they frame the
@@ -115,8 +117,18 @@ namespace GameHost
             bird.flightSpeed = 20f;
         }
 
-        // The red dragon hatched from its egg.
-        static void RedDragon(GameObject prefab)
+        // The fat bird that hatches in a nest and flies to the seesaw it weighs down.
+        static void FatBird(GameObject prefab)
+        {
+            prefab.tag = "FatBird";
+            prefab.AddComponent<Animator>();
+            prefab.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+            prefab.AddComponent<Rigidbody>();
+            prefab.AddComponent<FatBird>();
+        }
+
+        // A red or blue dragon hatched from its egg.
+        static void Dragon(GameObject prefab)
         {
             prefab.AddComponent<Animator>();
         }
