@@ -24,6 +24,11 @@ public class Enemy : Creature {
 
     public bool hasSpawnAnimation;
 
+    protected override void Awake(){
+        base.Awake();
+        if (damageOnCollide) _damageOnCollideTrigger = GetComponentInChildren<DamagePlayerTrigger>();
+    }
+
     protected override void UpdateAlive(){
         if (_spawning) return;
         if (_attackCooldownTimer > 0 && _attackTimer <= 0){ // Si esta en tiempo de cooldown

@@ -33,7 +33,8 @@ public static class FinaleScene
     }
 
     // The music, the HUD's letterbox and the frogs' arena: the trigger box the player walks into, the weather pole
-    // (lick target, animator, ice, the page hidden up it) and two frogs 12 units left and right of the player.
+    // (lick target, animator, ice, the page hidden up it) and two frogs 12 units left and right of the player, each
+    // with its damage trigger (touching, harmless here: the tests' player stands still in their way).
     public static EnemyBossFrog[] Frogs(Vector3 at, Vector3 pole)
     {
         HudScene.Inactive<MusicController>("Music", null, m => { m.tracks = new AudioClip[(int)MusicQueue.End + 1]; m.additiveTracks = new MusicQueue[0]; });
@@ -66,6 +67,9 @@ public static class FinaleScene
             frog.weatherPole = weatherPole;
             frog.speed = 10f;
             StoryScene.Child<SwordableCreature>("Swordable", frog.transform);
+            frog.damageOnCollide = true;
+            frog.damage = 0f;
+            StoryScene.Child<DamagePlayerTrigger>("Damage", frog.transform).gameObject.AddComponent<BoxCollider>().isTrigger = true;
             frog.gameObject.SetActive(true);
         }
         arena.SetActive(true);

@@ -129,4 +129,24 @@ public class FrogsGoblinKingFinaleTests
         Assert.Equal(new[] { "safe", "dragons" }, heard);
         Assert.Empty(GameStart.Exceptions);
     }
+
+    // Ice drawn over a frog (its iceable bounds hand it on) freezes it: its damage trigger turns off, and back on
+    // 1.334 s after it thaws (thaw time 5 s).
+    [Fact]
+    public void AFrozenFrogCannotHurtUntilAfterItThaws()
+    {
+        EnemyBossFrog[] frogs = FinaleScene.Frogs(Level(), new Vector3(0, 0, 30));
+        DrawingManager.instance.iceCubeObject = Resources.Load("Prefabs/IceCube"); // as the level's DrawingManager holds it
+        Runner.Run(5f);
+        Collider hurt = frogs[0].transform.Find("Damage").GetComponent<Collider>();
+        frogs[0].gameObject.AddComponent<IceableCreatureBounds>().OnIced();
+        Assert.Equal(CreatureAction.Frozen, frogs[0].currentAction);
+        Assert.False(hurt.enabled);
+        Runner.Run(5.5f);
+        Assert.NotEqual(CreatureAction.Frozen, frogs[0].currentAction);
+        Assert.False(hurt.enabled);
+        Runner.Run(1f);
+        Assert.True(hurt.enabled);
+        Assert.Empty(GameStart.Exceptions);
+    }
 }
