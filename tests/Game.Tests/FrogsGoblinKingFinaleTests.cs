@@ -42,7 +42,7 @@ public class FrogsGoblinKingFinaleTests
     }
 
     // A level with its HUD and the player's saved stickman, started.
-    static Vector3 Level()
+    public static Vector3 Level()
     {
         Runner.Reset();
         GameStart.Boot();
