@@ -255,7 +255,7 @@ namespace GameHost
         }
 
         // A button whose click calls what the scene wires to it (UIButton.onClick).
-        static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
+        public static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
         {
             UISprite sprite = Child<UISprite>(name, parent);
             sprite.gameObject.AddComponent<BoxCollider>();
@@ -288,7 +288,8 @@ namespace GameHost
             return go;
         }
 
-        static T Child<T>(string name, Transform parent) where T : Component
+        // A child object holding T (the scenes' and the tests' builders make their objects with it).
+        public static T Child<T>(string name, Transform parent) where T : Component
         {
             GameObject go = new GameObject(name);
             go.transform.parent = parent;

@@ -27,10 +27,10 @@ public static class BossScene
         rat.fistSlamDamage = 1f;
         rat.currentAction = CreatureAction.Hiding;
         rat.transform.Find("Sprite").gameObject.AddComponent<SpriteRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
-        StoryScene.Child<SwordableCreature>("Swordable", rat.transform);
+        GameHost.Scenes.Child<SwordableCreature>("Swordable", rat.transform);
         rat.fistSlamPoint = Point("FistSlam", rat.transform, new Vector3(4, -1, 0));
         rat.inkBoltSpawn = rat.inkRingSpawn = Point("Spawn", rat.transform, new Vector3(0, -1, 0));
-        rat.inkBolt = StoryScene.Child<InkSpikeBolt>("InkBolt", rat.transform);
+        rat.inkBolt = GameHost.Scenes.Child<InkSpikeBolt>("InkBolt", rat.transform);
         rat.inkBolt.gameObject.AddComponent<AudioSource>();
         rat.inkBolt.inkSpike = CreatureScene.InkSpike();
         GameObject ring = new GameObject("InkRing");
@@ -41,7 +41,7 @@ public static class BossScene
         ring.AddComponent<DamagePlayerTrigger>();
         rat.inkRing = ring.AddComponent<InkSpikeRing>();
         rat.inkRing.inkSpike = CreatureScene.InkSpike();
-        StoryScene.Child<Animator>("InkSpike", ring.transform);
+        GameHost.Scenes.Child<Animator>("InkSpike", ring.transform);
         ring.SetActive(true);
         GameObject panic = new GameObject("Panic");
         panic.SetActive(false);
@@ -60,7 +60,7 @@ public static class BossScene
         root.SetActive(false);
         root.transform.position = new Vector3(x, 0, 0);
         root.AddComponent<AudioSource>();
-        StoryScene.Child<Animator>("Sprite", root.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", root.transform);
         SnakeBoss snake = root.AddComponent<SnakeBoss>();
         snake.hurtSound = new AudioClip[0];
         snake.segmentsLoop1 = Resources.Load<AudioClip>("Sounds/SnakeSegments");
@@ -72,10 +72,10 @@ public static class BossScene
         SnakeBossBody body = snake.snakeBody.AddComponent<SnakeBossBody>();
         body.snakeBoss = snake;
         body.impactRock = body.impactFence = new[] { Resources.Load<AudioClip>("Sounds/Impact1"), Resources.Load<AudioClip>("Sounds/Impact2") };
-        LineRenderer line = StoryScene.Child<LineRenderer>("Segments", root.transform);
+        LineRenderer line = GameHost.Scenes.Child<LineRenderer>("Segments", root.transform);
         line.sharedMaterial = new Material(Shader.Find("Snake"));
         snake.snakeParts = new[] { line.gameObject.AddComponent<MovingTileLineRenderer>() };
-        snake.snakeSection = StoryScene.Child<SnakeSection>("Section", root.transform);
+        snake.snakeSection = GameHost.Scenes.Child<SnakeSection>("Section", root.transform);
         snake.snakeSection.gameObject.AddComponent<Animator>();
         Box("Pages", root.transform, new Vector3(x + 20, 0, 0), 1f, true).AddComponent<PageFragments>().cutsceneInfo = new SimpleCutscene();
         snake.killZone = Box("KillZone", null, new Vector3(barrelX - 6, 0, 0), 6f, true).AddComponent<SnakeBossKillZone>();
@@ -98,7 +98,7 @@ public static class BossScene
         SnakeBossRocks rocks = Box("SnakeRock", null, new Vector3(x, 0, 0), 3f, false).AddComponent<SnakeBossRocks>();
         rocks.tag = "SnakeRock";
         rocks.rocks = new[] { new GameObject("Rock") };
-        rocks.particleSmoke = rocks.particleRocks1 = rocks.particleRocks2 = StoryScene.Child<ParticleSystem>("Dust", rocks.transform).gameObject;
+        rocks.particleSmoke = rocks.particleRocks1 = rocks.particleRocks2 = GameHost.Scenes.Child<ParticleSystem>("Dust", rocks.transform).gameObject;
         return rocks;
     }
 
@@ -113,18 +113,7 @@ public static class BossScene
 
     static NPC Npc(StickmanType type, Vector3 position)
     {
-        GameObject root = new GameObject(type.ToString());
-        root.SetActive(false);
-        root.tag = type.ToString();
-        root.transform.position = position;
-        root.AddComponent<CapsuleCollider>();
-        root.AddComponent<Rigidbody>().isKinematic = true; // NPC.Start and the liquids read them
-        new GameObject("Placeholder").transform.parent = root.transform;
-        NPC npc = root.AddComponent<NPC>();
-        npc.stickmanType = type;
-        StoryScene.Child<SpeechTrigger>("SpeechTrigger", root.transform).ignore = true;
-        root.SetActive(true);
-        return npc;
+        return StoryScene.Npc(type, position, npc => GameHost.Scenes.Child<SpeechTrigger>("SpeechTrigger", npc.transform).ignore = true);
     }
 
     static GameObject Box(string name, Transform parent, Vector3 position, float size, bool trigger)

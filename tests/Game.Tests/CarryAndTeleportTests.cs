@@ -64,7 +64,7 @@ public class CarryAndTeleportTests
         new GameObject("Placeholder").transform.parent = npcObject.transform;
         NPC miner = npcObject.AddComponent<NPC>();
         miner.stickmanType = StickmanType.Miner;
-        InteractableNPC hand = StoryScene.Child<InteractableNPC>("Hand Over", npcObject.transform);
+        InteractableNPC hand = GameHost.Scenes.Child<InteractableNPC>("Hand Over", npcObject.transform);
         hand.supportedToolTypes = new List<ToolType> { ToolType.None };
         npcObject.SetActive(true);
         Runner.Frame();

@@ -29,15 +29,15 @@ public static class CreatureScene
         ui.SetActive(false);
         screen = ui.AddComponent<GameScreen>();
         screen.menuBackground = new GameObject("Menu Background");
-        UIDrawBar drawBar = StoryScene.Child<UIDrawBar>("Draw Bar", ui.transform);
+        UIDrawBar drawBar = GameHost.Scenes.Child<UIDrawBar>("Draw Bar", ui.transform);
         drawBar.gameObject.AddComponent<TweenPosition>();
-        StoryScene.Child<UILabel>("Label", drawBar.transform);
-        StoryScene.Child<UIButton>("Back", drawBar.transform);
-        StoryScene.Child<UIDrawControls>("Draw Controls", ui.transform).gameObject.AddComponent<TweenPosition>();
-        heartBar = StoryScene.Child<UIHeartBar>("Heart Bar", ui.transform);
-        heartBar.heart = StoryScene.Child<UISprite>("Heart", heartBar.transform);
+        GameHost.Scenes.Child<UILabel>("Label", drawBar.transform);
+        GameHost.Scenes.Child<UIButton>("Back", drawBar.transform);
+        GameHost.Scenes.Child<UIDrawControls>("Draw Controls", ui.transform).gameObject.AddComponent<TweenPosition>();
+        heartBar = GameHost.Scenes.Child<UIHeartBar>("Heart Bar", ui.transform);
+        heartBar.heart = GameHost.Scenes.Child<UISprite>("Heart", heartBar.transform);
         heartBar.heart.width = heartBar.heart.height = 24;
-        heartBar.heartContainer = StoryScene.Child<UISprite>("Heart Container", heartBar.transform);
+        heartBar.heartContainer = GameHost.Scenes.Child<UISprite>("Heart Container", heartBar.transform);
         ui.SetActive(true);
 
         GameObject playerObject = new GameObject("Player");
@@ -46,8 +46,8 @@ public static class CreatureScene
         playerObject.AddComponent<CapsuleCollider>();
         playerObject.AddComponent<Rigidbody>().isKinematic = true;
         player = playerObject.AddComponent<Player>();
-        StoryScene.Child<ParticleSystem>("InkHurt", playerObject.transform);
-        StoryScene.Child<AudioListener>("AudioListener", playerObject.transform);
+        GameHost.Scenes.Child<ParticleSystem>("InkHurt", playerObject.transform);
+        GameHost.Scenes.Child<AudioListener>("AudioListener", playerObject.transform);
         StoryScene.SpeechBubble(playerObject.transform);
         playerObject.SetActive(true);
 
@@ -69,7 +69,7 @@ public static class CreatureScene
         menu.transform.parent = screen.transform;
         menu.AddComponent<TweenPosition>();
         deathMenu = menu.AddComponent<UIDeathMenu>();
-        deathMenu.deathMessage = StoryScene.Child<UILabel>("Message", menu.transform);
+        deathMenu.deathMessage = GameHost.Scenes.Child<UILabel>("Message", menu.transform);
         menu.SetActive(true);
 
         spawn = Checkpoint("PlayerSpawn", new Vector3(0, 0, 0));
@@ -85,11 +85,11 @@ public static class CreatureScene
         Checkpoint checkpoint = go.AddComponent<Checkpoint>();
         checkpoint.queueOnRespawn = new MusicQueue[0];
         checkpoint.dequeueOnRespawn = new MusicQueue[0];
-        BoxCollider box = StoryScene.Child<BoxCollider>("Trigger", go.transform);
+        BoxCollider box = GameHost.Scenes.Child<BoxCollider>("Trigger", go.transform);
         box.isTrigger = true;
         box.size = new Vector3(10, 10, 10);
         box.gameObject.AddComponent<PlayerTrigger>();
-        StoryScene.Child<Animator>("Flag", go.transform);
+        GameHost.Scenes.Child<Animator>("Flag", go.transform);
         go.transform.position = position;
         go.SetActive(true);
         return checkpoint;
@@ -134,11 +134,11 @@ public static class CreatureScene
         go.SetActive(false);
         go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
         go.AddComponent<Rigidbody>().isKinematic = true;
-        StoryScene.Child<Animator>("Sprite", go.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", go.transform);
         T creature = go.AddComponent<T>();
         creature.hurtSound = new AudioClip[0];
         creature.attidude = CreatureAttitude.Curious;
-        SphereCollider eyes = StoryScene.Child<SphereCollider>("Sight", go.transform);
+        SphereCollider eyes = GameHost.Scenes.Child<SphereCollider>("Sight", go.transform);
         eyes.isTrigger = true;
         eyes.radius = sight;
         creature.sightTrigger = eyes.gameObject.AddComponent<PlayerTrigger>();
@@ -155,7 +155,7 @@ public static class CreatureScene
         enemy.damage = 1f;
         enemy.attackTrigger = Box<PlayerTrigger>("Attack", enemy.transform, 6f);
         enemy.damageTrigger = Box<PlayerTriggerPersistent>("Damage", enemy.transform, 6f);
-        StoryScene.Child<SwordableCreature>("Swordable", enemy.transform);
+        GameHost.Scenes.Child<SwordableCreature>("Swordable", enemy.transform);
         enemy.gameObject.SetActive(true);
         return enemy;
     }
@@ -171,7 +171,7 @@ public static class CreatureScene
 
     public static T Box<T>(string name, Transform parent, float size) where T : PlayerTrigger
     {
-        BoxCollider box = StoryScene.Child<BoxCollider>(name, parent);
+        BoxCollider box = GameHost.Scenes.Child<BoxCollider>(name, parent);
         box.transform.localPosition = Vector3.zero;
         box.isTrigger = true;
         box.size = new Vector3(size, size, size);
@@ -207,7 +207,7 @@ public static class CreatureScene
                 good.isGood = true;
             }).GetComponent<Rigidbody>();
         }
-        StoryScene.Child<SwordableCreature>("Swordable", go.transform);
+        GameHost.Scenes.Child<SwordableCreature>("Swordable", go.transform);
         go.transform.position = new Vector3(x, 0, 0);
         go.transform.localScale = new Vector3(scale, scale, scale);
         go.SetActive(true);
@@ -220,7 +220,7 @@ public static class CreatureScene
         go.AddComponent<Rigidbody>().isKinematic = true;
         go.AddComponent<AudioSource>();
         go.AddComponent<Rainable>();
-        StoryScene.Child<Animator>("Sprite", go.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", go.transform);
     }
 
     // The ink ball prefab: a trigger sphere that meets the terrain, the ball's sprites, its shadow, and the spike ring
@@ -234,17 +234,17 @@ public static class CreatureScene
             body.radius = 1f;
             go.AddComponent<Rigidbody>().isKinematic = true;
             InkBall ball = go.AddComponent<InkBall>();
-            ball.ballSprites = StoryScene.Child<Animator>("Sprites", go.transform).gameObject;
+            ball.ballSprites = GameHost.Scenes.Child<Animator>("Sprites", go.transform).gameObject;
             ball.shadow = new GameObject("Shadow");
             ball.shadow.transform.parent = go.transform;
-            ball.spikeRing = StoryScene.Child<InkSpikeRing>("SpikeRing", go.transform);
+            ball.spikeRing = GameHost.Scenes.Child<InkSpikeRing>("SpikeRing", go.transform);
             ball.spikeRing.gameObject.AddComponent<SphereCollider>().isTrigger = true;
             ball.spikeRing.gameObject.AddComponent<AudioSource>();
             DamagePlayerTrigger hurt = ball.spikeRing.gameObject.AddComponent<DamagePlayerTrigger>();
             hurt.damage = 0.5f;
             hurt.damageSource = DamageSource.Ink;
             ball.spikeRing.inkSpike = InkSpike();
-            StoryScene.Child<Animator>("InkSpike", ball.spikeRing.transform);
+            GameHost.Scenes.Child<Animator>("InkSpike", ball.spikeRing.transform);
         }).GetComponent<InkBall>();
     }
 

@@ -15,13 +15,6 @@ public static class DrawingScene
         return (GameObject)Resources.Load(path);
     }
 
-    public static T Child<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent;
-        return go.AddComponent<T>();
-    }
-
     static TweenPosition Tween(GameObject go)
     {
         TweenPosition tween = go.AddComponent<TweenPosition>();
@@ -31,9 +24,9 @@ public static class DrawingScene
 
     static UISketchbookTab Tab(string name, Transform parent)
     {
-        UISketchbookTab tab = Child<UISketchbookTab>(name, parent);
-        tab.selectedTab = Child<UISprite>("Selected", tab.transform);
-        tab.deselectedTab = Child<UISprite>("Deselected", tab.transform);
+        UISketchbookTab tab = GameHost.Scenes.Child<UISketchbookTab>(name, parent);
+        tab.selectedTab = GameHost.Scenes.Child<UISprite>("Selected", tab.transform);
+        tab.deselectedTab = GameHost.Scenes.Child<UISprite>("Deselected", tab.transform);
         return tab;
     }
 
@@ -45,11 +38,11 @@ public static class DrawingScene
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>();
         T player = go.AddComponent<T>();
-        SpeechBubble bubble = Child<SpeechBubble>("Speech Bubble", go.transform);
+        SpeechBubble bubble = GameHost.Scenes.Child<SpeechBubble>("Speech Bubble", go.transform);
         bubble.gameObject.AddComponent<TweenScale>();
         bubble.gameObject.AddComponent<TweenPosition>();
-        Child<UILabel>("Text", bubble.transform);
-        bubble.spriteContainer = Child<UIWidget>("Sprites", bubble.transform);
+        GameHost.Scenes.Child<UILabel>("Text", bubble.transform);
+        bubble.spriteContainer = GameHost.Scenes.Child<UIWidget>("Sprites", bubble.transform);
         go.transform.position = new Vector3(x, 0, 0);
         go.SetActive(true);
         return player;
@@ -83,41 +76,41 @@ public static class DrawingScene
         GameObject root = new GameObject("UI Root");
         root.SetActive(false);
         Transform ui = root.transform;
-        Child<Camera>("UI Camera", ui).gameObject.AddComponent<AudioListener>();
-        GameScreen screen = Child<GameScreen>("GameScreen", ui);
+        GameHost.Scenes.Child<Camera>("UI Camera", ui).gameObject.AddComponent<AudioListener>();
+        GameScreen screen = GameHost.Scenes.Child<GameScreen>("GameScreen", ui);
         screen.menuBackground = new GameObject("Menu Background");
         screen.menuBackground.transform.parent = ui;
 
-        UIDrawBar drawBar = Child<UIDrawBar>("Draw Bar", screen.transform);
+        UIDrawBar drawBar = GameHost.Scenes.Child<UIDrawBar>("Draw Bar", screen.transform);
         Tween(drawBar.gameObject);
-        Child<UILabel>("Label", drawBar.transform);
-        Child<UIButton>("Back", drawBar.transform);
-        UIDrawControls controls = Child<UIDrawControls>("Draw Controls", screen.transform);
+        GameHost.Scenes.Child<UILabel>("Label", drawBar.transform);
+        GameHost.Scenes.Child<UIButton>("Back", drawBar.transform);
+        UIDrawControls controls = GameHost.Scenes.Child<UIDrawControls>("Draw Controls", screen.transform);
         Tween(controls.gameObject);
 
-        UIInventoryBar inventory = Child<UIInventoryBar>("Inventory Bar", screen.transform);
-        inventory.pickAxeButton = Child<UIButton>("Pickaxe", inventory.transform);
-        inventory.swordButton = Child<UIButton>("Sword", inventory.transform);
-        inventory.keyButton = Child<UIButton>("Key", inventory.transform);
-        inventory.pickAxeSelected = Child<UISprite>("Pickaxe Selected", inventory.transform);
-        inventory.swordSelected = Child<UISprite>("Sword Selected", inventory.transform);
-        inventory.keySelected = Child<UISprite>("Key Selected", inventory.transform);
+        UIInventoryBar inventory = GameHost.Scenes.Child<UIInventoryBar>("Inventory Bar", screen.transform);
+        inventory.pickAxeButton = GameHost.Scenes.Child<UIButton>("Pickaxe", inventory.transform);
+        inventory.swordButton = GameHost.Scenes.Child<UIButton>("Sword", inventory.transform);
+        inventory.keyButton = GameHost.Scenes.Child<UIButton>("Key", inventory.transform);
+        inventory.pickAxeSelected = GameHost.Scenes.Child<UISprite>("Pickaxe Selected", inventory.transform);
+        inventory.swordSelected = GameHost.Scenes.Child<UISprite>("Sword Selected", inventory.transform);
+        inventory.keySelected = GameHost.Scenes.Child<UISprite>("Key Selected", inventory.transform);
 
-        UICanvasDraw canvasDraw = Child<UICanvasDraw>("Canvas Draw", ui);
+        UICanvasDraw canvasDraw = GameHost.Scenes.Child<UICanvasDraw>("Canvas Draw", ui);
         EventDelegate.Add(Tween(canvasDraw.gameObject).onFinished, canvasDraw.TweenFinished);
-        canvasDraw.headerDraw = Child<UILabel>("Draw", ui);
-        canvasDraw.headerA = Child<UILabel>("A", ui);
-        canvasDraw.headerDrawing = Child<UILabel>("Drawing", ui);
-        canvasDraw.keySprite = Child<UISprite>("Key", ui);
-        canvasDraw.pickaxeSprite = Child<UISprite>("Pickaxe", ui);
-        canvasDraw.swordSprite = Child<UISprite>("Sword", ui);
-        canvasDraw.keyGuideSprite = Child<UISprite>("Key Guide", ui);
-        canvasDraw.pickaxeGuideSprite = Child<UISprite>("Pickaxe Guide", ui);
-        canvasDraw.swordGuideSprite = Child<UISprite>("Sword Guide", ui);
-        canvasDraw.backButton = Child<UIButton>("Back", ui).gameObject;
-        canvasDraw.guideButton = Child<UIButton>("Guide", ui).gameObject;
+        canvasDraw.headerDraw = GameHost.Scenes.Child<UILabel>("Draw", ui);
+        canvasDraw.headerA = GameHost.Scenes.Child<UILabel>("A", ui);
+        canvasDraw.headerDrawing = GameHost.Scenes.Child<UILabel>("Drawing", ui);
+        canvasDraw.keySprite = GameHost.Scenes.Child<UISprite>("Key", ui);
+        canvasDraw.pickaxeSprite = GameHost.Scenes.Child<UISprite>("Pickaxe", ui);
+        canvasDraw.swordSprite = GameHost.Scenes.Child<UISprite>("Sword", ui);
+        canvasDraw.keyGuideSprite = GameHost.Scenes.Child<UISprite>("Key Guide", ui);
+        canvasDraw.pickaxeGuideSprite = GameHost.Scenes.Child<UISprite>("Pickaxe Guide", ui);
+        canvasDraw.swordGuideSprite = GameHost.Scenes.Child<UISprite>("Sword Guide", ui);
+        canvasDraw.backButton = GameHost.Scenes.Child<UIButton>("Back", ui).gameObject;
+        canvasDraw.guideButton = GameHost.Scenes.Child<UIButton>("Guide", ui).gameObject;
 
-        ColorPicker picker = Child<ColorPicker>("Color Picker", canvasDraw.transform);
+        ColorPicker picker = GameHost.Scenes.Child<ColorPicker>("Color Picker", canvasDraw.transform);
         picker.gameObject.tag = "ColorPicker";
         picker.gameObject.AddComponent<UIWrapContent>();
         picker.gameObject.AddComponent<UICenterOnChild>();
@@ -132,39 +125,39 @@ public static class DrawingScene
         color.buddySprite.transform.parent = colorButton.transform;
         picker.colorButtonPrefab = colorButton;
 
-        ThicknessButtonPanel thicknesses = Child<ThicknessButtonPanel>("Thickness", canvasDraw.transform);
+        ThicknessButtonPanel thicknesses = GameHost.Scenes.Child<ThicknessButtonPanel>("Thickness", canvasDraw.transform);
         foreach (float thickness in new[] { 0.2f, 0.5f, 1f })
         {
-            ThicknessButton button = Child<ThicknessButton>("Thickness " + thickness, thicknesses.transform);
+            ThicknessButton button = GameHost.Scenes.Child<ThicknessButton>("Thickness " + thickness, thicknesses.transform);
             button.thickness = thickness;
-            button.icon = Child<UISprite>("Icon", button.transform);
-            button.selected = Child<UISprite>("Selected", button.transform);
+            button.icon = GameHost.Scenes.Child<UISprite>("Icon", button.transform);
+            button.selected = GameHost.Scenes.Child<UISprite>("Selected", button.transform);
             button.selected.gameObject.SetActive(false);
         }
 
-        UISketchbook sketchbook = Child<UISketchbook>("Sketchbook", ui);
+        UISketchbook sketchbook = GameHost.Scenes.Child<UISketchbook>("Sketchbook", ui);
         EventDelegate.Add(Tween(sketchbook.gameObject).onFinished, sketchbook.TweenFinished);
         sketchbook.friendTab = Tab("Friend", sketchbook.transform);
         sketchbook.keyTab = Tab("Key", sketchbook.transform);
         sketchbook.pickaxeTab = Tab("Pickaxe", sketchbook.transform);
         sketchbook.stickmanTab = Tab("Stickman", sketchbook.transform);
         sketchbook.swordTab = Tab("Sword", sketchbook.transform);
-        sketchbook.previousButton = Child<UIButton>("Previous", sketchbook.transform);
-        sketchbook.nextButton = Child<UIButton>("Next", sketchbook.transform);
-        sketchbook.doneButton = Child<UIButton>("Done", sketchbook.transform);
+        sketchbook.previousButton = GameHost.Scenes.Child<UIButton>("Previous", sketchbook.transform);
+        sketchbook.nextButton = GameHost.Scenes.Child<UIButton>("Next", sketchbook.transform);
+        sketchbook.doneButton = GameHost.Scenes.Child<UIButton>("Done", sketchbook.transform);
         sketchbook.shareBounce = sketchbook.doneButton.gameObject.AddComponent<TweenScale>();
         sketchbook.toolButtons = new UIButton[0];
 
-        UINameDropDown names = Child<UINameDropDown>("Name Drop Down", ui);
+        UINameDropDown names = GameHost.Scenes.Child<UINameDropDown>("Name Drop Down", ui);
         EventDelegate.Add(Tween(names.gameObject).onFinished, names.TweenFinished);
-        names.background = Child<UISprite>("Background", ui);
-        names.nameYourDrawingText = Child<UILabel>("Name Your Drawing", names.transform);
-        names.backButton = Child<UIButton>("Back", names.transform).gameObject;
-        Child<UIInput>("Name", names.transform).gameObject.AddComponent<UINameField>();
+        names.background = GameHost.Scenes.Child<UISprite>("Background", ui);
+        names.nameYourDrawingText = GameHost.Scenes.Child<UILabel>("Name Your Drawing", names.transform);
+        names.backButton = GameHost.Scenes.Child<UIButton>("Back", names.transform).gameObject;
+        GameHost.Scenes.Child<UIInput>("Name", names.transform).gameObject.AddComponent<UINameField>();
 
-        DrawingManager manager = Child<DrawingManager>("DrawingManager", ui);
+        DrawingManager manager = GameHost.Scenes.Child<DrawingManager>("DrawingManager", ui);
         manager.intro = intro;
-        manager.drawingNoise = Child<AudioSource>("Drawing Noise", manager.transform);
+        manager.drawingNoise = GameHost.Scenes.Child<AudioSource>("Drawing Noise", manager.transform);
         manager.lineEndSound = Resources.Load<AudioClip>("Sounds/LineEnd");
         if (addToUI != null)
         {

@@ -48,7 +48,7 @@ public class DungeonBossTests
         boss.currentAction = CreatureAction.Hiding;
         boss.destroyOnDeath = false;
         boss.sightTrigger.gameObject.SetActive(false);
-        StoryScene.Child<Billboard>("Billboard", boss.transform);
+        GameHost.Scenes.Child<Billboard>("Billboard", boss.transform);
         boss.fistSlamPoint = boss.inkBoltPoint = new GameObject("Fist").transform;
         boss.fistSlamPoint.position = new Vector3(34, 0, 0);
         boss.fistSlamPoint.parent = boss.transform;
@@ -161,7 +161,7 @@ public class DungeonBossTests
         dragon.damageTrigger = CreatureScene.Box<PlayerTriggerPersistent>("Damage", dragon.transform, 4f);
         dragon.attackTrigger.gameObject.SetActive(false);
         dragon.damageTrigger.gameObject.SetActive(false);
-        StoryScene.Child<Billboard>("Billboard", dragon.transform).enabled = false;
+        GameHost.Scenes.Child<Billboard>("Billboard", dragon.transform).enabled = false;
         Room.Box("Bounds", new Vector3(40, 0, 0), Vector3.one, false, dragon.transform).gameObject.AddComponent<InteractableBounds>();
         dragon.gameObject.SetActive(true);
         Runner.Frame();
@@ -214,18 +214,18 @@ public class DungeonBossTests
         DLCFinalBoss boss = Room.Part<DLCFinalBoss>("DLCFinalBoss", 0, 20);
         boss.supportedToolTypes.Add(ToolType.Sword);
         boss.renderersParent = boss.transform.Find("Sprite").gameObject;
-        StoryScene.Child<IceableBounds>("Iceable", boss.transform);
-        boss.gibbering = StoryScene.Child<AudioSource>("Gibbering", boss.transform);
-        boss.shadow = StoryScene.Child<SpriteRenderer>("Shadow", boss.transform);
-        boss.deathParticles = StoryScene.Child<ParticleSystem>("Death", boss.transform);
+        GameHost.Scenes.Child<IceableBounds>("Iceable", boss.transform);
+        boss.gibbering = GameHost.Scenes.Child<AudioSource>("Gibbering", boss.transform);
+        boss.shadow = GameHost.Scenes.Child<SpriteRenderer>("Shadow", boss.transform);
+        boss.deathParticles = GameHost.Scenes.Child<ParticleSystem>("Death", boss.transform);
         boss.deathParticles.gameObject.SetActive(false);
         boss.suckerTrigger = CreatureScene.Box<PlayerTriggerPersistent>("Sucker", boss.transform, 4f);
-        boss.damageTrigger = StoryScene.Child<DamagePlayerTrigger>("Damage", boss.transform);
+        boss.damageTrigger = GameHost.Scenes.Child<DamagePlayerTrigger>("Damage", boss.transform);
         boss.stickmanClonePrefab = CreatureScene.Prefab("EvilStickmanClone", prefab =>
         {
             prefab.AddComponent<Rigidbody>();
             prefab.AddComponent<CapsuleCollider>();
-            prefab.AddComponent<EvilStickmanClone>().damagePlayerTrigger = StoryScene.Child<CapsuleCollider>("Damage", prefab.transform);
+            prefab.AddComponent<EvilStickmanClone>().damagePlayerTrigger = GameHost.Scenes.Child<CapsuleCollider>("Damage", prefab.transform);
             StoryScene.SpeechBubble(prefab.transform);
         }).GetComponent<EvilStickmanClone>();
         boss.gameObject.SetActive(true);

@@ -65,8 +65,8 @@ public class DungeonPuzzleTests
         floor.particles = Room.Inactive("Dust", Vector3.zero, null);
         floor.gameObject.SetActive(true);
         FlameJet jet = Room.Part<FlameJet>("FlameJet", 40, 0);
-        jet.fire = StoryScene.Child<ParticleSystem>("Fire", jet.transform);
-        jet.smoke = StoryScene.Child<ParticleSystem>("Smoke", jet.transform);
+        jet.fire = GameHost.Scenes.Child<ParticleSystem>("Fire", jet.transform);
+        jet.smoke = GameHost.Scenes.Child<ParticleSystem>("Smoke", jet.transform);
         jet.damageCollider = Room.Box("Flames", new Vector3(40, 0, 0), new Vector3(4, 4, 4), true, jet.transform)
             .gameObject.AddComponent<DamageCreatureTrigger>();
         jet.damageCollider.damage = 1f;
@@ -102,7 +102,7 @@ public class DungeonPuzzleTests
         controller.spawners = new SpawnFromInk[2];
         for (int i = 0; i < 2; i++)
         {
-            controller.spawners[i] = StoryScene.Child<SpawnFromInk>("Spawner", gauntlet.transform);
+            controller.spawners[i] = GameHost.Scenes.Child<SpawnFromInk>("Spawner", gauntlet.transform);
             controller.spawners[i].enemy = rats[i];
             controller.spawners[i].ink = new GameObject("Ink").transform;
         }
@@ -160,7 +160,7 @@ public class DungeonPuzzleTests
         lockbox.gameObject.AddComponent<BoxCollider>();
         lockbox.supportedToolTypes.AddRange(new[] { ToolType.Key, ToolType.Sword });
         lockbox.interactableColor = EpicColor.Orange;
-        lockbox.boxColor = StoryScene.Child<MeshRenderer>("Box", lockbox.transform);
+        lockbox.boxColor = GameHost.Scenes.Child<MeshRenderer>("Box", lockbox.transform);
         lockbox.boxColor.sharedMaterial = new Material(Shader.Find("Standard"));
         lockbox.chain = Object.Instantiate(lockbox.boxColor.gameObject);
         lockbox.cage = Room.Part<LockboxCage>("Cage", -20, 0);
@@ -186,9 +186,9 @@ public class DungeonPuzzleTests
         MimicDoor door = Room.Part<MimicDoor>("MimicDoor", 0, 0);
         Room.Box("Bounds", Vector3.zero, Vector3.one, false, door.transform).gameObject.AddComponent<InteractableBounds>();
         door.supportedToolTypes.Add(ToolType.None);
-        door.mimicTendrils = StoryScene.Child<Animator>("Tendrils", door.transform);
+        door.mimicTendrils = GameHost.Scenes.Child<Animator>("Tendrils", door.transform);
         door.tendrilTrigger = CreatureScene.Box<PlayerTrigger>("TendrilTrigger", door.transform, 6f);
-        door.tendrilDamage = StoryScene.Child<DamagePlayerTrigger>("TendrilDamage", door.transform);
+        door.tendrilDamage = GameHost.Scenes.Child<DamagePlayerTrigger>("TendrilDamage", door.transform);
         door.gameObject.SetActive(true);
         Runner.Frame();
         door.Interact();
@@ -200,7 +200,7 @@ public class DungeonPuzzleTests
 
         // A heart fountain breaks under the pickaxe, saves its puzzle, and its heart crystal rises.
         HeartFountain fountain = Room.Part<HeartFountain>("HeartFountain", 0, -30);
-        StoryScene.Child<DestroyIfCompleted>("Puzzle", fountain.transform).key = "Room5HeartFountain";
+        GameHost.Scenes.Child<DestroyIfCompleted>("Puzzle", fountain.transform).key = "Room5HeartFountain";
         fountain.supportedToolTypes.Add(ToolType.Pickaxe);
         fountain.heartCrystal = Room.Inactive("HeartCrystal", Vector3.zero, fountain.transform);
         fountain.gameObject.SetActive(true);
@@ -238,7 +238,7 @@ public class DungeonPuzzleTests
         snake.realSnake.transform.parent = snake.transform;
         snake.dummySnake = Room.Inactive("Dummy", Vector3.zero, null);
         snake.leadSegment = snake.neckAnchor = snake.realSnake.transform;
-        snake.head = StoryScene.Child<Animator>("Head", snake.leadSegment);
+        snake.head = GameHost.Scenes.Child<Animator>("Head", snake.leadSegment);
         snake.mouthPoint = snake.head.transform;
         snake.physicsObjects = new Transform[0];
         snake.gameObject.SetActive(true);
@@ -280,7 +280,7 @@ public static class Room
     public static void Letterbox(Transform screen)
     {
         GameObject letterbox = Inactive("Letterbox", Vector3.zero, screen);
-        letterbox.AddComponent<Letterbox>().black = StoryScene.Child<UIWidget>("Black", letterbox.transform);
+        letterbox.AddComponent<Letterbox>().black = GameHost.Scenes.Child<UIWidget>("Black", letterbox.transform);
         letterbox.SetActive(true);
     }
 
@@ -289,7 +289,7 @@ public static class Room
     {
         GameObject go = Inactive(name, new Vector3(x, 0, z), null);
         go.AddComponent<AudioSource>();
-        StoryScene.Child<Animator>("Sprite", go.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", go.transform);
         return go.AddComponent<T>();
     }
 

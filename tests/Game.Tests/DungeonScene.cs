@@ -35,11 +35,11 @@ public static class DungeonScene
         GameObject go = new GameObject("DLCLoadingScreen");
         go.SetActive(false);
         loading = go.AddComponent<DLCLoadingScreen>();
-        loading.slider = StoryScene.Child<UISlider>("Slider", go.transform);
-        loading.bigLabel = StoryScene.Child<UILabel>("Big Label", go.transform);
-        loading.label = StoryScene.Child<UILabel>("Label", go.transform);
-        loading.retryButton = HudScene.Button("Retry", go.transform, loading.TryLoad).gameObject.AddComponent<TweenScale>();
-        loading.backButton = HudScene.Button("Back", go.transform, loading.Back).gameObject.AddComponent<TweenScale>();
+        loading.slider = GameHost.Scenes.Child<UISlider>("Slider", go.transform);
+        loading.bigLabel = GameHost.Scenes.Child<UILabel>("Big Label", go.transform);
+        loading.label = GameHost.Scenes.Child<UILabel>("Label", go.transform);
+        loading.retryButton = GameHost.Scenes.Button("Retry", go.transform, loading.TryLoad).gameObject.AddComponent<TweenScale>();
+        loading.backButton = GameHost.Scenes.Button("Back", go.transform, loading.Back).gameObject.AddComponent<TweenScale>();
         go.SetActive(true);
     }
 
@@ -47,7 +47,7 @@ public static class DungeonScene
     {
         GameObject core = new GameObject("DungeonCore");
         core.AddComponent<CoreLoader>();
-        StoryScene.Child<Image>("TransitionBlack", core.transform).gameObject.AddComponent<TransitionBlack>();
+        GameHost.Scenes.Child<Image>("TransitionBlack", core.transform).gameObject.AddComponent<TransitionBlack>();
         GameObject music = new GameObject("Music");
         music.SetActive(false);
         MusicController player = music.AddComponent<MusicController>();
@@ -84,20 +84,20 @@ public static class DungeonScene
         trigger.ID = id;
         trigger.room = room;
         trigger.targetID = targetID;
-        trigger.walkTo = StoryScene.Child<Transform>("WalkTo", go.transform);
+        trigger.walkTo = GameHost.Scenes.Child<Transform>("WalkTo", go.transform);
         trigger.walkTo.localPosition = new Vector3(0, 0, -4);
-        Door door = StoryScene.Child<Door>("Door", go.transform);
+        Door door = GameHost.Scenes.Child<Door>("Door", go.transform);
         door.gameObject.AddComponent<Animator>().gameObject.AddComponent<AudioSource>();
-        StoryScene.Child<InteractableBounds>("ClickBounds", door.transform).gameObject.AddComponent<BoxCollider>();
+        GameHost.Scenes.Child<InteractableBounds>("ClickBounds", door.transform).gameObject.AddComponent<BoxCollider>();
         door.supportedToolTypes = new List<ToolType> { key == EpicColor.None ? ToolType.None : ToolType.Key };
         door.interactableColor = key;
         if (key != EpicColor.None)
         {
-            door.lockBox = StoryScene.Child<Transform>("Lock Box", door.transform).gameObject;
-            MeshRenderer keyLock = StoryScene.Child<MeshRenderer>("Lock", door.lockBox.transform);
+            door.lockBox = GameHost.Scenes.Child<Transform>("Lock Box", door.transform).gameObject;
+            MeshRenderer keyLock = GameHost.Scenes.Child<MeshRenderer>("Lock", door.lockBox.transform);
             keyLock.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
             door.keyLocks.Add(keyLock);
-            door.lockSmoke = StoryScene.Child<ParticleSystem>("Lock Smoke", door.transform).gameObject;
+            door.lockSmoke = GameHost.Scenes.Child<ParticleSystem>("Lock Smoke", door.transform).gameObject;
             door.lockSmoke.SetActive(false);
         }
         go.SetActive(true);

@@ -40,7 +40,7 @@ public class DungeonTests
 
     static T Part<T>(string name, GameObject parent, bool active = true) where T : Component
     {
-        T part = StoryScene.Child<T>(name, parent.transform);
+        T part = GameHost.Scenes.Child<T>(name, parent.transform);
         part.gameObject.SetActive(active);
         return part;
     }

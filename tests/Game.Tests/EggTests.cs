@@ -20,7 +20,7 @@ public class EggTests
         player.SetStickmanDrawing(drawing);
         GameObject ui = WireEggScene.Inactive("Letterbox", 0, 0);
         Letterbox letterbox = ui.AddComponent<Letterbox>();
-        letterbox.black = DrawingScene.Child<UIWidget>("Black", ui.transform);
+        letterbox.black = GameHost.Scenes.Child<UIWidget>("Black", ui.transform);
         ui.SetActive(true);
         Runner.Frame();
         manager.EggShakeSound = Resources.Load<AudioClip>("Sounds/EggShake");
@@ -38,10 +38,10 @@ public class EggTests
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(4, 3, 6);
-        DrawingScene.Child<Animator>("Model", go.transform);
+        GameHost.Scenes.Child<Animator>("Model", go.transform);
         Nest nest = go.AddComponent<Nest>();
         nest.hatchType = type;
-        nest.feather = DrawingScene.Child<Feather>("Feather", go.transform);
+        nest.feather = GameHost.Scenes.Child<Feather>("Feather", go.transform);
         nest.feather.transform.position = new Vector3(x + 8, 0, 0);
         BoxCollider featherBox = nest.feather.gameObject.AddComponent<BoxCollider>();
         featherBox.isTrigger = true;
@@ -98,7 +98,7 @@ public class EggTests
         BoxCollider holeBox = hole.AddComponent<BoxCollider>();
         holeBox.isTrigger = true;
         holeBox.size = new Vector3(4, 3, 6);
-        DrawingScene.Child<Animator>("Snake", hole.transform);
+        GameHost.Scenes.Child<Animator>("Snake", hole.transform);
         SnakeHole snake = hole.AddComponent<SnakeHole>();
         snake.mouth = hole.transform;
         snake.tintedRenderers = new Renderer[0];

@@ -141,8 +141,8 @@ public class EnemyTests
         CreatureScene.Build();
         CreatureScene.Effects();
         EnemyBat bat = CreatureScene.Enemy<EnemyBat>(12f);
-        StoryScene.Child<Billboard>("Billboard", bat.transform);
-        StoryScene.Child<IceableCreatureBounds>("Iceable", bat.transform);
+        GameHost.Scenes.Child<Billboard>("Billboard", bat.transform);
+        GameHost.Scenes.Child<IceableCreatureBounds>("Iceable", bat.transform);
         bat.damageOnTime = 0.2f;
         Runner.Frame();
         Assert.True(bat.animator.GetCurrentAnimatorStateInfo(0).IsName("InkEnemy_Bat_Hanging"));
@@ -242,7 +242,7 @@ public class EnemyTests
         CreatureScene.Build();
         Cockroach cockroach = CreatureScene.Creature<Cockroach>(6f, 30f);
         GameObject go = cockroach.gameObject;
-        StoryScene.Child<ParticleSystem>("InkHurt", go.transform);
+        GameHost.Scenes.Child<ParticleSystem>("InkHurt", go.transform);
         CreatureMessageOnDeath message = go.AddComponent<CreatureMessageOnDeath>();
         message.key = "cockroach";
         message.message = "squashed";
@@ -272,7 +272,7 @@ public class EnemyTests
             GameObject go = new GameObject("Tumbleweed");
             go.AddComponent<SphereCollider>().isTrigger = true;
             go.AddComponent<Rigidbody>().isKinematic = true;
-            StoryScene.Child<Animator>("Sprite", go.transform);
+            GameHost.Scenes.Child<Animator>("Sprite", go.transform);
             weeds[i] = go.AddComponent<Tumbleweed>();
             go.transform.position = new Vector3(40 + 60 * i, 0, 0);
         }

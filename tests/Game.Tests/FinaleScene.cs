@@ -19,9 +19,9 @@ public static class FinaleScene
         friend.evilHandLeft = new GameObject("Evil Hand Left").transform;
         friend.evilHandRight = new GameObject("Evil Hand Right").transform;
         friend.evilBodyBack = new GameObject("Evil Back").transform;
-        friend.wings = StoryScene.Child<Animator>("Wings", go.transform).gameObject;
+        friend.wings = GameHost.Scenes.Child<Animator>("Wings", go.transform).gameObject;
         friend.wings.SetActive(false);
-        friend.possessionSound = StoryScene.Child<AudioSource>("Possession", go.transform);
+        friend.possessionSound = GameHost.Scenes.Child<AudioSource>("Possession", go.transform);
         friend.flyPoints = System.Array.ConvertAll(flyPoints, p =>
         {
             Transform point = new GameObject("Fly Point").transform;
@@ -38,7 +38,7 @@ public static class FinaleScene
     public static EnemyBossFrog[] Frogs(Vector3 at, Vector3 pole)
     {
         HudScene.Inactive<MusicController>("Music", null, m => { m.tracks = new AudioClip[(int)MusicQueue.End + 1]; m.additiveTracks = new MusicQueue[0]; });
-        HudScene.Inactive<Letterbox>("Letterbox", GameScreen.instance.transform, l => l.black = StoryScene.Child<UIWidget>("Black", l.transform));
+        HudScene.Inactive<Letterbox>("Letterbox", GameScreen.instance.transform, l => l.black = GameHost.Scenes.Child<UIWidget>("Black", l.transform));
         GameObject arena = new GameObject("Boss Frogs");
         arena.SetActive(false);
         BoxCollider box = arena.AddComponent<BoxCollider>();
@@ -48,11 +48,11 @@ public static class FinaleScene
         BossFrogController controller = arena.AddComponent<BossFrogController>();
         controller.currentAction = CreatureAction.Hiding;
         controller.easterEgg = new TextAsset("{\"type\":\"Stickman\",\"name\":\"Froggy\",\"lines\":[]}");
-        WeatherPole weatherPole = StoryScene.Child<WeatherPole>("Weather Pole", arena.transform);
+        WeatherPole weatherPole = GameHost.Scenes.Child<WeatherPole>("Weather Pole", arena.transform);
         weatherPole.transform.position = at + pole;
         weatherPole.lickTarget = weatherPole.transform;
         weatherPole.poleAnimator = weatherPole.gameObject.AddComponent<Animator>();
-        StoryScene.Child<IceableBounds>("Ice", weatherPole.transform);
+        GameHost.Scenes.Child<IceableBounds>("Ice", weatherPole.transform);
         weatherPole.pageFragments = new GameObject("Page").AddComponent<PageFragments>();
         weatherPole.pageFragments.gameObject.SetActive(false);
         foreach (float x in new[] { at.x - 12, at.x + 12 })
@@ -66,10 +66,10 @@ public static class FinaleScene
             frog.tongueAnchorPos = frog.transform;
             frog.weatherPole = weatherPole;
             frog.speed = 10f;
-            StoryScene.Child<SwordableCreature>("Swordable", frog.transform);
+            GameHost.Scenes.Child<SwordableCreature>("Swordable", frog.transform);
             frog.damageOnCollide = true;
             frog.damage = 0f;
-            StoryScene.Child<DamagePlayerTrigger>("Damage", frog.transform).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            GameHost.Scenes.Child<DamagePlayerTrigger>("Damage", frog.transform).gameObject.AddComponent<BoxCollider>().isTrigger = true;
             frog.gameObject.SetActive(true);
         }
         arena.SetActive(true);
@@ -78,7 +78,7 @@ public static class FinaleScene
 
     static Renderer Renderer(string name, Transform parent)
     {
-        MeshRenderer renderer = StoryScene.Child<MeshRenderer>(name, parent);
+        MeshRenderer renderer = GameHost.Scenes.Child<MeshRenderer>(name, parent);
         renderer.sharedMaterial = new Material(Shader.Find("Standard"));
         return renderer;
     }
@@ -99,7 +99,7 @@ public static class FinaleScene
         go.AddComponent<AudioSource>();
         GoblinKing king = go.AddComponent<GoblinKing>();
         Renderer("Body", go.transform).gameObject.AddComponent<FlashColor>();
-        GoblinKingArmController arms = StoryScene.Child<GoblinKingArmController>("Arms", go.transform);
+        GoblinKingArmController arms = GameHost.Scenes.Child<GoblinKingArmController>("Arms", go.transform);
         arms.anim = arms.gameObject.AddComponent<Animator>();
         arms.left = Arm("Left", arms.transform, -10);
         arms.right = Arm("Right", arms.transform, 10);
@@ -108,30 +108,30 @@ public static class FinaleScene
         king.horns = new Animator[6];
         king.hitSequences = new GoblinKingSequence[6];
         king.nests = new DragonNestRock[6];
-        DragonAttackAssigner assigner = StoryScene.Child<DragonAttackAssigner>("Dragon Attack Points", go.transform);
+        DragonAttackAssigner assigner = GameHost.Scenes.Child<DragonAttackAssigner>("Dragon Attack Points", go.transform);
         for (int i = 0; i < 6; i++)
         {
-            king.horns[i] = StoryScene.Child<Animator>("Horn " + i, go.transform);
+            king.horns[i] = GameHost.Scenes.Child<Animator>("Horn " + i, go.transform);
             king.hitSequences[i] = new GoblinKingSequence { positions = new[] { new Vector3(-5, 0, 0), new Vector3(5, 0, 0) } };
             Vector3 side = new Vector3(i % 2 == 0 ? -15 - i : 15 + i, 0, 0);
             GameObject rock = new GameObject("Nest Rock " + i);
             rock.transform.position = at + side;
             rock.AddComponent<AudioSource>();
             rock.AddComponent<Nest>();
-            StoryScene.Child<Animator>("Rock", rock.transform);
+            GameHost.Scenes.Child<Animator>("Rock", rock.transform);
             king.nests[i] = rock.AddComponent<DragonNestRock>();
             king.nests[i].boxCollider = rock.AddComponent<BoxCollider>();
             Transform point = new GameObject("DragonAttack" + (i + 1)).transform;
             point.position = go.transform.position + side / 2 + new Vector3(0, 8, -2);
             assigner.transforms.Add(point);
         }
-        Cutscene dragons = StoryScene.Child<Cutscene>("Dragons", cutscenes);
+        Cutscene dragons = GameHost.Scenes.Child<Cutscene>("Dragons", cutscenes);
         dragons.instructions = new List<CutsceneInstruction> { StoryScene.Publish("test", "dragons") };
-        StoryScene.Child<DragonPuzzleController>("Dragon Puzzle", go.transform).dragonsCutscene = dragons;
-        Level7TownsPeopleController town = StoryScene.Child<Level7TownsPeopleController>("Town", go.transform);
+        GameHost.Scenes.Child<DragonPuzzleController>("Dragon Puzzle", go.transform).dragonsCutscene = dragons;
+        Level7TownsPeopleController town = GameHost.Scenes.Child<Level7TownsPeopleController>("Town", go.transform);
         town.goblinks = new List<EnemyGoblink>();
         town.npcs = new NPC[0];
-        town.safeCutscene = StoryScene.Child<Cutscene>("Safe", cutscenes);
+        town.safeCutscene = GameHost.Scenes.Child<Cutscene>("Safe", cutscenes);
         town.safeCutscene.instructions = new List<CutsceneInstruction> { StoryScene.Publish("test", "safe") };
         go.SetActive(true);
         return king;
@@ -139,7 +139,7 @@ public static class FinaleScene
 
     static GoblinKingArm Arm(string name, Transform parent, float x)
     {
-        GoblinKingArm arm = StoryScene.Child<GoblinKingArm>(name, parent);
+        GoblinKingArm arm = GameHost.Scenes.Child<GoblinKingArm>(name, parent);
         arm.gameObject.AddComponent<AudioSource>();
         arm.hand = new GameObject(name + " Hand");
         arm.hand.transform.position = parent.position + new Vector3(x, 10, 0);
@@ -157,7 +157,7 @@ public static class FinaleScene
         go.transform.position = nest.transform.position;
         go.SetActive(false);
         go.AddComponent<AudioSource>();
-        StoryScene.Child<Animator>("Sprite", go.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", go.transform);
         Dragon dragon = go.AddComponent<Dragon>();
         go.SetActive(true);
         return dragon;

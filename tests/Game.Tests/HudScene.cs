@@ -23,12 +23,12 @@ public static class HudScene
         manager.leafParticles = new GameObject("Leaf Particles");
 
         Transform root = screen.transform.parent;
-        UIPauseMenu pause = DrawingScene.Child<UIPauseMenu>("Pause Menu", root);
+        UIPauseMenu pause = GameHost.Scenes.Child<UIPauseMenu>("Pause Menu", root);
         pause.settingsMenu = settings = SettingsMenu(root);
-        Button("Resume", pause.transform, pause.Resume);
-        Button("Settings", pause.transform, pause.Settings);
-        Button("Title Screen", pause.transform, pause.TitleScreen);
-        Button("Level Select", pause.transform, pause.LevelSelect);
+        GameHost.Scenes.Button("Resume", pause.transform, pause.Resume);
+        GameHost.Scenes.Button("Settings", pause.transform, pause.Settings);
+        GameHost.Scenes.Button("Title Screen", pause.transform, pause.TitleScreen);
+        GameHost.Scenes.Button("Level Select", pause.transform, pause.LevelSelect);
         DeathMenu(root, drawnBelowFree);
         ReceiveDrawingScreen(root);
         foreach (CollectibleType type in new[] { CollectibleType.Pencil, CollectibleType.HeartPiece, CollectibleType.PuzzlePiece, CollectibleType.ColorBuddy })
@@ -37,14 +37,14 @@ public static class HudScene
         }
         UIChapterCompleteDropDown chapter = Inactive<UIChapterCompleteDropDown>("Chapter Complete", root, c =>
         {
-            c.puzzleSprite = DrawingScene.Child<UISprite>("Puzzle", c.transform);
-            c.puzzleLabel = DrawingScene.Child<UILabel>("Puzzle Count", c.transform);
-            c.colorBuddySprite = DrawingScene.Child<UISprite>("Buddy", c.transform);
-            c.colorBuddyLabel = DrawingScene.Child<UILabel>("Buddy Count", c.transform);
-            c.heartSprite = DrawingScene.Child<UISprite>("Heart", c.transform);
-            c.heartLabel = DrawingScene.Child<UILabel>("Heart Count", c.transform);
+            c.puzzleSprite = GameHost.Scenes.Child<UISprite>("Puzzle", c.transform);
+            c.puzzleLabel = GameHost.Scenes.Child<UILabel>("Puzzle Count", c.transform);
+            c.colorBuddySprite = GameHost.Scenes.Child<UISprite>("Buddy", c.transform);
+            c.colorBuddyLabel = GameHost.Scenes.Child<UILabel>("Buddy Count", c.transform);
+            c.heartSprite = GameHost.Scenes.Child<UISprite>("Heart", c.transform);
+            c.heartLabel = GameHost.Scenes.Child<UILabel>("Heart Count", c.transform);
         });
-        Button("Continue", chapter.transform, chapter.Continue);
+        GameHost.Scenes.Button("Continue", chapter.transform, chapter.Continue);
         return screen;
     }
 
@@ -52,19 +52,19 @@ public static class HudScene
     static void GameScreenParts(GameScreen gameScreen)
     {
         Transform t = gameScreen.transform;
-        UIPencilBar pencils = DrawingScene.Child<UIPencilBar>("Pencil Bar", t);
-        pencils.leafButton = Button("Leaf", pencils.transform, null);
-        pencils.wireButton = Button("Wire", pencils.transform, null);
-        UIHeartBar hearts = DrawingScene.Child<UIHeartBar>("Heart Bar", t);
-        hearts.heart = DrawingScene.Child<UISprite>("Heart", hearts.transform);
-        hearts.heartContainer = DrawingScene.Child<UISprite>("Heart Container", hearts.transform);
+        UIPencilBar pencils = GameHost.Scenes.Child<UIPencilBar>("Pencil Bar", t);
+        pencils.leafButton = GameHost.Scenes.Button("Leaf", pencils.transform, null);
+        pencils.wireButton = GameHost.Scenes.Button("Wire", pencils.transform, null);
+        UIHeartBar hearts = GameHost.Scenes.Child<UIHeartBar>("Heart Bar", t);
+        hearts.heart = GameHost.Scenes.Child<UISprite>("Heart", hearts.transform);
+        hearts.heartContainer = GameHost.Scenes.Child<UISprite>("Heart Container", hearts.transform);
         screen = gameScreen;
-        screen.pauseButton = Button("Pause", t, screen.ShowPauseMenu).gameObject.AddComponent<TweenPosition>();
-        screen.sketchbookButton = Button("Sketchbook", t, () => screen.ShowSketchbook());
-        screen.skipCutsceneButton = Button("Skip", t, screen.SkipCutscene).GetComponent<UIWidget>();
-        DrawingScene.Child<UILabel>("Label", screen.skipCutsceneButton.transform);
-        Button("Hint", t, screen.Hint);
-        screen.spinner = DrawingScene.Child<UIWidget>("Spinner", t).gameObject;
+        screen.pauseButton = GameHost.Scenes.Button("Pause", t, screen.ShowPauseMenu).gameObject.AddComponent<TweenPosition>();
+        screen.sketchbookButton = GameHost.Scenes.Button("Sketchbook", t, () => screen.ShowSketchbook());
+        screen.skipCutsceneButton = GameHost.Scenes.Button("Skip", t, screen.SkipCutscene).GetComponent<UIWidget>();
+        GameHost.Scenes.Child<UILabel>("Label", screen.skipCutsceneButton.transform);
+        GameHost.Scenes.Button("Hint", t, screen.Hint);
+        screen.spinner = GameHost.Scenes.Child<UIWidget>("Spinner", t).gameObject;
     }
 
     // The player as DrawingScene.Stickman makes it, with the ink particles its prefab holds.
@@ -76,13 +76,13 @@ public static class HudScene
         go.AddComponent<Rigidbody>();
         go.AddComponent<CapsuleCollider>();
         Player player = go.AddComponent<Player>();
-        DrawingScene.Child<ParticleSystem>("Ink Particles", go.transform);
-        SpeechBubble bubble = DrawingScene.Child<SpeechBubble>("Speech Bubble", go.transform);
+        GameHost.Scenes.Child<ParticleSystem>("Ink Particles", go.transform);
+        SpeechBubble bubble = GameHost.Scenes.Child<SpeechBubble>("Speech Bubble", go.transform);
         bubble.speechAnimations = new System.Collections.Generic.List<SpeechBubbleAnimation>();
         bubble.gameObject.AddComponent<TweenScale>();
         bubble.gameObject.AddComponent<TweenPosition>();
-        DrawingScene.Child<UILabel>("Text", bubble.transform);
-        bubble.spriteContainer = DrawingScene.Child<UIWidget>("Sprites", bubble.transform);
+        GameHost.Scenes.Child<UILabel>("Text", bubble.transform);
+        bubble.spriteContainer = GameHost.Scenes.Child<UIWidget>("Sprites", bubble.transform);
         go.SetActive(true);
         return player;
     }
@@ -93,14 +93,14 @@ public static class HudScene
         UISettingsMenu menu = Inactive<UISettingsMenu>("Settings Menu", root, m =>
         {
             EventDelegate.Add(m.GetComponent<TweenPosition>().onFinished, m.TweenFinished);
-            m.sfxSlider = DrawingScene.Child<UISlider>("Sound Slider", m.transform);
-            m.musicSlider = DrawingScene.Child<UISlider>("Music Slider", m.transform);
-            m.resolutionLabel = DrawingScene.Child<UILabel>("Resolution", m.transform);
-            m.fullScreenX = DrawingScene.Child<UIWidget>("Full Screen X", m.transform).gameObject;
-            m.graphicsLeft = Button("Graphics Left", m.transform, m.DecreaseGraphicsSetting).gameObject;
-            m.graphicsRight = Button("Graphics Right", m.transform, m.IncreaseGraphicsSetting).gameObject;
+            m.sfxSlider = GameHost.Scenes.Child<UISlider>("Sound Slider", m.transform);
+            m.musicSlider = GameHost.Scenes.Child<UISlider>("Music Slider", m.transform);
+            m.resolutionLabel = GameHost.Scenes.Child<UILabel>("Resolution", m.transform);
+            m.fullScreenX = GameHost.Scenes.Child<UIWidget>("Full Screen X", m.transform).gameObject;
+            m.graphicsLeft = GameHost.Scenes.Button("Graphics Left", m.transform, m.DecreaseGraphicsSetting).gameObject;
+            m.graphicsRight = GameHost.Scenes.Button("Graphics Right", m.transform, m.IncreaseGraphicsSetting).gameObject;
         });
-        Button("Back", menu.transform, () => menu.Hide());
+        GameHost.Scenes.Button("Back", menu.transform, () => menu.Hide());
         return menu;
     }
 
@@ -109,23 +109,23 @@ public static class HudScene
         UIDeathMenu menu = Inactive<UIDeathMenu>("Death Menu", root, m =>
         {
             m.drawnBelowFree = drawnBelowFree;
-            m.deathMessage = DrawingScene.Child<UILabel>("Message", m.transform);
-            m.salesPitch = drawnBelowFree ? DrawingScene.Child<UILabel>("Sales Pitch", m.transform) : null;
+            m.deathMessage = GameHost.Scenes.Child<UILabel>("Message", m.transform);
+            m.salesPitch = drawnBelowFree ? GameHost.Scenes.Child<UILabel>("Sales Pitch", m.transform) : null;
             EventDelegate.Add(m.GetComponent<TweenPosition>().onFinished, m.TweenFinished);
         });
-        Button("Continue", menu.transform, menu.Continue);
-        Button("Title Screen", menu.transform, menu.TitleScreen);
-        Button("Buy", menu.transform, menu.PurchaseDrawnBelow);
+        GameHost.Scenes.Button("Continue", menu.transform, menu.Continue);
+        GameHost.Scenes.Button("Title Screen", menu.transform, menu.TitleScreen);
+        GameHost.Scenes.Button("Buy", menu.transform, menu.PurchaseDrawnBelow);
     }
 
     static void ReceiveDrawingScreen(Transform root)
     {
         UIReceiveDrawingScreen screen = Inactive<UIReceiveDrawingScreen>("Receive Drawing", root, s =>
         {
-            s.preview = DrawingScene.Child<UIDrawing>("Preview", s.transform);
-            s.nameLabel = DrawingScene.Child<UILabel>("Name", s.transform);
+            s.preview = GameHost.Scenes.Child<UIDrawing>("Preview", s.transform);
+            s.nameLabel = GameHost.Scenes.Child<UILabel>("Name", s.transform);
         });
-        Button("Keep", screen.transform, screen.Keep);
+        GameHost.Scenes.Button("Keep", screen.transform, screen.Keep);
     }
 
     // A component on an object that wakes once its fields are set.
@@ -144,16 +144,6 @@ public static class HudScene
         return component;
     }
 
-    public static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
-    {
-        UIButton button = DrawingScene.Child<UISprite>(name, parent).gameObject.AddComponent<UIButton>();
-        button.gameObject.AddComponent<BoxCollider>();
-        if (onClick != null)
-        {
-            EventDelegate.Add(button.onClick, onClick);
-        }
-        return button;
-    }
 
     public static void Click(UIButton button)
     {

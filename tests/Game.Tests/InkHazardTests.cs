@@ -74,7 +74,7 @@ public class InkHazardTests
         TreeBehavior tree = treeObject.AddComponent<TreeBehavior>();
         tree.glowing = true;
         tree.glowDamage = 1f;
-        SphereCollider light = StoryScene.Child<SphereCollider>("Light", treeObject.transform);
+        SphereCollider light = GameHost.Scenes.Child<SphereCollider>("Light", treeObject.transform);
         light.isTrigger = true;
         light.radius = 6f;
         light.gameObject.tag = "DestroyInk";

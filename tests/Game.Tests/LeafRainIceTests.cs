@@ -64,10 +64,10 @@ public class LeafRainIceTests
         fall.SetActive(false);
         IceableWaterfall waterfall = fall.AddComponent<IceableWaterfall>();
         waterfall.iceable = Thing<IceableBounds>("Fall", new Vector3(-14f, 0f, 0f));
-        waterfall.waterFallRenderer = DrawingScene.Child<LineRenderer>("Water", fall.transform);
-        waterfall.iceFallRenderer = DrawingScene.Child<LineRenderer>("Ice", fall.transform);
-        waterfall.spring = DrawingScene.Child<Animator>("Spring", fall.transform);
-        waterfall.waterSound = DrawingScene.Child<AudioSource>("Sound", fall.transform);
+        waterfall.waterFallRenderer = GameHost.Scenes.Child<LineRenderer>("Water", fall.transform);
+        waterfall.iceFallRenderer = GameHost.Scenes.Child<LineRenderer>("Ice", fall.transform);
+        waterfall.spring = GameHost.Scenes.Child<Animator>("Spring", fall.transform);
+        waterfall.waterSound = GameHost.Scenes.Child<AudioSource>("Sound", fall.transform);
         waterfall.pond = new GameObject("Frozen Pond");
         waterfall.cutsceneTrigger = new GameObject("Cutscene Trigger");
         waterfall.pond.SetActive(false);
@@ -108,7 +108,7 @@ public class LeafRainIceTests
         trunk.AddComponent<AudioSource>();
         TreeBehavior tree = trunk.AddComponent<TreeBehavior>();
         tree.glowSound = Resources.Load<AudioClip>("Sounds/TreeGlow");
-        tree.glowComponent = DrawingScene.Child<TreeGlow>("Glow", body.transform);
+        tree.glowComponent = GameHost.Scenes.Child<TreeGlow>("Glow", body.transform);
         GameObject glow = tree.glowComponent.gameObject;
         glow.layer = IceDrawing.liquidMask;
         glow.transform.localPosition = new Vector3(0f, -0.5f, 0f);
@@ -209,12 +209,12 @@ public class LeafRainIceTests
         catcher.transform.SetParent(tree.transform, true);
 
         GameObject flower = Rainable("Flower", new Vector3(4f, 2f, 6f));
-        DrawingScene.Child<Animator>("Flower Animation", flower.transform);
+        GameHost.Scenes.Child<Animator>("Flower Animation", flower.transform);
         flower.AddComponent<RainableAnimationTrigger>().trigger = "Bloom";
 
         GameObject fire = Rainable("Campfire", new Vector3(-4f, 2f, 6f));
         CampfireTrigger campfire = fire.AddComponent<CampfireTrigger>();
-        campfire.animator = DrawingScene.Child<Animator>("Fire", null);
+        campfire.animator = GameHost.Scenes.Child<Animator>("Fire", null);
         GenericInteractable interactable = fire.AddComponent<GenericInteractable>();
         interactable.Rain = new InteractionInstruction { enabled = true, animatorInfo = new AnimatorInstructionInfo() };
         interactable.Rain.callMethods.Add(new EventDelegate(campfire, "DouseCampfire"));

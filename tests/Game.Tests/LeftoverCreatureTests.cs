@@ -12,7 +12,7 @@ public class LeftoverCreatureTests
         GameObject go = WireEggScene.Inactive(name, x, y);
         go.tag = tag;
         go.AddComponent<BoxCollider>().size = box;
-        StoryScene.Child<Animator>("Model", go.transform);
+        GameHost.Scenes.Child<Animator>("Model", go.transform);
         return go.AddComponent<T>();
     }
 
@@ -24,7 +24,7 @@ public class LeftoverCreatureTests
         Wireable input = WireEggScene.Box<Wireable>("Machine Input", PowerType.Blue, true, 6, 0);
         WireMaker maker = WireEggScene.Inactive("WireMaker", 0, 0).AddComponent<WireMaker>();
         foreach (float x in new[] { -6f, 0f, 6f })
-            StoryScene.Child<Transform>("Point", maker.transform).position = new Vector3(x, 0, 0);
+            GameHost.Scenes.Child<Transform>("Point", maker.transform).position = new Vector3(x, 0, 0);
         maker.gameObject.SetActive(true);
         Runner.Run(0.5f);
         Assert.True(maker == null && input.activated && DrawingManager.instance.wires.GetComponentInChildren<WireDrawing>().wireState == WireState.Stable);
@@ -59,7 +59,7 @@ public class LeftoverCreatureTests
         drawing.completed = true;
         Player.instance.SetStickmanDrawing(drawing);
         Letterbox letterbox = new GameObject("Letterbox").AddComponent<Letterbox>(); // the cinematics' bars
-        letterbox.black = StoryScene.Child<UIWidget>("Black", letterbox.transform);
+        letterbox.black = GameHost.Scenes.Child<UIWidget>("Black", letterbox.transform);
         Seesaw seesaw = Part<Seesaw>("Seesaw", 20, -4, new Vector3(8, 1, 2));
         seesaw.transform.parent = new GameObject("Seesaw Stand").transform;
         seesaw.gameObject.AddComponent<AudioSource>();
@@ -94,7 +94,7 @@ public class LeftoverCreatureTests
         Runner.Reset();
         CreatureScene.Build();
         Letterbox letterbox = new GameObject("Letterbox").AddComponent<Letterbox>(); // the cinematics' bars
-        letterbox.black = StoryScene.Child<UIWidget>("Black", letterbox.transform);
+        letterbox.black = GameHost.Scenes.Child<UIWidget>("Black", letterbox.transform);
         HudScene.Inactive<MusicController>("Music", null, m => { m.tracks = new AudioClip[(int)MusicQueue.End + 1]; m.additiveTracks = new MusicQueue[0]; });
         Player player = CreatureScene.player;
         player.health = 10f;

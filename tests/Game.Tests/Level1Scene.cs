@@ -52,7 +52,7 @@ public static class Level1Scene
         pencil.transform.position = new Vector3(40f, 0f, 0f);
         BoxCollider box = pencil.AddComponent<BoxCollider>();
         box.isTrigger = true;
-        DrawingScene.Child<MeshRenderer>("Model", pencil.transform).gameObject.AddComponent<Animator>();
+        GameHost.Scenes.Child<MeshRenderer>("Model", pencil.transform).gameObject.AddComponent<Animator>();
         intro.friendPencil = pencil.AddComponent<CollectPencil>();
         intro.friendPencil.type = DrawingType.Friend;
         intro.friendPencil.cutsceneInfo = new SimpleCutscene();
@@ -101,7 +101,7 @@ public static class Level1Scene
     {
         Level("Level 1");
         SaveGameManager.instance.SaveDrawing(DrawingScene.StickmanData(2f), 0);
-        HudScene.Inactive<Letterbox>("Letterbox", HudScene.screen.transform, l => l.black = DrawingScene.Child<UIWidget>("Black", l.transform));
+        HudScene.Inactive<Letterbox>("Letterbox", HudScene.screen.transform, l => l.black = GameHost.Scenes.Child<UIWidget>("Black", l.transform));
         LiquidsScene.Patches(LiquidsScene.Art());
         CreatureScene.Effects();
         PuzzleControllerLevel1 level = new GameObject("PuzzleController").AddComponent<PuzzleControllerLevel1>();
@@ -131,18 +131,11 @@ public static class Level1Scene
 
     static NPC Npc(StickmanType type, float x)
     {
-        GameObject root = new GameObject(type.ToString());
-        root.SetActive(false);
-        root.tag = type.ToString();
-        root.transform.position = new Vector3(x, 0f, 20f);
-        root.AddComponent<CapsuleCollider>();
-        root.AddComponent<Rigidbody>().isKinematic = true;
-        new GameObject("Placeholder").transform.parent = root.transform;
-        StoryScene.SpeechBubble(root.transform);
-        CreatureScene.Box<SpeechTrigger>("Speech Trigger", root.transform, 8f).ignore = true;
-        root.AddComponent<NPC>().stickmanType = type;
-        root.SetActive(true);
-        return root.GetComponent<NPC>();
+        return StoryScene.Npc(type, new Vector3(x, 0f, 20f), npc =>
+        {
+            StoryScene.SpeechBubble(npc.transform);
+            CreatureScene.Box<SpeechTrigger>("Speech Trigger", npc.transform, 8f).ignore = true;
+        });
     }
 
     // A dead tree: its body (DeadTree) holding the trunk (TreeBehavior, animator, sound) and the glow under it.
@@ -152,9 +145,9 @@ public static class Level1Scene
         body.SetActive(false);
         body.transform.position = new Vector3(x, 0f, 0f);
         body.AddComponent<DeadTree>();
-        TreeBehavior tree = DrawingScene.Child<Animator>("Trunk", body.transform).gameObject.AddComponent<TreeBehavior>();
+        TreeBehavior tree = GameHost.Scenes.Child<Animator>("Trunk", body.transform).gameObject.AddComponent<TreeBehavior>();
         tree.gameObject.AddComponent<AudioSource>();
-        tree.glowComponent = DrawingScene.Child<TreeGlow>("Glow", body.transform);
+        tree.glowComponent = GameHost.Scenes.Child<TreeGlow>("Glow", body.transform);
         tree.glowComponent.gameObject.SetActive(false);
         body.SetActive(true);
         return tree;
@@ -178,7 +171,7 @@ public static class Level1Scene
         FarmerTree tree = body.AddComponent<FarmerTree>();
         tree.farmer = farmer;
         tree.farmerTarget2 = new GameObject("Farmer Target 2").transform;
-        tree.inkDestroy = DrawingScene.Child<InkDestroy>("Ink Destroy", body.transform);
+        tree.inkDestroy = GameHost.Scenes.Child<InkDestroy>("Ink Destroy", body.transform);
         body.SetActive(true);
         return tree;
     }

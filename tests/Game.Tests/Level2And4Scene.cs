@@ -8,27 +8,22 @@ public static class Level2And4Scene
     // bubble holding its wish as an animation, the speech trigger showing it, and the hands that trade tools.
     public static NPC Npc(StickmanType type, Vector3 position)
     {
-        GameObject root = new GameObject(type.ToString());
-        root.SetActive(false);
-        root.tag = type.ToString();
-        root.transform.position = position;
-        root.AddComponent<CapsuleCollider>();
-        root.AddComponent<Rigidbody>().isKinematic = true;
-        root.AddComponent<AudioSource>();
-        new GameObject("Placeholder").transform.parent = root.transform;
-        NPC npc = root.AddComponent<NPC>();
-        npc.stickmanType = type;
-        SpeechBubble bubble = StoryScene.SpeechBubble(root.transform);
+        return StoryScene.Npc(type, position, npc => NpcParts(npc, position));
+    }
+
+    static void NpcParts(NPC npc, Vector3 position)
+    {
+        Transform root = npc.transform;
+        npc.gameObject.AddComponent<AudioSource>();
+        SpeechBubble bubble = StoryScene.SpeechBubble(root);
         GameObject anim = new GameObject("SpeechAnimation");
         anim.SetActive(false);
         anim.transform.parent = bubble.transform;
         SpeechBubbleAnimation wish = anim.AddComponent<SpeechBubbleAnimation>();
         wish.animator = anim.AddComponent<Animator>(); // serialized, though hidden in the inspector
         bubble.speechAnimations.Add(wish);
-        Trigger<SpeechTrigger>(position, 8f, root.transform).showAnimation = true;
-        StoryScene.Child<InteractableNPC>("Hands", root.transform).supportedToolTypes.Add(ToolType.Pickaxe);
-        root.SetActive(true);
-        return npc;
+        Trigger<SpeechTrigger>(position, 8f, root).showAnimation = true;
+        GameHost.Scenes.Child<InteractableNPC>("Hands", root).supportedToolTypes.Add(ToolType.Pickaxe);
     }
 
     // A trigger box at a point holding T (and an audio source); the caller activates it once its fields are set.
@@ -49,7 +44,7 @@ public static class Level2And4Scene
     public static T Rock<T>(Vector3 position, ToolType tool, bool grey = false) where T : InteractableDestructable
     {
         T rock = PlayerScene.Prop<T>(position, 3f, tool);
-        StoryScene.Child<Animator>("Sprite", rock.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", rock.transform);
         InteractableMiner wall = rock as InteractableMiner;
         if (wall)
         {
@@ -82,11 +77,11 @@ public static class Level2And4Scene
     {
         Level4Stew stew = Trigger<Level4Stew>(position, 4f);
         stew.gameObject.AddComponent<Rainable>();
-        StoryScene.Child<Animator>("Pot", stew.transform);
+        GameHost.Scenes.Child<Animator>("Pot", stew.transform);
         stew.coloredRenderers = new Renderer[0];
         stew.coloredParticles = stew.saltParticles = stew.sparkleParticles = new ParticleSystem[0];
         stew.coloredParticleRenderers = new List<Renderer>();
-        stew.bubbleParticles = new[] { StoryScene.Child<ParticleSystem>("Bubbles", stew.transform) };
+        stew.bubbleParticles = new[] { GameHost.Scenes.Child<ParticleSystem>("Bubbles", stew.transform) };
         stew.coalPile = new GameObject("CoalInPot");
         stew.coalPile.SetActive(false);
         stew.chefCutscene = Cutscene(StoryScene.Publish("log", "chef"));
@@ -98,7 +93,7 @@ public static class Level2And4Scene
     // A cutscene under the cutscene controller, named after its first instruction's message.
     public static Cutscene Cutscene(params CutsceneInstruction[] instructions)
     {
-        Cutscene cutscene = StoryScene.Child<Cutscene>(instructions[0].messengerInfo.message, CutsceneController.instance.transform);
+        Cutscene cutscene = GameHost.Scenes.Child<Cutscene>(instructions[0].messengerInfo.message, CutsceneController.instance.transform);
         cutscene.instructions = new List<CutsceneInstruction>(instructions);
         return cutscene;
     }

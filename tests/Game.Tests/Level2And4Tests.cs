@@ -47,7 +47,7 @@ public class Level2And4Tests
         player.transform.position = new Vector3(5f, 0f, 0f);
         NPC scientist = Level2And4Scene.Npc(StickmanType.Scientist, new Vector3(5f, 0f, 0f));
         scientist.followPlayer = true;
-        CarriedObject flask = StoryScene.Child<CarriedObject>("Flask", scientist.transform);
+        CarriedObject flask = GameHost.Scenes.Child<CarriedObject>("Flask", scientist.transform);
         flask.gameObject.AddComponent<Animator>();
         PuzzleRocks rocks = Level2And4Scene.Trigger<PuzzleRocks>(new Vector3(80f, 0f, 30f), 12f);
         rocks.scientist = scientist;
@@ -55,7 +55,7 @@ public class Level2And4Tests
         rocks.gems = new MeshRenderer[4];
         for (int i = 0; i < 4; i++)
         {
-            rocks.gems[i] = StoryScene.Child<MeshRenderer>("Gem", rocks.transform);
+            rocks.gems[i] = GameHost.Scenes.Child<MeshRenderer>("Gem", rocks.transform);
             rocks.gems[i].sharedMaterial = new Material(Shader.Find("Unlit/Color"));
         }
         rocks.grayBrownRocks = new[] { Level2And4Scene.Rock<ChoppableRock>(new Vector3(90f, 0f, 0f), ToolType.Pickaxe) };
@@ -63,7 +63,7 @@ public class Level2And4Tests
         PotionPuzzleController potion = Level2And4Scene.Trigger<PotionPuzzleController>(new Vector3(40f, 0f, 0f), 4f);
         potion.rocks = rocks;
         potion.scientist = scientist;
-        potion.smoke = StoryScene.Child<ParticleSystem>("Smoke", potion.transform);
+        potion.smoke = GameHost.Scenes.Child<ParticleSystem>("Smoke", potion.transform);
         rocks.pathJewel1 = rocks.pathJewel2 = rocks.pathJewel3 = rocks.pathJewel4 = new List<Transform> { potion.transform };
         potion.gameObject.SetActive(true);
         rocks.gameObject.SetActive(true);
@@ -95,7 +95,7 @@ public class Level2And4Tests
 
         // The gear machine switched on with its rocks in place saddens him; the rocks broken, he takes the gear home.
         ScientistGear gear = Level2And4Scene.Trigger<ScientistGear>(new Vector3(60f, 0f, 30f), 4f);
-        GameObject gearArt = StoryScene.Child<Animator>("Gear", gear.transform).gameObject;
+        GameObject gearArt = GameHost.Scenes.Child<Animator>("Gear", gear.transform).gameObject;
         gear.scientist = scientist;
         gear.scientistHouse = Level2And4Scene.Point(new Vector3(40f, 0f, 30f));
         gear.rocks = new[] { Level2And4Scene.Rock<ChoppableRock>(new Vector3(90f, 0f, 60f), ToolType.Pickaxe) };
@@ -115,7 +115,7 @@ public class Level2And4Tests
         // The fisherman's cutscene hides the puzzle piece, then shows it at the pond.
         PuzzlePiece piece = Level2And4Scene.Trigger<PuzzlePiece>(new Vector3(0f, 0f, -60f), 1f);
         piece.id = PuzzlePieceID.Level2x2;
-        piece.puzzleRenderer = StoryScene.Child<SpriteRenderer>("Sprite", piece.transform);
+        piece.puzzleRenderer = GameHost.Scenes.Child<SpriteRenderer>("Sprite", piece.transform);
         piece.gameObject.SetActive(true);
         PuzzleControllerLevel2 pond = new GameObject("PuzzleControllerLevel2").AddComponent<PuzzleControllerLevel2>();
         pond.pondPuzzlePiece = piece;
@@ -141,10 +141,10 @@ public class Level2And4Tests
         // The farmer gives his carrot once his garden is watered: his cutscene shows it, then drops it in the pot.
         NPC farmer = Level2And4Scene.Npc(StickmanType.Farmer, new Vector3(20f, 0f, -30f));
         FarmerPuzzleLevel4 farm = farmer.gameObject.AddComponent<FarmerPuzzleLevel4>();
-        StoryScene.Child<CarriedObject>("Carrot", StoryScene.Child<Transform>("Basket", farmer.transform));
+        GameHost.Scenes.Child<CarriedObject>("Carrot", GameHost.Scenes.Child<Transform>("Basket", farmer.transform));
         farm.fakecarrot = new GameObject("FakeCarrot");
         farm.garden = Level2And4Scene.Trigger<RainableAnimationTrigger>(new Vector3(20f, 0f, -45f), 4f);
-        StoryScene.Child<Animator>("Garden", farm.garden.transform);
+        GameHost.Scenes.Child<Animator>("Garden", farm.garden.transform);
         farm.garden.gameObject.SetActive(true);
         farm.stew = stew;
         farm.carrotCutscene = Level2And4Scene.Cutscene(StoryScene.Publish("toggleactive", "carrot"), drop);
@@ -152,7 +152,7 @@ public class Level2And4Tests
         // The miner, at his coal rock after his walk-to-coal cutscene, chops it and his cutscene carries the coal.
         NPC miner = Level2And4Scene.Npc(StickmanType.Miner, new Vector3(-20f, 0f, -30f));
         MinerPuzzleLevel4 mine = miner.gameObject.AddComponent<MinerPuzzleLevel4>();
-        mine.coalPile = StoryScene.Child<CarriedObject>("CoalPile", StoryScene.Child<Transform>("Sack", miner.transform));
+        mine.coalPile = GameHost.Scenes.Child<CarriedObject>("CoalPile", GameHost.Scenes.Child<Transform>("Sack", miner.transform));
         mine.stew = stew;
         mine.treeHasBeenGrown = true; // as the watered tree's glow sets it
         mine.coalRock = Level2And4Scene.Rock<InteractableMiner>(new Vector3(-30f, 0f, -30f), ToolType.None);
@@ -201,12 +201,12 @@ public class Level2And4Tests
         fish.swimPoints = new[] { Level2And4Scene.Point(Vector3.zero), Level2And4Scene.Point(new Vector3(10f, 0f, 30f)) };
         fish.drainPoints = new[] { Level2And4Scene.Point(Vector3.zero), Level2And4Scene.Point(new Vector3(0f, 0f, 30f)) };
         fish.fishSwim = new AudioClip[2];
-        fish.spritesAnim = StoryScene.Child<Animator>("FishSprites", fish.transform);
+        fish.spritesAnim = GameHost.Scenes.Child<Animator>("FishSprites", fish.transform);
         fish.sprites = fish.spritesAnim.gameObject;
         fish.actorAnim = fish.gameObject.AddComponent<Animator>();
         fish.trail = new GameObject("Trail");
         fish.fisherman = fisherman;
-        fish.fishingLine = StoryScene.Child<AnchoredLineRenderer>("Line", fisherman.transform);
+        fish.fishingLine = GameHost.Scenes.Child<AnchoredLineRenderer>("Line", fisherman.transform);
         fish.fishermanCutsceneTrigger = Level2And4Scene.Trigger<CutsceneTrigger>(new Vector3(-10f, 0f, 20f), 4f);
         fish.gameObject.SetActive(true);
         LakeRock rock = Level2And4Scene.Rock<LakeRock>(new Vector3(20f, 0f, 30f), ToolType.Pickaxe);
@@ -259,7 +259,7 @@ public class Level2And4Tests
         controller.AddComponent<CutsceneController>().cutscenes = new List<Cutscene>();
         Level4Stew stew = Level2And4Scene.Stew(new Vector3(0f, -30f, 0f));
         Wireable bucketBox = WireEggScene.Box<Wireable>("Bucket", PowerType.Blue, false, -6f, 0f);
-        StoryScene.Child<Animator>("Miners", bucketBox.transform);
+        GameHost.Scenes.Child<Animator>("Miners", bucketBox.transform);
         bucketBox.gameObject.AddComponent<Level4Bucket>();
         Wireable fuse = WireEggScene.Box<Wireable>("Dynamite", PowerType.Blue, true, 6f, 0f);
         fuse.tag = "Dynamite";
@@ -268,13 +268,13 @@ public class Level2And4Tests
 
         WireEggScene.Box<Wireable>("Source", PowerType.Blue, false, -6f, -6f);
         GameObject machineObject = WireEggScene.Inactive("FlavaFlavMachine", 6f, -6f);
-        StoryScene.Child<Animator>("Machine", machineObject.transform);
+        GameHost.Scenes.Child<Animator>("Machine", machineObject.transform);
         FlavaFlavMachine machine = machineObject.AddComponent<FlavaFlavMachine>();
         machine.powerBoxes = new[] { WireEggScene.Box<Wireable>("Machine Box", PowerType.Blue, true, 6f, -6f, machineObject.transform) };
         FlavorNugget nugget = Level2And4Scene.Trigger<FlavorNugget>(new Vector3(6f, -4f, 0f), 1f);
         machine.nugget = nugget;
         nugget.gameObject.AddComponent<Rigidbody>();
-        StoryScene.Child<Animator>("Spin", nugget.transform);
+        GameHost.Scenes.Child<Animator>("Spin", nugget.transform);
         nugget.scientist = Level2And4Scene.Npc(StickmanType.Scientist, new Vector3(0f, -8f, 0f));
         nugget.flavorContainerPoint = nugget.flavorDroppedPoint = stew.transform;
         nugget.flavorCutscene = Level2And4Scene.Cutscene(StoryScene.Publish("toggleactive", "flavor"));

@@ -23,9 +23,9 @@ public static class Level3And8Scene
         go.transform.parent = lab.transform;
         PuzzleControllerLevel3Bottom puzzle = go.AddComponent<PuzzleControllerLevel3Bottom>();
         puzzle.evilFriend = friend;
-        puzzle.controlPanel = StoryScene.Child<Animator>("ControlPanel", lab.transform);
-        puzzle.inkHand = StoryScene.Child<Animator>("InkHand", lab.transform);
-        puzzle.monitors = StoryScene.Child<Animator>("Monitors", lab.transform);
+        puzzle.controlPanel = GameHost.Scenes.Child<Animator>("ControlPanel", lab.transform);
+        puzzle.inkHand = GameHost.Scenes.Child<Animator>("InkHand", lab.transform);
+        puzzle.monitors = GameHost.Scenes.Child<Animator>("Monitors", lab.transform);
         puzzle.friendWalkDefault = Point("Default", 0f, 0f);
         puzzle.friendWalkLever1 = Point("Lever1", 2f, 0f);
         puzzle.friendWalkButton = Point("Button", 4f, 0f);
@@ -34,7 +34,7 @@ public static class Level3And8Scene
         puzzle.vat = Point("Vat", 20f, -7f);
         GameObject lift = Inactive("Elevator", 30f, 3f);
         elevator = lift.AddComponent<Elevator>();
-        elevator.gearBox = StoryScene.Child<ElevatorGearBox>("GearBox", lab.transform);
+        elevator.gearBox = GameHost.Scenes.Child<ElevatorGearBox>("GearBox", lab.transform);
         lift.SetActive(true);
         puzzle.elevator = elevator;
         puzzle.vatRat = CreatureScene.Prefab("VatRat", p =>
@@ -48,8 +48,8 @@ public static class Level3And8Scene
         puzzle.vatBat = CreatureScene.Prefab("VatBat", p =>
         {
             EnemyParts<EnemyBat>(p);
-            StoryScene.Child<Billboard>("Billboard", p.transform);
-            StoryScene.Child<IceableCreatureBounds>("Iceable", p.transform);
+            GameHost.Scenes.Child<Billboard>("Billboard", p.transform);
+            GameHost.Scenes.Child<IceableCreatureBounds>("Iceable", p.transform);
             p.AddComponent<EnemyVatBat>();
         }).transform;
         go.SetActive(true);
@@ -82,19 +82,19 @@ public static class Level3And8Scene
     {
         p.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
         p.AddComponent<Rigidbody>().isKinematic = true;
-        StoryScene.Child<Animator>("Sprite", p.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", p.transform);
         p.AddComponent<HeartSpawner>();
         T enemy = p.AddComponent<T>();
         enemy.hurtSound = new AudioClip[0];
         enemy.attidude = CreatureAttitude.Curious;
         enemy.knockBack = new KnockBack();
-        SphereCollider eyes = StoryScene.Child<SphereCollider>("Sight", p.transform);
+        SphereCollider eyes = GameHost.Scenes.Child<SphereCollider>("Sight", p.transform);
         eyes.isTrigger = true;
         eyes.radius = 20f;
         enemy.sightTrigger = eyes.gameObject.AddComponent<PlayerTrigger>();
         enemy.attackTrigger = CreatureScene.Box<PlayerTrigger>("Attack", p.transform, 6f);
         enemy.damageTrigger = CreatureScene.Box<PlayerTriggerPersistent>("Damage", p.transform, 6f);
-        StoryScene.Child<SwordableCreature>("Swordable", p.transform);
+        GameHost.Scenes.Child<SwordableCreature>("Swordable", p.transform);
         return enemy;
     }
 
@@ -116,7 +116,7 @@ public static class Level3And8Scene
         go.tag = "Drill";
         go.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
         go.AddComponent<AudioSource>();
-        StoryScene.Child<Animator>("Sprite", go.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", go.transform);
         new GameObject("DrillParticles").transform.parent = go.transform;
         DrillCart cart = go.AddComponent<DrillCart>();
         go.SetActive(true);

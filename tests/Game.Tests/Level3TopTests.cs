@@ -73,7 +73,7 @@ public class Level3TopTests
         new GameObject("Messenger").AddComponent<Messenger>();
         GameObject middle = new GameObject("Middle");
         GameObject bottom = new GameObject("Bottom");
-        Animator anim = StoryScene.Child<Animator>("ControlPanel", bottom.transform);
+        Animator anim = GameHost.Scenes.Child<Animator>("ControlPanel", bottom.transform);
         ControlPanel panel = anim.gameObject.AddComponent<ControlPanel>();
         Level3Top top = new GameObject("Level3Top").AddComponent<Level3Top>();
         top.middle = middle;

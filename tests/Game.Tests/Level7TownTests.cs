@@ -28,21 +28,14 @@ public class Level7TownTests
 
     static NPC Npc(StickmanType type, float x)
     {
-        GameObject root = new GameObject(type.ToString());
-        root.SetActive(false);
-        root.transform.position = new Vector3(x, 0f, 10f);
-        root.AddComponent<CapsuleCollider>();
-        root.AddComponent<Rigidbody>().isKinematic = true;
-        new GameObject("Placeholder").transform.parent = root.transform;
-        StoryScene.SpeechBubble(root.transform);
-        NPC npc = root.AddComponent<NPC>();
-        npc.stickmanType = type;
-        npc.soundsGreet = new[] { Resources.Load<AudioClip>("Sounds/Greet" + type) };
-        npc.speechTrigger = CreatureScene.Box<SpeechTrigger>("Speech Trigger", root.transform, 8f);
-        npc.speechTrigger.animationIndex = 3;
-        npc.speechTrigger.gameObject.SetActive(false);
-        root.SetActive(true);
-        return npc;
+        return StoryScene.Npc(type, new Vector3(x, 0f, 10f), npc =>
+        {
+            StoryScene.SpeechBubble(npc.transform);
+            npc.soundsGreet = new[] { Resources.Load<AudioClip>("Sounds/Greet" + type) };
+            npc.speechTrigger = CreatureScene.Box<SpeechTrigger>("Speech Trigger", npc.transform, 8f);
+            npc.speechTrigger.animationIndex = 3;
+            npc.speechTrigger.gameObject.SetActive(false);
+        });
     }
 
     // A chopped fence wakes the goblinks near it ("goblink" "wake"): one to three awake play the first goblink track,

@@ -24,7 +24,7 @@ public class LevelHelperTests
 
     static T Add<T>(string name, Transform parent, Vector3 position) where T : Component
     {
-        T component = StoryScene.Child<T>(name, parent);
+        T component = GameHost.Scenes.Child<T>(name, parent);
         component.transform.position = position;
         return component;
     }

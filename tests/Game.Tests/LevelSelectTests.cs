@@ -144,8 +144,8 @@ public class LevelSelectTests
         GameObject go = new GameObject("Level Title");
         go.SetActive(false);
         LevelTitle title = go.AddComponent<LevelTitle>();
-        title.chapter = MenuScene.Child<UILabel>("Chapter", go.transform);
-        title.title = MenuScene.Child<UILabel>("Title", go.transform);
+        title.chapter = GameHost.Scenes.Child<UILabel>("Chapter", go.transform);
+        title.title = GameHost.Scenes.Child<UILabel>("Title", go.transform);
         go.SetActive(true);
         return title;
     }

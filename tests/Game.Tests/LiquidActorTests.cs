@@ -19,7 +19,7 @@ public class LiquidActorTests
         SaveGameManager.instance.SaveDrawing(DrawingScene.StickmanData(2), 0);
         Player player = DrawingScene.Stickman<Player>(-2f);
         player.gameObject.tag = "Player";
-        DrawingScene.Child<ParticleSystem>("Ink Hurt", player.transform);
+        GameHost.Scenes.Child<ParticleSystem>("Ink Hurt", player.transform);
         DrawingScene.Build();
         MainCamera.instance.zMod = -130;
         MainCamera.instance.baseOffset = -20;
@@ -94,7 +94,7 @@ public class LiquidActorTests
         go.AddComponent<BoxCollider>();
         go.AddComponent<Animator>();
         go.AddComponent<AudioSource>();
-        DrawingScene.Child<ParticleSystem>("Ink Hurt", go.transform);
+        GameHost.Scenes.Child<ParticleSystem>("Ink Hurt", go.transform);
         Cockroach roach = go.AddComponent<Cockroach>();
         go.SetActive(true);
         return roach;
@@ -112,7 +112,7 @@ public class LiquidActorTests
         ink.transform.SetParent(root.transform, false);
         ink.AddComponent<MeshCollider>();
         ink.AddComponent<BoxCollider>().enabled = false;
-        PlayerTrigger trigger = DrawingScene.Child<PlayerTrigger>("Trigger", root.transform);
+        PlayerTrigger trigger = GameHost.Scenes.Child<PlayerTrigger>("Trigger", root.transform);
         BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(20f, 2f, 20f);

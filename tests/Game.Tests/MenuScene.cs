@@ -6,18 +6,6 @@ using UnityEngine.StandIn;
 // level), the level-select book and the credits book.
 public static class MenuScene
 {
-    public static T Child<T>(string name, Transform parent) where T : Component
-    {
-        return DrawingScene.Child<T>(name, parent);
-    }
-
-    static UIButton Button(string name, Transform parent, EventDelegate.Callback onClick)
-    {
-        UIButton button = Child<UIButton>(name, parent);
-        EventDelegate.Add(button.onClick, onClick);
-        return button;
-    }
-
     // A level with the sketchbook complete: its 8 entries (each button wired to Clicked), the delete confirmation,
     // the share drop-down, the menu background and the share explanation on the game screen.
     public static UISketchbook Sketchbook()
@@ -37,11 +25,11 @@ public static class MenuScene
             go.SetActive(false);
             go.transform.parent = t;
             UISketchBookEntry entry = go.AddComponent<UISketchBookEntry>();
-            entry.selected = Child<UISprite>("Selected", entry.transform);
-            entry.drawingName = Child<UILabel>("Name", entry.transform);
-            entry.newLabel = Child<UILabel>("New", entry.transform);
-            Child<UIDrawing>("Drawing", entry.transform);
-            Button("Button", entry.transform, entry.Clicked);
+            entry.selected = GameHost.Scenes.Child<UISprite>("Selected", entry.transform);
+            entry.drawingName = GameHost.Scenes.Child<UILabel>("Name", entry.transform);
+            entry.newLabel = GameHost.Scenes.Child<UILabel>("New", entry.transform);
+            GameHost.Scenes.Child<UIDrawing>("Drawing", entry.transform);
+            GameHost.Scenes.Button("Button", entry.transform, entry.Clicked);
             entry.gameObject.SetActive(true);
         }
 
@@ -49,8 +37,8 @@ public static class MenuScene
         confirm.SetActive(false);
         confirm.transform.parent = t;
         confirm.AddComponent<TweenPosition>().duration = 0.25f;
-        Child<UILabel>("Label", confirm.transform);
-        Child<UIDrawing>("Drawing", confirm.transform);
+        GameHost.Scenes.Child<UILabel>("Label", confirm.transform);
+        GameHost.Scenes.Child<UIDrawing>("Drawing", confirm.transform);
         UIConfirmDeleteDropDown delete = confirm.AddComponent<UIConfirmDeleteDropDown>();
         delete.drawing = confirm.GetComponentInChildren<UIDrawing>(true);
         confirm.SetActive(true);
@@ -73,7 +61,7 @@ public static class MenuScene
         go.SetActive(false);
         go.transform.parent = parent;
         go.AddComponent<TweenPosition>().duration = 0.25f;
-        Child<UILabel>("Label", go.transform);
+        GameHost.Scenes.Child<UILabel>("Label", go.transform);
         T dropDown = go.AddComponent<T>();
         go.SetActive(true);
         return dropDown;
@@ -90,7 +78,7 @@ public static class MenuScene
     public static void LevelSelect()
     {
         GameObject book = new GameObject("Book");
-        Child<Animator>("Pages", book.transform);
+        GameHost.Scenes.Child<Animator>("Pages", book.transform);
         GameObject camera = new GameObject("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -100,17 +88,17 @@ public static class MenuScene
 
         GameObject root = new GameObject("UI Root");
         root.SetActive(false);
-        LevelManager manager = Child<LevelManager>("LevelManager", root.transform);
+        LevelManager manager = GameHost.Scenes.Child<LevelManager>("LevelManager", root.transform);
         manager.pages = new GameObject[9];
         for (int i = 0; i < 9; i++)
         {
-            manager.pages[i] = Child<SkinnedMeshRenderer>("Page " + (i + 1), book.transform).gameObject;
+            manager.pages[i] = GameHost.Scenes.Child<SkinnedMeshRenderer>("Page " + (i + 1), book.transform).gameObject;
             manager.pages[i].GetComponent<Renderer>().materials = new[] { new Material(Shader.Find("Page")), new Material(Shader.Find("Page")) };
         }
         manager.bookmarkBeads = new SkinnedMeshRenderer[6];
         for (int i = 0; i < 6; i++)
         {
-            manager.bookmarkBeads[i] = Child<SkinnedMeshRenderer>("Bead " + i, book.transform);
+            manager.bookmarkBeads[i] = GameHost.Scenes.Child<SkinnedMeshRenderer>("Bead " + i, book.transform);
         }
         manager.colorBuddyActive = new Material(Shader.Find("ColorBuddyActive"));
         manager.heartActive = new Material(Shader.Find("HeartActive"));
@@ -120,18 +108,18 @@ public static class MenuScene
         manager.heartInactive = new Material(Shader.Find("HeartInactive"));
         manager.puzzleInactive = new Material(Shader.Find("PuzzleInactive"));
         manager.stickmanInactive = new Material(Shader.Find("StickmanInactive"));
-        manager.pageMerge = Child<AudioSource>("Page Merge", book.transform).gameObject;
+        manager.pageMerge = GameHost.Scenes.Child<AudioSource>("Page Merge", book.transform).gameObject;
         manager.pageMerge.SetActive(false);
         manager.pageMergeRenderer = manager.pageMerge.AddComponent<SkinnedMeshRenderer>();
         manager.pageMergeParticles = new GameObject("Page Merge Particles");
         manager.pageMergeParticles.SetActive(false);
         manager.pageMergeSound = Resources.Load<AudioClip>("Sounds/PageMerge");
         manager.pageFlips = new[] { Resources.Load<AudioClip>("Sounds/PageFlip") };
-        manager.startButton = Button("Start", root.transform, manager.StartGame);
-        manager.startLock = Child<UITexture>("Lock", root.transform);
-        manager.left = Button("Left", root.transform, manager.RegressPage);
-        manager.right = Button("Right", root.transform, manager.AdvancePage);
-        Button("Back", root.transform, manager.Back);
+        manager.startButton = GameHost.Scenes.Button("Start", root.transform, manager.StartGame);
+        manager.startLock = GameHost.Scenes.Child<UITexture>("Lock", root.transform);
+        manager.left = GameHost.Scenes.Button("Left", root.transform, manager.RegressPage);
+        manager.right = GameHost.Scenes.Button("Right", root.transform, manager.AdvancePage);
+        GameHost.Scenes.Button("Back", root.transform, manager.Back);
         root.SetActive(true);
     }
 
@@ -165,14 +153,14 @@ public static class MenuScene
         GameObject root = new GameObject("Credits");
         root.SetActive(false);
         Transform t = root.transform;
-        CreditsController credits = Child<CreditsController>("CreditsController", t);
+        CreditsController credits = GameHost.Scenes.Child<CreditsController>("CreditsController", t);
         credits.advanceWithMessages = advanceWithMessages;
         credits.controller = new RuntimeAnimatorController();
-        credits.audioListener = Child<AudioListener>("Audio Listener", t);
-        credits.bookAnim = Child<Animator>("Book", t);
-        credits.camAnim = Child<Animator>("Camera Animator", t);
-        credits.glowAnim = Child<Animator>("Glow", t);
-        credits.sceneCameras = new[] { Child<Camera>("Page Camera 1", t), Child<Camera>("Page Camera 2", t) };
+        credits.audioListener = GameHost.Scenes.Child<AudioListener>("Audio Listener", t);
+        credits.bookAnim = GameHost.Scenes.Child<Animator>("Book", t);
+        credits.camAnim = GameHost.Scenes.Child<Animator>("Camera Animator", t);
+        credits.glowAnim = GameHost.Scenes.Child<Animator>("Glow", t);
+        credits.sceneCameras = new[] { GameHost.Scenes.Child<Camera>("Page Camera 1", t), GameHost.Scenes.Child<Camera>("Page Camera 2", t) };
         credits.textures = new[] { new RenderTexture(256, 256, 16), new RenderTexture(256, 256, 16) };
         credits.scenes = new[] { Page("Player Page", StickmanType.Player, 0, t), Page("Friend Page", StickmanType.Friend, 20, t) };
         credits.scenes[0].playOnAwake = advanceWithMessages;
@@ -198,17 +186,17 @@ public static class MenuScene
         follow.targets = new[] { credits.scenes[0].transform, credits.scenes[1].transform, text.top };
         follow.scrollingText = new GameObject("Scrolling Text");
         follow.scrollingText.SetActive(false);
-        Child<CreditsTest>("Credits Test", t);
+        GameHost.Scenes.Child<CreditsTest>("Credits Test", t);
         root.SetActive(true);
         return credits;
     }
 
     static CreditsScene Page(string name, StickmanType type, float x, Transform parent)
     {
-        CreditsScene page = Child<CreditsScene>(name, parent);
+        CreditsScene page = GameHost.Scenes.Child<CreditsScene>(name, parent);
         page.transform.position = new Vector3(x, 0, 0);
-        Child<Animator>("Scenery", page.transform);
-        CreditsStickman stickman = Child<CreditsStickman>("Stickman", page.transform);
+        GameHost.Scenes.Child<Animator>("Scenery", page.transform);
+        CreditsStickman stickman = GameHost.Scenes.Child<CreditsStickman>("Stickman", page.transform);
         stickman.stickmanType = type;
         stickman.gameObject.AddComponent<Animator>();
         return page;
@@ -223,11 +211,11 @@ public static class MenuScene
         go.transform.parent = GameScreen.instance.transform.parent;
         go.AddComponent<TweenPosition>().duration = 0.25f;
         UIFinalReward reward = go.AddComponent<UIFinalReward>();
-        Child<UILabel>("Label", go.transform).text = "Collections complete";
-        reward.stickmanDrawing = Child<UIDrawing>("Stickman", go.transform);
-        reward.pickaxeDrawing = Child<UIDrawing>("Pickaxe", go.transform);
-        reward.swordDrawing = Child<UIDrawing>("Sword", go.transform);
-        reward.keyDrawing = Child<UIDrawing>("Key", go.transform);
+        GameHost.Scenes.Child<UILabel>("Label", go.transform).text = "Collections complete";
+        reward.stickmanDrawing = GameHost.Scenes.Child<UIDrawing>("Stickman", go.transform);
+        reward.pickaxeDrawing = GameHost.Scenes.Child<UIDrawing>("Pickaxe", go.transform);
+        reward.swordDrawing = GameHost.Scenes.Child<UIDrawing>("Sword", go.transform);
+        reward.keyDrawing = GameHost.Scenes.Child<UIDrawing>("Key", go.transform);
         reward.stickman = RewardData(DrawingType.Stickman);
         reward.pickaxe = RewardData(DrawingType.Pickaxe);
         reward.sword = RewardData(DrawingType.Sword);

@@ -9,23 +9,6 @@ public class NPCTests
         GameStart.UseOwnDataFolder("NPCTests");
     }
 
-    // An NPC as its prefab sits in a level: a capsule, the placeholder drawing (child 0) that Start replaces.
-    static NPC Npc(StickmanType type, Vector3 position, Material happy = null)
-    {
-        GameObject root = new GameObject(type.ToString());
-        root.SetActive(false);
-        root.tag = type.ToString();
-        root.transform.position = position;
-        root.AddComponent<CapsuleCollider>();
-        root.AddComponent<Rigidbody>().isKinematic = true;
-        new GameObject("Placeholder").transform.parent = root.transform;
-        NPC npc = root.AddComponent<NPC>();
-        npc.stickmanType = type;
-        npc.happyMaterial = happy;
-        root.SetActive(true);
-        return npc;
-    }
-
     static void Publish(string key, string message)
     {
         MessagePublisher publisher = new GameObject("Publisher").AddComponent<MessagePublisher>();
@@ -44,7 +27,7 @@ public class NPCTests
     {
         Runner.Reset();
         Level();
-        NPC miner = Npc(StickmanType.Miner, new Vector3(0f, 0f, 0f));
+        NPC miner = StoryScene.Npc(StickmanType.Miner, new Vector3(0f, 0f, 0f));
         Runner.Frame();
 
         Assert.Equal("NPC Miner", miner.stickman.name);
@@ -71,7 +54,7 @@ public class NPCTests
     {
         Runner.Reset();
         Level();
-        NPC farmer = Npc(StickmanType.Farmer, new Vector3(0f, 0f, 0f));
+        NPC farmer = StoryScene.Npc(StickmanType.Farmer, new Vector3(0f, 0f, 0f));
         farmer.followPlayer = true;
         Runner.Frame();
 
@@ -92,8 +75,8 @@ public class NPCTests
         Level();
         Material happy = new Material(Shader.Find("Unlit/Transparent"));
         happy.mainTexture = new Texture2D(64, 128);
-        NPC chef = Npc(StickmanType.Chef, new Vector3(0f, 0f, 0f), happy);
-        NPC fisherman = Npc(StickmanType.Fisherman, new Vector3(0f, 0f, 50f), happy);
+        NPC chef = StoryScene.Npc(StickmanType.Chef, new Vector3(0f, 0f, 0f), n => n.happyMaterial = happy);
+        NPC fisherman = StoryScene.Npc(StickmanType.Fisherman, new Vector3(0f, 0f, 50f), n => n.happyMaterial = happy);
         GameObject box = new GameObject("MoodBox");
         box.transform.position = new Vector3(20f, 0f, 0f);
         box.AddComponent<BoxCollider>().isTrigger = true;

@@ -26,7 +26,7 @@ public class PathWebTests
         Dictionary<string, PathNode> node = new Dictionary<string, PathNode>();
         foreach (var p in new[] { ("A", 0f, 0f), ("B", 0f, 10f), ("C", 10f, 10f), ("D", 10f, 0f), ("E", 5f, -2f) })
         {
-            PathNode n = StoryScene.Child<PathNode>(p.Item1, root.transform);
+            PathNode n = GameHost.Scenes.Child<PathNode>(p.Item1, root.transform);
             n.transform.position = new Vector3(p.Item2, 0, p.Item3);
             n.gameObject.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
             n.neighborDistances = new float[0];

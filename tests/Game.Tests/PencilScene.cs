@@ -32,9 +32,9 @@ public static class PencilScene
         bar.SetActive(false);
         bar.AddComponent<TweenPosition>();
         UIPencilBar pencilBar = bar.AddComponent<UIPencilBar>();
-        pencilBar.leafButton = DrawingScene.Child<UIButton>("Leaf", bar.transform);
-        pencilBar.iceButton = DrawingScene.Child<UIButton>("Ice", bar.transform);
-        pencilBar.rainButton = DrawingScene.Child<UIButton>("Rain", bar.transform);
+        pencilBar.leafButton = GameHost.Scenes.Child<UIButton>("Leaf", bar.transform);
+        pencilBar.iceButton = GameHost.Scenes.Child<UIButton>("Ice", bar.transform);
+        pencilBar.rainButton = GameHost.Scenes.Child<UIButton>("Rain", bar.transform);
         bar.SetActive(true);
         Runner.Run(1.2f);
         return manager;

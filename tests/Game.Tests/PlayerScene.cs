@@ -55,9 +55,9 @@ public static class PlayerScene
         go.AddComponent<AudioSource>();
         T prop = go.AddComponent<T>();
         prop.supportedToolTypes = new List<ToolType>(tools);
-        StoryScene.Child<BoxCollider>("ClickBounds", go.transform).size = new Vector3(2, 2, 2);
+        GameHost.Scenes.Child<BoxCollider>("ClickBounds", go.transform).size = new Vector3(2, 2, 2);
         go.transform.Find("ClickBounds").gameObject.AddComponent<InteractableBounds>();
-        BoxCollider trigger = StoryScene.Child<BoxCollider>("PlayerTrigger", go.transform);
+        BoxCollider trigger = GameHost.Scenes.Child<BoxCollider>("PlayerTrigger", go.transform);
         trigger.isTrigger = true;
         trigger.size = new Vector3(reach * 2, 4, reach * 2);
         trigger.gameObject.layer = LayerConstants.IgnoreRaycast;

@@ -34,11 +34,11 @@ public static class ServiceScene
         GameObject root = new GameObject("Steam Share Canvas");
         root.SetActive(false);
         SteamShareCanvas canvas = root.AddComponent<SteamShareCanvas>();
-        canvas.shareLink = Child<Text>("Share Link", root.transform);
-        canvas.sharePanel = Child<Image>("Share Panel", root.transform);
-        canvas.successPanel = Child<Image>("Success Panel", root.transform);
-        canvas.scrollRect = Child<ScrollRect>("Scroll", canvas.sharePanel.transform);
-        canvas.content = Child<VerticalLayoutGroup>("Content", canvas.scrollRect.transform);
+        canvas.shareLink = GameHost.Scenes.Child<Text>("Share Link", root.transform);
+        canvas.sharePanel = GameHost.Scenes.Child<Image>("Share Panel", root.transform);
+        canvas.successPanel = GameHost.Scenes.Child<Image>("Success Panel", root.transform);
+        canvas.scrollRect = GameHost.Scenes.Child<ScrollRect>("Scroll", canvas.sharePanel.transform);
+        canvas.content = GameHost.Scenes.Child<VerticalLayoutGroup>("Content", canvas.scrollRect.transform);
         canvas.content.gameObject.AddComponent<RectTransform>();
         canvas.content.spacing = 4;
 
@@ -48,18 +48,11 @@ public static class ServiceScene
         button.rectTransform.sizeDelta = new Vector2(300, 40);
         button.button = prefab.AddComponent<Button>();
         button.button.onClick.StandInAddPersistentCall(button, "Share");
-        button.userName = Child<Text>("Name", prefab.transform);
-        button.avatar = Child<RawImage>("Avatar", prefab.transform);
+        button.userName = GameHost.Scenes.Child<Text>("Name", prefab.transform);
+        button.avatar = GameHost.Scenes.Child<RawImage>("Avatar", prefab.transform);
         canvas.buttonPrefab = button;
         canvas.buttons = new System.Collections.Generic.List<SteamUserButton>();
         root.SetActive(true);
         return canvas;
-    }
-
-    static T Child<T>(string name, Transform parent) where T : Component
-    {
-        GameObject child = new GameObject(name);
-        child.transform.SetParent(parent);
-        return child.AddComponent<T>();
     }
 }

@@ -85,7 +85,7 @@ public class SetPieceTests
         Player player = CreatureScene.player;
         WaterfallSlidePoint slide = new GameObject("Slide Point").AddComponent<WaterfallSlidePoint>();
         slide.transform.position = player.transform.position + new Vector3(2, 0, 0);
-        slide.anim = StoryScene.Child<Animator>("Slide", slide.transform);
+        slide.anim = GameHost.Scenes.Child<Animator>("Slide", slide.transform);
         slide.anim.enabled = false;
         Runner.Frame();
 
@@ -118,7 +118,7 @@ public class SetPieceTests
         Animator[] ribs = new Animator[3];
         for (int i = 0; i < ribs.Length; i++)
         {
-            ribs[i] = StoryScene.Child<Animator>("Rib" + i, gate.transform);
+            ribs[i] = GameHost.Scenes.Child<Animator>("Rib" + i, gate.transform);
             ribs[i].gameObject.AddComponent<BoxCollider>();
         }
         Runner.Frame();
@@ -158,7 +158,7 @@ public class SetPieceTests
         // Another level ends with the bird instead.
         Object.Destroy(pipe.gameObject);
         GameObject birdObject = new GameObject("Small Bird");
-        StoryScene.Child<Animator>("Sprite", birdObject.transform);
+        GameHost.Scenes.Child<Animator>("Sprite", birdObject.transform);
         StoryScene.SpeechBubble(birdObject.transform);
         SmallBird bird = birdObject.AddComponent<SmallBird>();
         bird.cutscenePoints = new[] { new GameObject("Point").transform };
@@ -199,12 +199,12 @@ public static class SetPieceScene
     {
         CreatureScene.Build();
         HudScene.Inactive<Letterbox>("Letterbox", CreatureScene.screen.transform,
-            l => l.black = StoryScene.Child<UIWidget>("Black", l.transform));
+            l => l.black = GameHost.Scenes.Child<UIWidget>("Black", l.transform));
         new GameObject("Liquids").AddComponent<Liquids>();
         return HudScene.Inactive<UIReceiveDrawingScreen>("Receive Drawing", null, s =>
         {
-            s.preview = StoryScene.Child<UIDrawing>("Preview", s.transform);
-            s.nameLabel = StoryScene.Child<UILabel>("Name", s.transform);
+            s.preview = GameHost.Scenes.Child<UIDrawing>("Preview", s.transform);
+            s.nameLabel = GameHost.Scenes.Child<UILabel>("Name", s.transform);
         });
     }
 
@@ -220,7 +220,7 @@ public static class SetPieceScene
         LiftZone lift = go.AddComponent<LiftZone>();
         lift.rewardDrawing = reward;
         lift.entranceBarriers = new[] { new GameObject("Barrier") };
-        lift.pipeAnimation = StoryScene.Child<PipePunctureAnimation>("Pipe", go.transform);
+        lift.pipeAnimation = GameHost.Scenes.Child<PipePunctureAnimation>("Pipe", go.transform);
         lift.pipeAnimation.gameObject.AddComponent<AudioSource>();
         lift.pipeAnimation.transform.localScale = new Vector3(1, 1.2f, 1);
         lift.pipeAnimation.soundExtend = lift.pipeAnimation.soundRetract = new AudioClip[2];
@@ -233,9 +233,9 @@ public static class SetPieceScene
         }
         for (int i = 0; i < carts; i++)
         {
-            LiftCart cart = StoryScene.Child<LiftCart>("Cart" + i, go.transform);
+            LiftCart cart = GameHost.Scenes.Child<LiftCart>("Cart" + i, go.transform);
             cart.transform.position = lift.liftPoints[2 * i].position;
-            cart.wallCollider = StoryScene.Child<BoxCollider>("Wall", cart.transform).gameObject;
+            cart.wallCollider = GameHost.Scenes.Child<BoxCollider>("Wall", cart.transform).gameObject;
             CreatureScene.Box<PlayerTrigger>("Seat", cart.transform, 4f);
         }
         go.SetActive(true);
@@ -271,12 +271,12 @@ public static class SetPieceScene
     {
         ChoppableGlacierRock rock = PlayerScene.Prop<ChoppableGlacierRock>(new Vector3(3, 0, 0), 3f, ToolType.Sword);
         rock.glacier = glacier;
-        rock.animators = new[] { StoryScene.Child<Animator>("Cracks", rock.transform) };
+        rock.animators = new[] { GameHost.Scenes.Child<Animator>("Cracks", rock.transform) };
         GameObject sword = new GameObject("Sword Pencil");
         sword.SetActive(false);
         sword.transform.position = rock.transform.position;
         sword.AddComponent<BoxCollider>().isTrigger = true;
-        StoryScene.Child<MeshRenderer>("Model", sword.transform);
+        GameHost.Scenes.Child<MeshRenderer>("Model", sword.transform);
         rock.swordPencil = sword.AddComponent<CollectPencil>();
         rock.swordPencil.type = DrawingType.Sword;
         rock.swordPencil.cutsceneInfo = new SimpleCutscene();

@@ -41,12 +41,6 @@ public class SketchbookTests
         return book;
     }
 
-    static void Click(UIButton button)
-    {
-        Assert.True(UICamera.StandInClick(button.gameObject));
-        Runner.Frame();
-    }
-
     [Fact]
     public void TheSketchbookShowsTheSavedStickmenAndDoneClosesItOnTheOneSelected()
     {
@@ -56,8 +50,8 @@ public class SketchbookTests
         Assert.True(MenuScene.Entry(2).newLabel.gameObject.activeSelf);
         Assert.False(book.nextButton.gameObject.activeSelf);
 
-        Click(MenuScene.Entry(1).GetComponentInChildren<UIButton>());
-        Click(book.doneButton);
+        HudScene.Click(MenuScene.Entry(1).GetComponentInChildren<UIButton>());
+        HudScene.Click(book.doneButton);
         Runner.Run(0.5f);
 
         Assert.Equal(1, SaveGameManager.instance.saveData.selectedStickman);
@@ -94,7 +88,7 @@ public class SketchbookTests
     public void DoneInTheSketchbookLevelGoesToTheLevelSelect()
     {
         UISketchbook book = Open(null, "SketchbookLevel");
-        Click(book.doneButton);
+        HudScene.Click(book.doneButton);
         Runner.Run(1.5f);
         Assert.Equal("LevelSelect", TitleScreenTests.Loading());
         Runner.Run(1.5f);

@@ -59,7 +59,7 @@ public class SpeechTests
         StoryScene.Build();
         List<string> log = StoryScene.Heard("log");
         SpeechBubble bubble = StoryScene.player.speechBubble;
-        SpeechBubbleAnimation wave = StoryScene.Child<SpeechBubbleAnimation>("Wave", bubble.transform);
+        SpeechBubbleAnimation wave = GameHost.Scenes.Child<SpeechBubbleAnimation>("Wave", bubble.transform);
         wave.gameObject.AddComponent<Animator>();
         bubble.speechAnimations.Add(wave);
         CutsceneInstruction say = StoryScene.Instruction(CutsceneInstructionType.Stickman, true);

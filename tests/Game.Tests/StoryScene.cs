@@ -22,16 +22,16 @@ public static class StoryScene
         GameObject ui = new GameObject("GameScreen");
         ui.SetActive(false);
         screen = ui.AddComponent<GameScreen>();
-        screen.skipCutsceneButton = Child<UIWidget>("Skip", ui.transform);
-        Child<UILabel>("Label", screen.skipCutsceneButton.transform);
+        screen.skipCutsceneButton = GameHost.Scenes.Child<UIWidget>("Skip", ui.transform);
+        GameHost.Scenes.Child<UILabel>("Label", screen.skipCutsceneButton.transform);
         EventDelegate.Add(screen.skipCutsceneButton.gameObject.AddComponent<UIButton>().onClick, screen.SkipCutscene);
-        UIDrawBar drawBar = Child<UIDrawBar>("Draw Bar", ui.transform);
+        UIDrawBar drawBar = GameHost.Scenes.Child<UIDrawBar>("Draw Bar", ui.transform);
         drawBar.gameObject.AddComponent<TweenPosition>();
-        Child<UILabel>("Label", drawBar.transform);
-        Child<UIButton>("Back", drawBar.transform);
-        Child<UIDrawControls>("Draw Controls", ui.transform).gameObject.AddComponent<TweenPosition>();
-        Letterbox letterbox = Child<Letterbox>("Letterbox", ui.transform);
-        letterbox.black = Child<UIWidget>("Black", letterbox.transform);
+        GameHost.Scenes.Child<UILabel>("Label", drawBar.transform);
+        GameHost.Scenes.Child<UIButton>("Back", drawBar.transform);
+        GameHost.Scenes.Child<UIDrawControls>("Draw Controls", ui.transform).gameObject.AddComponent<TweenPosition>();
+        Letterbox letterbox = GameHost.Scenes.Child<Letterbox>("Letterbox", ui.transform);
+        letterbox.black = GameHost.Scenes.Child<UIWidget>("Black", letterbox.transform);
         ui.SetActive(true);
 
         new GameObject("DrawingManager").AddComponent<DrawingManager>().enabled = false;
@@ -44,7 +44,7 @@ public static class StoryScene
         playerObject.AddComponent<CapsuleCollider>();
         playerObject.AddComponent<Rigidbody>().isKinematic = true;
         player = playerObject.AddComponent<Player>();
-        Child<AudioListener>("AudioListener", playerObject.transform);
+        GameHost.Scenes.Child<AudioListener>("AudioListener", playerObject.transform);
         SpeechBubble(playerObject.transform);
         playerObject.SetActive(true);
         player.SetStickmanDrawing(new GameObject("Ann").AddComponent<StickmanDrawing>());
@@ -73,19 +73,19 @@ public static class StoryScene
         go.transform.parent = parent;
         SpeechBubble bubble = go.AddComponent<SpeechBubble>();
         bubble.speechAnimations = new List<SpeechBubbleAnimation>();
-        bubble.spriteContainer = Child<UIWidget>("Container", go.transform);
+        bubble.spriteContainer = GameHost.Scenes.Child<UIWidget>("Container", go.transform);
         TweenScale scale = bubble.spriteContainer.gameObject.AddComponent<TweenScale>();
         EventDelegate.Add(scale.onFinished, bubble.OnTweenFinished);
         bubble.spriteContainer.gameObject.AddComponent<TweenPosition>();
-        bubble.bubble = Child<UISprite>("Bubble", bubble.spriteContainer.transform);
-        Child<UILabel>("Label", bubble.spriteContainer.transform);
+        bubble.bubble = GameHost.Scenes.Child<UISprite>("Bubble", bubble.spriteContainer.transform);
+        GameHost.Scenes.Child<UILabel>("Label", bubble.spriteContainer.transform);
         go.SetActive(true);
         return bubble;
     }
 
     public static Cutscene Cutscene(string name, bool skippable, params CutsceneInstruction[] instructions)
     {
-        Cutscene cutscene = Child<Cutscene>(name, cutscenes.transform);
+        Cutscene cutscene = GameHost.Scenes.Child<Cutscene>(name, cutscenes.transform);
         cutscene.skippable = skippable;
         cutscene.instructions = new List<CutsceneInstruction>(instructions);
         return cutscene;
@@ -133,10 +133,24 @@ public static class StoryScene
         return heard;
     }
 
-    public static T Child<T>(string name, Transform parent) where T : Component
+    // An NPC as its prefab sits in a level: a capsule, a kinematic body, the placeholder drawing (child 0) that its Start
+    // replaces; addParts adds what this NPC holds besides, before it wakes.
+    public static NPC Npc(StickmanType type, Vector3 position, System.Action<NPC> addParts = null)
     {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent;
-        return child.AddComponent<T>();
+        GameObject root = new GameObject(type.ToString());
+        root.SetActive(false);
+        root.tag = type.ToString();
+        root.transform.position = position;
+        root.AddComponent<CapsuleCollider>();
+        root.AddComponent<Rigidbody>().isKinematic = true;
+        new GameObject("Placeholder").transform.parent = root.transform;
+        NPC npc = root.AddComponent<NPC>();
+        npc.stickmanType = type;
+        if (addParts != null)
+        {
+            addParts(npc);
+        }
+        root.SetActive(true);
+        return npc;
     }
 }

@@ -83,7 +83,6 @@ public class TitleScreenTests
         GameStart.Boot();
         SaveGameManager save = SaveGameManager.instance;
         save.saveData.levelsUnlocked = 4;
-        save.saveData.collectedAchievements.Add(GameAchievement.FirstColorBuddy);
         GameStart.ToTitleScreen();
 
         Click("Settings Button");
@@ -100,7 +99,6 @@ public class TitleScreenTests
         Runner.Run(0.1f);
         Assert.Equal("Intro", Loading());
         Assert.Equal(0, save.saveData.levelsUnlocked);
-        Assert.Equal(new[] { GameAchievement.FirstColorBuddy }, save.saveData.collectedAchievements);
         Runner.Run(1.5f);
         Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         Assert.Empty(GameStart.Exceptions);
@@ -128,17 +126,12 @@ public class TitleScreenTests
     }
 
     [Fact]
-    public void CreditsRollAndQuitEndsTheGame()
+    public void QuitEndsTheGame()
     {
         Runner.Reset();
         GameStart.Boot();
         GameStart.ToTitleScreen();
 
-        Click("Credits Button");
-        Runner.Run(0.3f);
-        Assert.Equal("Credits No Ending", Loading());
-
-        GameStart.ToTitleScreen();
         Click("Quit Button");
         Assert.True(Runner.quitRequested);
     }

@@ -13,7 +13,7 @@ public class ToolHitTests
     static T Rock<T>(Vector3 position) where T : ChoppableRock
     {
         T rock = PlayerScene.Prop<T>(Vector3.zero, 4, ToolType.Pickaxe);
-        StoryScene.Child<Animator>("Rock Art", rock.transform);
+        GameHost.Scenes.Child<Animator>("Rock Art", rock.transform);
         rock.transform.position = position;
         return rock;
     }
@@ -21,7 +21,7 @@ public class ToolHitTests
     // A painted part of a prop: a renderer with its material, as the scene holds it.
     static MeshRenderer Painted(string name, Transform parent)
     {
-        MeshRenderer renderer = StoryScene.Child<MeshRenderer>(name, parent);
+        MeshRenderer renderer = GameHost.Scenes.Child<MeshRenderer>(name, parent);
         renderer.material = new Material(Shader.Find("Standard"));
         return renderer;
     }
@@ -39,8 +39,8 @@ public class ToolHitTests
         piece.SetActive(false);
         rock.piece = piece.AddComponent<PuzzlePiece>();
         rock.piece.id = PuzzlePieceID.Level2x1;
-        rock.piece.puzzleRenderer = StoryScene.Child<SpriteRenderer>("Art", piece.transform);
-        StoryScene.Child<Animator>("Animation", piece.transform);
+        rock.piece.puzzleRenderer = GameHost.Scenes.Child<SpriteRenderer>("Art", piece.transform);
+        GameHost.Scenes.Child<Animator>("Animation", piece.transform);
         piece.SetActive(true);
         rock.gameObject.SetActive(true);
         PickaxeDrawing pickaxe = PlayerScene.Equip<PickaxeDrawing>(DrawingType.Pickaxe, EpicColor.Purple, 3);
@@ -83,7 +83,7 @@ public class ToolHitTests
         {
             fences[i] = PlayerScene.Prop<ChoppableWoodFence>(Vector3.zero, 4, ToolType.Sword);
             fences[i].gameObject.AddComponent<Rigidbody>();
-            StoryScene.Child<Animator>("Fence Art", fences[i].transform);
+            GameHost.Scenes.Child<Animator>("Fence Art", fences[i].transform);
             fences[i].clickBounds = fences[i].transform.Find("ClickBounds").GetComponent<Collider>();
             fences[i].transform.position = new Vector3(20 + 3 * i, 1, 0);
             fences[i].gameObject.SetActive(true);
@@ -123,12 +123,12 @@ public class ToolHitTests
         GameObject cageObject = new GameObject("Cage");
         cageObject.SetActive(false);
         box.cage = cageObject.AddComponent<LockboxCage>();
-        box.cage.cageBody = StoryScene.Child<Animator>("Body", cageObject.transform).gameObject;
-        box.cage.bottomPoint = StoryScene.Child<Transform>("Bottom", box.cage.cageBody.transform).gameObject;
+        box.cage.cageBody = GameHost.Scenes.Child<Animator>("Body", cageObject.transform).gameObject;
+        box.cage.bottomPoint = GameHost.Scenes.Child<Transform>("Bottom", box.cage.cageBody.transform).gameObject;
         box.cage.anchoredChain = Painted("Chain", cageObject.transform).gameObject;
         box.cage.shadow = new GameObject("Shadow");
         box.cage.chainFall = Resources.Load<AudioClip>("Sounds/ChainFall");
-        StoryScene.Child<AudioSource>("Audio", cageObject.transform);
+        GameHost.Scenes.Child<AudioSource>("Audio", cageObject.transform);
         cageObject.transform.position = new Vector3(36, 10, 0);
         cageObject.SetActive(true);
         box.transform.position = new Vector3(30, 1, 0);
@@ -169,7 +169,7 @@ public class ToolHitTests
         GameStart.Boot();
         PlayerScene.Build();
         HangingCage cage = PlayerScene.Prop<HangingCage>(new Vector3(20, 1, 0), 4, ToolType.Sword);
-        StoryScene.Child<Animator>("Cage Art", cage.transform);
+        GameHost.Scenes.Child<Animator>("Cage Art", cage.transform);
         cage.clickBounds = cage.transform.Find("ClickBounds").GetComponent<Collider>();
         cage.fakeCaptive = new GameObject("Fake").transform;
         cage.trueCaptive = new GameObject("True").transform;

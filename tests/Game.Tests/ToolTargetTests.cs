@@ -46,11 +46,11 @@ public class ToolTargetTests
         item.transform.position = new Vector3(20, 1, 0);
         ChoppableSnakeSkull skull = PlayerScene.Prop<ChoppableSnakeSkull>(new Vector3(20, 1, 0), 4, ToolType.Pickaxe);
         skull.collectible = collectible;
-        skull.skullAnimator = StoryScene.Child<Animator>("Skull Art", skull.transform);
+        skull.skullAnimator = GameHost.Scenes.Child<Animator>("Skull Art", skull.transform);
         skull.clickBounds = skull.transform.Find("ClickBounds").GetComponent<Collider>();
         skull.gameObject.SetActive(true);
         EnemyTurtle turtle = CreatureScene.Creature<EnemyTurtle>(-20, 1);
-        StoryScene.Child<SwordableCreature>("Swordable", turtle.transform);
+        GameHost.Scenes.Child<SwordableCreature>("Swordable", turtle.transform);
         ChoppableTurtleBack shell = PlayerScene.Prop<ChoppableTurtleBack>(new Vector3(-20, 1.5f, 0), 4, ToolType.Pickaxe);
         shell.transform.parent = turtle.transform;
         shell.shellClickBounds = shell.transform.Find("ClickBounds").gameObject;
@@ -90,7 +90,7 @@ public class ToolTargetTests
         curtain.transform.position = new Vector3(12, 0, 0);
         curtain.AddComponent<BoxCollider>().isTrigger = true;
         ClothFade cloth = curtain.AddComponent<ClothFade>();
-        SkinnedMeshRenderer renderer = StoryScene.Child<SkinnedMeshRenderer>("Cloth", curtain.transform);
+        SkinnedMeshRenderer renderer = GameHost.Scenes.Child<SkinnedMeshRenderer>("Cloth", curtain.transform);
         renderer.material = new Material(Shader.Find("Standard"));
         renderer.gameObject.AddComponent<Cloth>();
         ToyChest chest = PlayerScene.Prop<ToyChest>(new Vector3(20, 1, 0), 4, ToolType.None);
@@ -126,11 +126,11 @@ public class ToolTargetTests
         GameObject cageObject = new GameObject("Cage");
         cageObject.transform.position = new Vector3(-26, 10, 0);
         box.cage = cageObject.AddComponent<LockboxCage>();
-        box.cage.cageBody = StoryScene.Child<Animator>("Body", cageObject.transform).gameObject;
-        box.cage.bottomPoint = StoryScene.Child<Transform>("Bottom", box.cage.cageBody.transform).gameObject;
+        box.cage.cageBody = GameHost.Scenes.Child<Animator>("Body", cageObject.transform).gameObject;
+        box.cage.bottomPoint = GameHost.Scenes.Child<Transform>("Bottom", box.cage.cageBody.transform).gameObject;
         box.cage.anchoredChain = new GameObject("Chain");
         box.cage.shadow = new GameObject("Shadow");
-        StoryScene.Child<AudioSource>("Audio", cageObject.transform);
+        GameHost.Scenes.Child<AudioSource>("Audio", cageObject.transform);
         NPC captive = box.cage.npc = Npc(new Vector3(-26, 10, 0));
         captive.transform.parent = cageObject.transform;
         box.gameObject.SetActive(true);

@@ -34,7 +34,7 @@ public class WireTests
     static T Machine<T>(PowerType type, float x) where T : PoweredInteractable
     {
         GameObject go = WireEggScene.Inactive(typeof(T).Name, x, 0);
-        DrawingScene.Child<Animator>("Model", go.transform);
+        GameHost.Scenes.Child<Animator>("Model", go.transform);
         T machine = go.AddComponent<T>();
         machine.supportedToolTypes.Add(ToolType.Key);
         machine.powerBoxes = new Wireable[] { WireEggScene.Box<Wireable>("Power Box", type, true, x, 0, go.transform) };
@@ -48,7 +48,7 @@ public class WireTests
 
     static GameObject Arrow(Transform converter)
     {
-        MeshRenderer arrow = DrawingScene.Child<MeshRenderer>("Arrow", converter);
+        MeshRenderer arrow = GameHost.Scenes.Child<MeshRenderer>("Arrow", converter);
         arrow.sharedMaterial = new Material(Shader.Find("Unlit/Color"));
         return arrow.gameObject;
     }
@@ -56,7 +56,7 @@ public class WireTests
     static DrillCart Cart(float x)
     {
         GameObject go = WireEggScene.Inactive("Drill Cart", x, -3);
-        DrawingScene.Child<Animator>("Model", go.transform);
+        GameHost.Scenes.Child<Animator>("Model", go.transform);
         DrillCart cart = go.AddComponent<DrillCart>();
         go.SetActive(true);
         return cart;
