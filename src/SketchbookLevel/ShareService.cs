@@ -1,17 +1,14 @@
 using System;
 using System.Collections;
-using System.IO;
 using UnityEngine;
 
 /* ShareService shares from the sketchbook: the drawing selected in the open tab goes to the sharing server through
-SharingService (a link to send, or the community gallery's submit page), together with the screenshot that
-GameScreen.CaptureScreen took just before (kept as a PNG beside the save data). The first successful share after the
-game explained sharing earns the thank-you stickman (GameScreen.FirstTimeShare). */
+SharingService (a link to send, or the community gallery's submit page); screenShot holds the screenshot that
+GameScreen.CaptureScreen took just before. The first successful share after the game explained sharing earns the
+thank-you stickman (GameScreen.FirstTimeShare). */
 public class ShareService
 {
 	public static readonly ShareService instance = new ShareService();
-
-	private const string screenShotFile = "screenshot.png";
 
 	public Texture2D screenShot;
 
@@ -47,16 +44,7 @@ public class ShareService
 			}
 			return false;
 		}
-		SaveScreenShot();
 		return true;
-	}
-
-	private void SaveScreenShot()
-	{
-		if(screenShot != null)
-		{
-			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, screenShotFile), screenShot.EncodeToPNG());
-		}
 	}
 
 	private IEnumerator Share(Func<Action<Exception>, IEnumerable> share, Action<Exception> errorCallback)

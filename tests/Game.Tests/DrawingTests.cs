@@ -96,6 +96,23 @@ public class DrawingTests
     }
 
     [Fact]
+    public void BackOnTheFirstCanvasOfAKindClosesItAndKeepsTheSelection()
+    {
+        DrawingManager manager = Scene();
+        OpenSketchbookCanvas(DrawingType.Sword);
+        Drawing drawing = manager.currentDrawing;
+        short selected = SaveGameManager.instance.saveData.selectedSword;
+
+        UICamera.StandInClick(Object.FindObjectOfType<UIDrawBar>().GetComponentInChildren<UIButton>().gameObject);
+        Runner.Run(0.5f);
+
+        Assert.True(drawing == null);
+        Assert.True(UISketchbook.instance.visible);
+        Assert.Equal(selected, SaveGameManager.instance.saveData.selectedSword);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    [Fact]
     public void ADrawingOverTheVertexCapRefusesANewLineWithTheErrorSound()
     {
         DrawingManager manager = Scene();
@@ -151,14 +168,34 @@ public class DrawingTests
         Assert.Empty(GameStart.Exceptions);
     }
 
-    [Fact]
-    public void TheDrawingToolsMergeNearlyStraightPointsOfAFileAndLoadAFileIntoASlot()
+    // The booted game and a stickman whose body line has four nearly straight points.
+    static DrawingData StickmanWithFourPointBody()
     {
         Runner.Reset();
         GameStart.Boot();
-        DrawingData egg = DrawingScene.StickmanData(2);
-        egg.lines[1].points.Insert(1, new Vector3Data(0.001f, 1, 0));
-        egg.lines[1].points.Insert(2, new Vector3Data(0, 0, 0));
+        DrawingData stickman = DrawingScene.StickmanData(2);
+        stickman.lines[1].points.Insert(1, new Vector3Data(0.001f, 1, 0));
+        stickman.lines[1].points.Insert(2, new Vector3Data(0, 0, 0));
+        return stickman;
+    }
+
+    [Fact]
+    public void ShowingASavedStickmanLeavesItsSavedStrokesAsTheyWere()
+    {
+        SaveGameManager.instance.SaveDrawing(StickmanWithFourPointBody(), 0);
+
+        GameStart.ToTitleScreen();
+
+        LineData body = SaveGameManager.instance.stickmen[0].lines[1];
+        Assert.Equal(4, body.points.Count);
+        Assert.False(body.simplified);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    [Fact]
+    public void TheDrawingToolsMergeNearlyStraightPointsOfAFileAndLoadAFileIntoASlot()
+    {
+        DrawingData egg = StickmanWithFourPointBody();
         string folder = System.IO.Path.Combine(Application.dataPath, "EasterEggDrawings");
         System.IO.Directory.CreateDirectory(folder);
         GameObject tools = new GameObject("Tools");

@@ -155,6 +155,7 @@ public class DungeonBossTests
         Runner.Reset();
         Room.Build();
         DragonBoss dragon = CreatureScene.Creature<DragonBoss>(40f, 10f);
+        dragon.destroyOnDeath = false;
         dragon.head = dragon.transform;
         dragon.tendrils = Room.Tendrils();
         dragon.attackTrigger = CreatureScene.Box<PlayerTrigger>("Attack", dragon.transform, 4f);

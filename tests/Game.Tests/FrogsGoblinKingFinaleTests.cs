@@ -12,7 +12,8 @@ public class FrogsGoblinKingFinaleTests
         GameStart.UseOwnDataFolder("FrogsGoblinKingFinaleTests");
     }
 
-    // The possessing evil friend flies with the player; defeated (the final scene's event sends "DeathAnim"), evil
+    // The possessing evil friend flies with the player, lets go of the player and drops the stickman it holds (which
+    // the friend's drawing no longer replaces); defeated (the final scene's event sends "DeathAnim"), evil
     // defeated and friend saved (every puzzle piece collected) are saved with their achievements; the credits load.
     [Fact]
     public void TheEvilFriendFliesWithThePlayerIsDefeatedAndTheCreditsLoad()
@@ -30,6 +31,18 @@ public class FrogsGoblinKingFinaleTests
         Runner.Run(4f);
         Assert.Equal(new Vector3(20, 10, 0), friend.transform.position);
         Assert.Equal(friend.transform, StoryScene.player.transform.parent);
+        // The final scene's animation ends the possession and drops the stickman the friend holds.
+        friend.endPossessionTrigger = true;
+        friend.dropStickmanTrigger = true;
+        Runner.Frame();
+        Assert.Null(StoryScene.player.transform.parent);
+        StickmanDrawing dropped = friend.stickman;
+        Assert.True(friend.stickmanDropped);
+        Assert.Null(dropped.transform.parent);
+        Assert.True(dropped.GetComponent<Rigidbody>().useGravity);
+        SaveGameManager.instance.SaveDrawing(DrawingScene.Data(DrawingType.Friend, "Max", DrawingScene.StickmanData(1).lines.ToArray()), 0);
+        DrawingManager.instance.EquipSelections();
+        Assert.Same(dropped, friend.stickman);
         friend.gameObject.SendMessage("DeathAnim");
         Runner.Frame();
         Assert.True(save.evilDefeated && save.friendSaved);
@@ -38,6 +51,29 @@ public class FrogsGoblinKingFinaleTests
         Runner.Run(8f);
         Assert.Equal("Credits", SceneLoader.levelName);
         Assert.Equal("LoadingScreen", SceneManager.GetActiveScene().name);
+        Assert.Empty(GameStart.Exceptions);
+    }
+
+    // The level's animation sets the friend hovering (down, then up, turning every 1.25 s) and warps it to the player.
+    [Fact]
+    public void TheHoveringEvilFriendBobsAndWarpsToThePlayer()
+    {
+        Runner.Reset();
+        GameStart.Boot();
+        StoryScene.Build();
+        EvilFriend friend = FinaleScene.EvilFriend(Vector3.zero);
+        friend.transform.position = new Vector3(30, 5, 0);
+        Runner.Frame();
+        float start = friend.transform.position.y;
+        friend.hovering = true;
+        Runner.Run(1.25f);
+        float low = friend.transform.position.y;
+        Runner.Run(1.25f);
+        Assert.InRange(low, start - 1.3f, start - 1.2f);
+        Assert.InRange(friend.transform.position.y, start - 0.05f, start + 0.05f);
+        friend.warpToPlayerTrigger = true;
+        Runner.Frame();
+        Assert.True(Vector3.Distance(StoryScene.player.transform.position, friend.transform.position) < 0.1f);
         Assert.Empty(GameStart.Exceptions);
     }
 

@@ -154,5 +154,12 @@ public class ServiceTests
         Runner.Frame();
 
         Assert.Equal(3, SaveGameManager.instance.saveData.timesOpened);
+
+        // On an iPhone the service is the iOS one (picked by platform once a process), scheduling Startup's call.
+        DateTime date = DateTime.Now.AddDays(7d);
+        new iOSLocalNotificationService().CreateNotification(date, Localization.Get("LocalNotification"));
+        UnityEngine.iOS.LocalNotification scheduled = ApplicationState.scheduledNotifications.Single();
+        Assert.Equal(date, scheduled.fireDate);
+        Assert.Equal("Your stickman misses you! Come back and draw.", scheduled.alertBody);
     }
 }

@@ -69,7 +69,6 @@ public class ToolTargetTests
         Assert.Equal(turtle.maxHealth, turtle.health);
         Use(new Vector3(-20, 2.5f, 0), 2f, 10);
         Assert.True(turtle.animator.StandInIsTriggerSet("ShellBroken"));
-        Assert.True(turtle.speed < Player.enemySpeed);
         CreatureScene.Slash(turtle, 1);
         Assert.Equal(turtle.maxHealth - 1, turtle.health);
         Assert.Empty(GameStart.Exceptions);

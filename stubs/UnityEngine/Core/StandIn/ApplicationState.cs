@@ -1,5 +1,5 @@
-// Stand-in-only (no Unity counterpart): what the game asked of the application, for the host and tests to read, and
-// the application events they can send (pause/resume).
+// Stand-in-only (no Unity counterpart): what the game asked of the application and the phone, for the host and tests
+// to read, and the application events they can send (pause/resume).
 using System.Collections.Generic;
 
 namespace UnityEngine.StandIn
@@ -10,6 +10,12 @@ namespace UnityEngine.StandIn
         public static IReadOnlyList<string> openedUrls
         {
             get { return Application.openedUrls.ToArray(); }
+        }
+
+        // The iOS local notifications scheduled with UnityEngine.iOS.NotificationServices since the last Runner.Reset.
+        public static IReadOnlyList<iOS.LocalNotification> scheduledNotifications
+        {
+            get { return iOS.NotificationServices.scheduled.ToArray(); }
         }
 
         // Sends OnApplicationPause(paused) to the scripts, as the player does when the game is sent to the background

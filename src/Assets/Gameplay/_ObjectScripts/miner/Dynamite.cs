@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Dynamite that a wire can be drawn to (its Wireable is tagged "Dynamite"). Level4Bucket sets it off
-// once a wire joins it to the watered bucket: the stick disappears, the explosion shows, the camera shakes.
+// once a wire joins it to the watered bucket: the stick disappears and the explosion shows.
 public class Dynamite : MonoBehaviour
 {
     // Shown when the dynamite goes off (an inactive child holding the explosion's particles).
@@ -9,8 +9,6 @@ public class Dynamite : MonoBehaviour
 
     // The dynamite stick itself, hidden when it goes off.
     public GameObject model;
-
-    public AudioClip explosionSound;
 
     public bool exploded;
 
@@ -30,24 +28,6 @@ public class Dynamite : MonoBehaviour
         if (model)
         {
             model.SetActive(false);
-        }
-
-        // nothing left to wire to
-        Wireable wireable = GetComponent<Wireable>();
-        if (wireable)
-        {
-            wireable.enabled = false;
-        }
-
-        AudioSource audioSource = GetComponent<AudioSource>();
-        if (audioSource && explosionSound)
-        {
-            audioSource.PlayOneShot(explosionSound);
-        }
-
-        if (MainCamera.instance)
-        {
-            MainCamera.instance.Shake(0.5f, 1f);
         }
     }
 }
