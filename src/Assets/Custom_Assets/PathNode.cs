@@ -136,6 +136,8 @@ public class PathNode : MonoBehaviour
 		g = 0;
 		f = 0;
 		_valuesCalculated = false;
+		isStart = false;
+		isTarget = false;
 		isExplored = false;
 		isDiscovered = false;
 	}
