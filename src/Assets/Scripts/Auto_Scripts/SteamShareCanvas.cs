@@ -107,7 +107,7 @@ public class SteamShareCanvas : MonoBehaviour
             if (ret)
             {
                 Texture2D texture = new Texture2D((int)width, (int)height, TextureFormat.RGBA32, false, true);
-                texture.LoadRawTextureData(image);
+                texture.LoadRawTextureData(FlipRows(image, (int)width, (int)height));
                 texture.Apply();
                 return texture;
             }
@@ -115,6 +115,17 @@ public class SteamShareCanvas : MonoBehaviour
         return null;
     }
     
+    private static byte[] FlipRows(byte[] image, int width, int height)
+    {
+        int stride = width * 4;
+        byte[] flipped = new byte[image.Length];
+        for (int y = 0; y < height; y++)
+        {
+            System.Array.Copy(image, y * stride, flipped, (height - 1 - y) * stride, stride);
+        }
+        return flipped;
+    }
+
     public void ShareLink()
     {
         Application.OpenURL(_shareUrl);
