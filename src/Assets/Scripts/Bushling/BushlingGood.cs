@@ -578,6 +578,8 @@ public class BushlingGood : Bushling
             }
 		}
 
+		_knockbackPoint = new Vector3(transform.position.x + (isSpriteFlipped ? 5 : -5), transform.position.y, transform.position.z);
+
 		if (!bushlingTarget.isFallingBack) 
 		{
 			_kickupPoint = Vector3.Lerp (transform.position, _knockbackPoint, 0.5f);
