@@ -88,7 +88,7 @@ public class Cloud : MonoBehaviour
         else
         {
             float breaker = fadeExaggerate * fadeExaggerateAmount;
-            _fadeProgress = Mathf.Clamp((breaker + (p - breaker) * (1f - breaker)) * fadeLimit, 0f, 1f);
+            _fadeProgress = Mathf.Clamp(breaker + (p - fadeExaggerate) / (1f - fadeExaggerate) * (1f - breaker), 0f, 1f);
         }
 
         _fading = true;
