@@ -50,7 +50,7 @@ public class ColorBuddy : CreatureMoving
             var bushlings = FindObjectsOfType<BushlingEvil>();
             foreach (var bushling in bushlings)
             {
-                if (Vector3.Distance(transform.position, bushling.transform.position) < 50f)
+                if (bushling.colorBuddyIntimidator && Vector3.Distance(transform.position, bushling.transform.position) < 50f)
                     intimidators++;
             }
             Messenger.instance.Subscribe("bushlingevil", OnBushlingKilled);
