@@ -29,7 +29,7 @@ public class Dragon : Hatchable
 
 	private bool _isFlyIn = true;
 
-	private float _timeDuringBite = UnityEngine.Random.Range(3f, 6f);
+	private float _timeDuringBite;
 
 	private bool _isSpriteFlipped;
 
@@ -49,6 +49,7 @@ public class Dragon : Hatchable
 
 	protected void Awake()
 	{
+		_timeDuringBite = UnityEngine.Random.Range(3f, 6f);
 		if (base.enabled)
 		{
 			goblinKing = GoblinKing.instance;
