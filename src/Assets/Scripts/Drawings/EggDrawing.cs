@@ -256,7 +256,9 @@ public class EggDrawing : AdaptiveDrawing {
                             }
                         } else {
                             _shaking = false;
-                            _billboard.enabled = true;
+                            if(_billboard) {
+                                _billboard.enabled = true;
+                            }
                             _shakesInCycle = Random.Range( 2, 6 );
                             _shakesRemaining = _shakesInCycle;
                             _totalShakeCycles += 1;
