@@ -86,8 +86,15 @@ public class EggTests
     public void AnEggOutsideANestRotsASnakeHoleEatsOneAndADragonEggBurnsItsNest()
     {
         Scene();
+        // What the egg lands on reacts to eggs, and the egg still rots off the nest.
+        GameObject sign = WireEggScene.Inactive("Egg Sign", 0, -2);
+        sign.AddComponent<BoxCollider>().isTrigger = true;
+        Animator signAnimator = GameHost.Scenes.Child<Animator>("Sign", sign.transform);
+        sign.AddComponent<GenericInteractable>().Egg = new InteractionInstruction { enabled = true, animatorInfo = new AnimatorInstructionInfo { animVarName = "Egged" } };
+        sign.SetActive(true);
         EggDrawing rotten = WireEggScene.DrawEgg(new Vector3(0, 0, 0), 1.5f);
         Runner.Run(1);
+        Assert.True(signAnimator.StandInIsTriggerSet("Egged"));
         Assert.Equal(EggState.Rotting, rotten.state);
         Assert.Contains(AudioLog.played, clip => clip.name == "EggRot");
         Assert.True(rotten.eggEffectBounds == null);

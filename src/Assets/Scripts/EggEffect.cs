@@ -10,7 +10,7 @@ public class EggEffect : MonoBehaviour
 
 	private void OnTriggerStay(Collider other)
 	{
-		GenericInteractable interactable = GetComponent<GenericInteractable>();
+		GenericInteractable interactable = other.GetComponent<GenericInteractable>();
 		if ((bool)interactable && interactable.Interact(DrawingType.Egg, base.gameObject))
 		{
 			return;
