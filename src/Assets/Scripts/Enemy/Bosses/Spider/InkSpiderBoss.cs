@@ -124,6 +124,7 @@ public class InkSpiderBoss : Creature
 				list.Add(pressurePlate.transform.position);
 			}
 		}
+		if (list.Count == 0) return _lastPosition;
 		_lastPosition = list[UnityEngine.Random.Range(0, list.Count)];
 		return _lastPosition;
 	}
