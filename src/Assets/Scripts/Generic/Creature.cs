@@ -264,7 +264,8 @@ public class Creature : MonoBehaviour
 		health -= amount;
 		if(health <= 0)
 		{
-			animator.SetTrigger("Die");
+			if(animator)
+				animator.SetTrigger("Die");
 			health = 0;
 			Die();
 		}
@@ -327,7 +328,8 @@ public class Creature : MonoBehaviour
 
 	protected virtual void PlayHitAnim()
 	{
-		animator.SetTrigger("Hit");
+		if(animator)
+			animator.SetTrigger("Hit");
 	}
 
 	public virtual bool Die()
