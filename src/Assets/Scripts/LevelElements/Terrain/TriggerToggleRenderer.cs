@@ -49,7 +49,7 @@ public class TriggerToggleRenderer : MonoBehaviour {
         {
             ToggleOff();
         }
-        else if (!_toggledOn)
+        else if (!visibleOnEnter && !_toggledOn)
         {
             ToggleOn();
         }
