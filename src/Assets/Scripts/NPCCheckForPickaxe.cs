@@ -42,7 +42,7 @@ public class NPCCheckForPickaxe : MonoBehaviour
         //because the speech bubble prefab containing the animation is inactive, we need to trigger the animation parameters to update the animator
         if (_stickman.speechBubble.currentSpeechAnimation && _stickman.speechBubble.currentSpeechAnimation.animator)
         {
-            if (_stickman.speechBubble.currentSpeechAnimation.enabled != !_lastEnabled)
+            if (_stickman.speechBubble.currentSpeechAnimation.enabled != _lastEnabled)
             {
                 _stickman.speechBubble.currentSpeechAnimation.animator.SetBool("HasPickaxe", _hasPickaxe);
                 _lastEnabled = _stickman.speechBubble.currentSpeechAnimation.enabled;
