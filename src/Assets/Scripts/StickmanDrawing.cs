@@ -545,6 +545,10 @@ public class StickmanDrawing : CanvasDrawing {
 										point2 = cointercept1;
 									}
 								}
+								else
+								{
+									point1 = b1 == false ? cointercept1 : cointercept2;
+								}
 							}
 							else if (exiting)
 							{
@@ -575,7 +579,7 @@ public class StickmanDrawing : CanvasDrawing {
 			var area = slice.xMax - slice.xMin;
 			if (i > 0 && area < lastArea)
 			{
-				if (largestIndex == null || (largestIndex != null && lastArea > largestIndex))
+				if (largestIndex == null || (largestIndex != null && lastArea > headSlices[largestIndex.Value].width))
 				{
 					largestIndex = i - 1;
 				}
