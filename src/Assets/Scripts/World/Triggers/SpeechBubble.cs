@@ -231,7 +231,10 @@ public class SpeechBubble : MonoBehaviour
 			}
 
 			_tweenScale.PlayForward();
-			_tweenPosition.PlayForward();
+			if(_tweenPosition)
+			{
+				_tweenPosition.PlayForward();
+			}
 		}
 
 		if(time > 0)
@@ -248,7 +251,10 @@ public class SpeechBubble : MonoBehaviour
 			visible = false;
 			HideAnimation();
 			_tweenScale.PlayReverse();
-			_tweenPosition.PlayReverse();
+			if(_tweenPosition)
+			{
+				_tweenPosition.PlayReverse();
+			}
 		}
 	}
 
