@@ -148,7 +148,10 @@ public class EnemyBushlingBoss : Enemy {
 
     public override bool Hurt(float amount = 1f, DamageSource damageSource = DamageSource.Generic, KnockBack knockBack = null) {
 		if (base.Hurt(amount, damageSource, knockBack)) {
-            StartCoroutine(Hit());
+            if (currentAction != CreatureAction.Appearing && currentAction != CreatureAction.Dying) {
+                StopAllCoroutines();
+                StartCoroutine(Hit());
+            }
 			return true;
 		}
 		return false;
