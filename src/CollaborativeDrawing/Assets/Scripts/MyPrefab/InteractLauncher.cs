@@ -24,7 +24,7 @@ public class InteractLauncher : PoweredInteractable
         var tracks = FindObjectsOfType<TrackPiece>();
         if (tracks.Length > 0)
         {
-            var closestDist = Vector3.Distance(transform.position, tracks[0].transform.position);
+            var closestDist = Mathf.Infinity;
             track = tracks[0];
 
             foreach (TrackPiece piece in tracks)
