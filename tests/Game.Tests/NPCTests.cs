@@ -32,6 +32,7 @@ public class NPCTests
 
         Assert.Equal("NPC Miner", miner.stickman.name);
         Assert.Equal(4, miner.stickman.lines.Count);
+        Assert.All(miner.stickman.lines, line => Assert.Equal(Color.black, line.material.color)); // its file's 0s and 1s read as written
         Assert.Null(miner.transform.Find("Placeholder"));
 
         Publish("npc", "followplayer");

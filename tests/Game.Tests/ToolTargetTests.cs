@@ -115,7 +115,7 @@ public class ToolTargetTests
         GameStart.Boot();
         PlayerScene.Build();
         List<string> npcs = StoryScene.Heard("npc");
-        NPC guard = Npc(new Vector3(20, 0, 2));
+        NPC guard = Npc(new Vector3(26, 0, 2));
         SwordableStickman target = PlayerScene.Prop<SwordableStickman>(new Vector3(20, 1, 0), 4);
         target.stickman = guard;
         target.gameObject.SetActive(true);

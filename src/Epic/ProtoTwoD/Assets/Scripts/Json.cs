@@ -517,6 +517,9 @@ namespace Newtonsoft.Json
             var success = dictionary.TryGetValue (key, out value);
             if (success) {
                 try {
+                    if (value is long) {
+                        return (float)((long)value);
+                    }
                     return (float)((double)value);
                 } catch (InvalidCastException) { }
             }
