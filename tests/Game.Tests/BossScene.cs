@@ -92,11 +92,12 @@ public static class BossScene
         return snake;
     }
 
-    // Rocks (tag SnakeRock) and a fence (tag SnakeFence, its planks loose on rigidbodies) across the snake's way at x.
+    // Rocks (tag SnakeRock) and a fence (tag SnakeFence, its planks loose on rigidbodies) across the snake's way at x, as wide as its sway.
     public static SnakeBossRocks Rocks(float x)
     {
         SnakeBossRocks rocks = Box("SnakeRock", null, new Vector3(x, 0, 0), 3f, false).AddComponent<SnakeBossRocks>();
         rocks.tag = "SnakeRock";
+        rocks.GetComponent<BoxCollider>().size = new Vector3(3, 3, 30);
         rocks.rocks = new[] { new GameObject("Rock") };
         rocks.particleSmoke = rocks.particleRocks1 = rocks.particleRocks2 = GameHost.Scenes.Child<ParticleSystem>("Dust", rocks.transform).gameObject;
         return rocks;
@@ -106,6 +107,7 @@ public static class BossScene
     {
         SnakeBossFence fence = Box("SnakeFence", null, new Vector3(x, 0, 0), 3f, false).AddComponent<SnakeBossFence>();
         fence.tag = "SnakeFence";
+        fence.GetComponent<BoxCollider>().size = new Vector3(3, 3, 30);
         fence.fences = new[] { new GameObject("Plank") };
         fence.fences[0].AddComponent<Rigidbody>().isKinematic = true;
         return fence;

@@ -90,7 +90,7 @@ public class SnakeBoss : Enemy {
 			_swayPointMiddle = Vector3.Lerp(_swayPointUp, _swayPointDown, 0.5f);
 			_swayPosition = Vector3.Distance(snakeBody.transform.position, _swayPointUp);
 			_distanceFromSwayMiddle = Vector3.Distance(snakeBody.transform.position, _swayPointMiddle);
-			_speedSway = _distanceFromSwayMiddle * 1.25f / 1f;
+			_speedSway = _swayRadius * 1.25f / 1f;
 
 			// if not in the phase of the boss fight with final charge
 			if (!isFinalCharge) {
