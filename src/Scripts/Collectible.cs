@@ -58,8 +58,8 @@ public class Collectible : MonoBehaviour
                 _hopCounter += Time.deltaTime;
             
                 Vector3 position = Vector3.Lerp(_hopStart,_hopTarget,_hopCounter / _hopTime);
-                float v = Mathf.Abs(_hopTime / 2 - _hopCounter);
-                position.y = Mathf.SmoothStep(_hopStart.y, _hopStart.y + _hopHeight, v);
+                float v = 1 - Mathf.Abs(1 - 2 * (_hopCounter / _hopTime));
+                position.y += Mathf.SmoothStep(0, _hopHeight, v);
                 
                 transform.position = position;
             }
