@@ -8,7 +8,7 @@ public class Console : MonoBehaviour {
     Vector2 _scrollPosition;
 
     bool _show, _collapse, _showOnExc = true;
-    Rect _windowRect = new Rect(_margin, _margin, Screen.width - (_margin * 2), Screen.height - (_margin * 2));
+    Rect _windowRect;
     Rect _titleBarRect = new Rect(0, 0, 10000, 20);
     GUIContent _clearLabel = new GUIContent("Clear", "Clear the contents of the console.");
     GUIContent _collapseLabel = new GUIContent("Collapse", "Hide repeated messages.");
@@ -27,6 +27,7 @@ public class Console : MonoBehaviour {
 
     public List<Log> logs = new List<Log>();
         
+    void Awake() { _windowRect = new Rect(_margin, _margin, Screen.width - (_margin * 2), Screen.height - (_margin * 2)); }
     void OnEnable() { Application.logMessageReceived += HandleLog; }
     void OnDisable() { Application.logMessageReceived -= HandleLog; }
     
