@@ -55,6 +55,10 @@ public class UICanvasDraw : MonoBehaviour
 		else
 		{
 			headerA.text = string.Empty;
+			if(!headerDrawing)
+			{
+				headerDrawing = GameObject.Find("Drawing").GetComponent<UILabel>();
+			}
 			headerDrawing.text = string.Empty;
 		}
 
