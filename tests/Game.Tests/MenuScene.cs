@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-// The menus of issue 12 as their scenes hold them: the sketchbook's pages and drop-downs (on top of DrawingScene's
+// The menus as their scenes hold them: the sketchbook's pages and drop-downs (on top of DrawingScene's
 // level), the level-select book and the credits book.
 public static class MenuScene
 {
