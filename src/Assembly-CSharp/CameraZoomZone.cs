@@ -23,7 +23,7 @@ public class CameraZoomZone : PlayerTriggerPersistent
         base.Start();
         _collider = GetComponent<Collider>();
         SphereCollider component = GetComponent<SphereCollider>();
-        if ((bool)component)
+        if (component)
         {
             _sqrDistance = component.radius;
         }
@@ -57,7 +57,7 @@ public class CameraZoomZone : PlayerTriggerPersistent
 
     public override void Update()
     {
-        if (MainCamera.instance.inCutscene || ((bool)Player.instance && Player.instance.isDead || (activeWhileDrawing && !DrawingManager.instance.currentDrawing)))
+        if (MainCamera.instance.inCutscene || (Player.instance && Player.instance.isDead || (activeWhileDrawing && !DrawingManager.instance.currentDrawing)))
         {
             if (playerIsPresent)
             {
@@ -78,7 +78,7 @@ public class CameraZoomZone : PlayerTriggerPersistent
                 }
             }
         }
-        else if (playerIsPresent && (!activeWhileDrawing || (bool)DrawingManager.instance.currentDrawing))
+        else if (playerIsPresent && (!activeWhileDrawing || DrawingManager.instance.currentDrawing))
         {
             float num = _zoomOffset;
             if (distanceSensitive)
@@ -88,7 +88,7 @@ public class CameraZoomZone : PlayerTriggerPersistent
                 num *= t;
             }
             MainCamera.instance.SetZoomLevel(num, speed);
-            if ((bool)zoomPoint)
+            if (zoomPoint)
             {
                 MainCamera.instance.followPlayer = false;
                 MainCamera.instance.ExecuteInstruction(new CutsceneInstruction
@@ -114,7 +114,7 @@ public class CameraZoomZone : PlayerTriggerPersistent
     {
         base.OnTriggerExit(other);
         ResetZoomLevel();
-        if ((bool)zoomPoint && !MainCamera.instance.inCutscene)
+        if (zoomPoint && !MainCamera.instance.inCutscene)
         {
             MainCamera.instance.ExecuteInstruction(new CutsceneInstruction
             {

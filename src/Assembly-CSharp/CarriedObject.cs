@@ -74,10 +74,10 @@ public class CarriedObject : MonoBehaviour, ITool
         {
             animator = GetComponentInChildren<Animator>();
         }
-        if ((bool)base.transform.parent)
+        if (base.transform.parent)
         {
             character = base.transform.parent.GetComponent<Stickman>();
-            if ((bool)character)
+            if (character)
             {
                 EquipTo(character);
             }
@@ -86,7 +86,7 @@ public class CarriedObject : MonoBehaviour, ITool
 
     protected virtual void Update()
     {
-        if (!carried && (bool)character)
+        if (!carried && character)
         {
             EquipTo(character);
         }
@@ -98,7 +98,7 @@ public class CarriedObject : MonoBehaviour, ITool
 
     public virtual void EquipTo(Stickman stickman)
     {
-        if ((bool)stickman && (bool)stickman.stickman)
+        if (stickman && stickman.stickman)
         {
             if (rotateOnCarry)
             {

@@ -15,7 +15,7 @@ public class CastleGate : InteractableObject
     public override void OnColorMismatch()
     {
         base.OnColorMismatch();
-        if ((bool)hintSpeechBubble)
+        if (hintSpeechBubble)
         {
             hintSpeechBubble.hideOnComplete = true;
             hintSpeechBubble.ShowAnimation(0, string.Empty);

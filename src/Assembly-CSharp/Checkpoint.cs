@@ -37,7 +37,7 @@ public class Checkpoint : MonoBehaviour
 
     public void Update()
     {
-        if (!activated && (bool)_playerTrigger && _playerTrigger.playerIsPresent)
+        if (!activated && _playerTrigger && _playerTrigger.playerIsPresent)
         {
             Activate();
         }
@@ -46,7 +46,7 @@ public class Checkpoint : MonoBehaviour
     public System.Collections.IEnumerator Animate()
     {
         yield return new WaitForSeconds(delay);
-        if ((bool)_anim)
+        if (_anim)
         {
             _anim.SetTrigger("Activate");
         }
@@ -63,7 +63,7 @@ public class Checkpoint : MonoBehaviour
     public void Activate()
     {
         activated = true;
-        if ((bool)RespawnManager.instance)
+        if (RespawnManager.instance)
         {
             RespawnManager.instance.activeCheckpoint = this;
             StartCoroutine(Animate());

@@ -11,7 +11,7 @@ public class ChoppableRock : InteractableDestructable
     {
         get
         {
-            if ((bool)DLCManager.instance && DLCManager.instance.isDLC)
+            if (DLCManager.instance && DLCManager.instance.isDLC)
             {
                 return (DLCManager.instance.currentRoom + base.gameObject.name + base.transform.position).ToLowerInvariant();
             }
@@ -21,7 +21,7 @@ public class ChoppableRock : InteractableDestructable
 
     public override void Start()
     {
-        if ((bool)DLCManager.instance && DLCManager.instance.isDLC && SaveGameManager.instance.drawnBelowData.completedPuzzles.Contains(puzzleID))
+        if (DLCManager.instance && DLCManager.instance.isDLC && SaveGameManager.instance.drawnBelowData.completedPuzzles.Contains(puzzleID))
         {
             Object.Destroy(base.gameObject);
         }
@@ -53,7 +53,7 @@ public class ChoppableRock : InteractableDestructable
         {
             collider.enabled = false;
         }
-        if ((bool)DLCManager.instance && DLCManager.instance.isDLC && !SaveGameManager.instance.drawnBelowData.completedPuzzles.Contains(puzzleID))
+        if (DLCManager.instance && DLCManager.instance.isDLC && !SaveGameManager.instance.drawnBelowData.completedPuzzles.Contains(puzzleID))
         {
             SaveGameManager.instance.DLCneedsToSave = true;
             SaveGameManager.instance.drawnBelowData.completedPuzzles.Add(puzzleID);

@@ -22,7 +22,7 @@ public class ChoppableSnakeSkull : InteractableDestructable
 
     private void Awake()
     {
-        if ((bool)collectible)
+        if (collectible)
         {
             collectible.canCollect = false;
             collectible.collider.enabled = false;
@@ -36,7 +36,7 @@ public class ChoppableSnakeSkull : InteractableDestructable
     {
         base.OnDeath();
         clickBounds.enabled = false;
-        if ((bool)collectible)
+        if (collectible)
         {
             _itemSpitTimer = 0f;
             _spitPuzzle = true;
@@ -52,7 +52,7 @@ public class ChoppableSnakeSkull : InteractableDestructable
     public override void Update()
     {
         base.Update();
-        if (_spitPuzzle && (bool)collectible)
+        if (_spitPuzzle && collectible)
         {
             _itemSpitTimer += Time.deltaTime;
             if (_itemSpitTimer > _itemSpitDelay)

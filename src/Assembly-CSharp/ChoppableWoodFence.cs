@@ -82,7 +82,7 @@ public class ChoppableWoodFence : InteractableDestructable
         if (!(message.message != "destroyed") && _neighborCutCounter == 0f)
         {
             ChoppableWoodFence choppableWoodFence = message.sender as ChoppableWoodFence;
-            if ((bool)choppableWoodFence && Vector3.Distance(choppableWoodFence.transform.position, base.transform.position) < 4f)
+            if (choppableWoodFence && Vector3.Distance(choppableWoodFence.transform.position, base.transform.position) < 4f)
             {
                 wakeGoblins = false;
                 _neighborCutCounter = 0.5f;

@@ -49,7 +49,7 @@ public class ClothFade : MonoBehaviour
         if (!_shouldFade && tearTrigger)
         {
             _shouldFade = true;
-            if ((bool)GetComponent<AudioSource>() && (bool)tearSound)
+            if (GetComponent<AudioSource>() && tearSound)
             {
                 GetComponent<AudioSource>().PlayOneShot(tearSound);
             }

@@ -55,11 +55,11 @@ public class Bird : Hatchable
 
 	private void Update()
 	{
-		if ((bool)nest)
+		if (nest)
 		{
 			if (!_pickingUp)
 			{
-				if ((bool)nest.feather && nest.feather.playerIsPresent)
+				if (nest.feather && nest.feather.playerIsPresent)
 				{
 					StartCoroutine(PickupStickman());
 				}
@@ -98,7 +98,7 @@ public class Bird : Hatchable
 		Vector3 flyTarget = Player.instance.transform.position + _pickUpOffset;
 		List<Vector3> flyPoints = new List<Vector3>();
 		flyPoints.Add(base.transform.position + _pickUpOffset);
-		if ((bool)nest.midPoint)
+		if (nest.midPoint)
 		{
 			flyPoints.Add(nest.midPoint.position);
 		}
@@ -131,7 +131,7 @@ public class Bird : Hatchable
 		_stickmanOffset = Player.instance.transform.position - pickUpPoint.transform.position;
 		_audioSource.PlayOneShot(soundGrab);
 		flyPoints.Add(flyTarget);
-		if ((bool)nest.midPoint)
+		if (nest.midPoint)
 		{
 			flyPoints.Add(nest.midPoint.position);
 		}
@@ -151,7 +151,7 @@ public class Bird : Hatchable
 		_stickmanAttached = false;
 		_anim.SetBool("Carrying", false);
 		_audioSource.PlayOneShot(soundDrop, 1f);
-		if ((bool)nest.feather)
+		if (nest.feather)
 		{
 			nest.feather.playerIsPresent = false;
 		}

@@ -62,7 +62,7 @@ public class Dragon : Hatchable
 		{
 			base.Start();
 			Messenger.instance.Publish("dragon", new Message(this, "start"));
-			if ((bool)nest && nest.limitBillboard)
+			if (nest && nest.limitBillboard)
 			{
 				GetComponentInChildren<Billboard>().dampenAmount = 0.5f;
 			}

@@ -11,7 +11,7 @@ public class EggEffect : MonoBehaviour
 	private void OnTriggerStay(Collider other)
 	{
 		GenericInteractable interactable = other.GetComponent<GenericInteractable>();
-		if ((bool)interactable && interactable.Interact(DrawingType.Egg, base.gameObject))
+		if (interactable && interactable.Interact(DrawingType.Egg, base.gameObject))
 		{
 			return;
 		}

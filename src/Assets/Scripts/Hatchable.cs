@@ -22,7 +22,7 @@ public class Hatchable : MonoBehaviour
 				}
 			}
 		}
-		if ((bool)nest)
+		if (nest)
 		{
 			nest.hatchable = this;
 		}

@@ -44,7 +44,7 @@ public class HeartCollect : MonoBehaviour
 	private void OnTriggerEnter(Collider collider)
 	{
 		Player player = collider.gameObject.GetComponent<Player>();
-		if (collectible && (bool)player)
+		if (collectible && player)
 		{
 			if (player.health >= player.maxHealth)
 			{

@@ -20,12 +20,12 @@ public class HeartSpawner : MonoBehaviour
 
 	public void TrySpawnHeart()
 	{
-		bool lowHealthInDLC = (bool)DLCManager.instance && DLCManager.instance.isDLC && (bool)Player.instance && (double)Player.instance.health <= 1.5;
+		bool lowHealthInDLC = DLCManager.instance && DLCManager.instance.isDLC && Player.instance && Player.instance.health <= 1.5;
 		if (!lowHealthInDLC && !(UnityEngine.Random.Range(0f, 1f) <= dropChance))
 		{
 			return;
 		}
-		if (dropAtFullHealth || ((bool)Player.instance && Player.instance.health < Player.instance.maxHealth))
+		if (dropAtFullHealth || (Player.instance && Player.instance.health < Player.instance.maxHealth))
 		{
 			if (heartCount <= 1)
 			{

@@ -52,7 +52,7 @@ public class IceableWaterfall : MonoBehaviour
 		{
 			spring.SetTrigger("Freeze");
 			_startedFreeze = true;
-			if ((bool)disableCollider)
+			if (disableCollider)
 			{
 				disableCollider.SetActive(value: false);
 			}

@@ -28,11 +28,11 @@ public class FatBird : Hatchable
 		_anim = GetComponentInChildren<Animator>();
 		_audioSource = GetComponentInChildren<AudioSource>();
 		_rigidbody = GetComponent<Rigidbody>();
-		if ((bool)nest)
+		if (nest)
 		{
 			transform.position = nest.transform.position + new Vector3(0f, 0.8f, 2.5f);
 		}
-		if ((bool)_rigidbody)
+		if (_rigidbody)
 		{
 			_rigidbody.isKinematic = true;
 		}
@@ -47,7 +47,7 @@ public class FatBird : Hatchable
 		}
 		if (!_flying)
 		{
-			if ((bool)target)
+			if (target)
 			{
 				TakeOff();
 			}
@@ -83,15 +83,15 @@ public class FatBird : Hatchable
 			end + Vector3.up * dropHeight
 		};
 		SetFacing(_flyPoints[1]);
-		if ((bool)nest && nest.hatchable == this)
+		if (nest && nest.hatchable == this)
 		{
 			nest.hatchable = null;
 		}
-		if ((bool)_anim)
+		if (_anim)
 		{
 			_anim.SetBool("Flying", true);
 		}
-		if ((bool)_audioSource && (bool)soundFlap)
+		if (_audioSource && soundFlap)
 		{
 			_audioSource.PlayOneShot(soundFlap);
 		}
@@ -101,11 +101,11 @@ public class FatBird : Hatchable
 	{
 		_flying = false;
 		_landed = true;
-		if ((bool)_anim)
+		if (_anim)
 		{
 			_anim.SetBool("Flying", false);
 		}
-		if ((bool)_rigidbody)
+		if (_rigidbody)
 		{
 			// Let its weight fall onto the target.
 			_rigidbody.isKinematic = false;
@@ -115,7 +115,7 @@ public class FatBird : Hatchable
 		{
 			transform.position = target.position;
 		}
-		if ((bool)_audioSource && (bool)soundLand)
+		if (_audioSource && soundLand)
 		{
 			_audioSource.PlayOneShot(soundLand);
 		}

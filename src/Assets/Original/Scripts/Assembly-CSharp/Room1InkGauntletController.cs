@@ -81,7 +81,7 @@ public class Room1InkGauntletController : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		}
 		inkTendrils.Hide();
-		if ((bool)_destroyer)
+		if (_destroyer)
 		{
 			_destroyer.Complete();
 		}

@@ -43,7 +43,7 @@ public class SpawnAtLastEnemyLocation : MonoBehaviour
 			}
 			yield return new WaitForEndOfFrame();
 		}
-		if ((bool)spawningObject)
+		if (spawningObject)
 		{
 			StartCoroutine(SpawnObject(startPos));
 		}

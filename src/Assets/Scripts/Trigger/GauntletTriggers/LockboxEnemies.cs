@@ -41,7 +41,7 @@ public class LockboxEnemies : MonoBehaviour
 			flag = false;
 			foreach (Enemy _enemy in _enemies)
 			{
-				if ((bool)_enemy)
+				if (_enemy)
 				{
 					flag = true;
 					break;
@@ -61,7 +61,7 @@ public class LockboxEnemies : MonoBehaviour
 		if (callMethods != null && callMethods.Count > 0)
 		{
 			EventDelegate.Execute(callMethods);
-			if (secret && (bool)MusicController.instance)
+			if (secret && MusicController.instance)
 			{
 				MusicController.instance.SecretFind();
 			}

@@ -17,7 +17,7 @@ public class InteractButtonBox : PoweredInteractable
 	{
 		if (powered)
 		{
-			if ((bool)_anim)
+			if (_anim)
 			{
 				_anim.SetTrigger(pressState);
 			}

@@ -115,7 +115,7 @@ public class InkSpiderBoss : Creature
 				if (Physics.Raycast(pressurePlate.transform.position + Vector3.up * 20f, Vector3.down, out var hitInfo, 20f, LayerMaskConstants.Default, QueryTriggerInteraction.Collide))
 				{
 					DamageCreatureTrigger component = hitInfo.collider.gameObject.GetComponent<DamageCreatureTrigger>();
-					if ((bool)component)
+					if (component)
 					{
 						Debug.Log("Rejecting position thanks to fire. Thanks fire!");
 						continue;
@@ -198,7 +198,7 @@ public class InkSpiderBoss : Creature
 		{
 			StopAllCoroutines();
 			base.OnIced();
-			if ((bool)_iceCube && _iceCube.transform.localPosition.z != -1f)
+			if (_iceCube && _iceCube.transform.localPosition.z != -1f)
 			{
 				Vector3 localPosition = _iceCube.transform.localPosition;
 				localPosition.z = -1f;
