@@ -22,10 +22,10 @@ public class CameraZoomZone : PlayerTriggerPersistent
     {
         base.Start();
         _collider = GetComponent<Collider>();
-        SphereCollider component = GetComponent<SphereCollider>();
-        if (component)
+        SphereCollider sphere = GetComponent<SphereCollider>();
+        if (sphere)
         {
-            _sqrDistance = component.radius;
+            _sqrDistance = sphere.radius;
         }
         else
         {
@@ -80,14 +80,14 @@ public class CameraZoomZone : PlayerTriggerPersistent
         }
         else if (playerIsPresent && (!activeWhileDrawing || DrawingManager.instance.currentDrawing))
         {
-            float num = _zoomOffset;
+            float zoom = _zoomOffset;
             if (distanceSensitive)
             {
-                float num2 = DrawingUtilities.DistanceSquared(Player.instance.collider.bounds.center, _collider.bounds.center);
-                float t = Mathf.Clamp(1f - num2 / _sqrDistance, 0f, 1f);
-                num *= t;
+                float distanceSquared = DrawingUtilities.DistanceSquared(Player.instance.collider.bounds.center, _collider.bounds.center);
+                float t = Mathf.Clamp(1f - distanceSquared / _sqrDistance, 0f, 1f);
+                zoom *= t;
             }
-            MainCamera.instance.SetZoomLevel(num, speed);
+            MainCamera.instance.SetZoomLevel(zoom, speed);
             if (zoomPoint)
             {
                 MainCamera.instance.followPlayer = false;

@@ -79,8 +79,8 @@ public class ChoppableRock : InteractableDestructable
             {
                 animator.enabled = true;
             }
-            float num = _hp / maxHealth;
-            if (num < 0.15f)
+            float healthLeft = _hp / maxHealth;
+            if (healthLeft < 0.15f)
             {
                 _hp = 0f;
             }

@@ -57,12 +57,12 @@ public class ChoppableSnakeSkull : InteractableDestructable
             _itemSpitTimer += Time.deltaTime;
             if (_itemSpitTimer > _itemSpitDelay)
             {
-                Vector3 vector = (_itemStart + _itemEnd) * 0.5f;
-                vector -= Vector3.up;
-                Vector3 vector2 = _itemStart - vector;
-                Vector3 vector3 = _itemEnd - vector;
-                collectible.transform.position = Vector3.Slerp(vector2, vector3, (_itemSpitTimer - _itemSpitDelay) / _itemSpitTime);
-                collectible.transform.position += vector;
+                Vector3 arcCentre = (_itemStart + _itemEnd) * 0.5f;
+                arcCentre -= Vector3.up;
+                Vector3 fromStart = _itemStart - arcCentre;
+                Vector3 toEnd = _itemEnd - arcCentre;
+                collectible.transform.position = Vector3.Slerp(fromStart, toEnd, (_itemSpitTimer - _itemSpitDelay) / _itemSpitTime);
+                collectible.transform.position += arcCentre;
                 if (_itemSpitTimer > _itemSpitTime + _itemSpitDelay)
                 {
                     collectible.canCollect = true;

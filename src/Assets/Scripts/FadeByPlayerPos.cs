@@ -33,12 +33,12 @@ public class FadeByPlayerPos : MonoBehaviour
 
     void LateUpdate()
     {
-        float num = Player.instance.transform.position.z - (transform.position.z + centerOffset);
-        if (num < 0f && ignoreNegativeDelta)
+        float distance = Player.instance.transform.position.z - (transform.position.z + centerOffset);
+        if (distance < 0f && ignoreNegativeDelta)
         {
-            num = minOpaqueDistance;
+            distance = minOpaqueDistance;
         }
-        _targetAlpha = Mathf.Clamp(Mathf.Abs(num / minOpaqueDistance), minAlpha, maxAlpha);
+        _targetAlpha = Mathf.Clamp(Mathf.Abs(distance / minOpaqueDistance), minAlpha, maxAlpha);
         if (_lastAlpha != _targetAlpha || _lastAlpha != _renderers[0].material.color.a)
         {
             for (int i = 0; i < _renderers.Count; i++)

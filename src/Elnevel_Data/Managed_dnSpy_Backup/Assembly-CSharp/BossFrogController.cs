@@ -65,33 +65,33 @@ public class BossFrogController : MonoBehaviour
 			{
 				if (this.currentAction != CreatureAction.Special1)
 				{
-					int num = -1;
+					int leaper = -1;
 					for (int j = 0; j < this.bossFrogs.Count; j++)
 					{
 						if (this.bossFrogs[j].currentAction != CreatureAction.Frozen)
 						{
-							num = j;
+							leaper = j;
 							break;
 						}
 					}
-					if (num == -1)
+					if (leaper == -1)
 					{
 						return;
 					}
 					this.currentAction = CreatureAction.Special1;
 					this.RemoveDeadFrogs();
-					int num2 = 1;
+					int delay = 1;
 					for (int k = 0; k < this.bossFrogs.Count; k++)
 					{
 						EnemyBossFrog enemyBossFrog2 = this.bossFrogs[k];
-						if (k == num)
+						if (k == leaper)
 						{
 							enemyBossFrog2.SetNextAction(CreatureAction.Special1, 3f);
 						}
 						else if (enemyBossFrog2.currentAction != CreatureAction.Frozen)
 						{
-							enemyBossFrog2.SetNextAction(CreatureAction.Special2, (float)num2);
-							num2++;
+							enemyBossFrog2.SetNextAction(CreatureAction.Special2, delay);
+							delay++;
 						}
 					}
 				}

@@ -16,30 +16,30 @@ public class SnakeBossBody : MonoBehaviour
 	{
 		if (col.transform.CompareTag("SnakeRock"))
 		{
-			SnakeBossRocks component = col.gameObject.GetComponent<SnakeBossRocks>();
-			if (component)
+			SnakeBossRocks rocks = col.gameObject.GetComponent<SnakeBossRocks>();
+			if (rocks)
 			{
-				component.BreakSnakeRocks();
+				rocks.BreakSnakeRocks();
 				this._audioSource.PlayOneShot(this.impactRock[UnityEngine.Random.Range(0, 2)]);
 				return;
 			}
 		}
 		else if (col.transform.CompareTag("SnakeFence"))
 		{
-			SnakeBossFence component2 = col.gameObject.GetComponent<SnakeBossFence>();
-			if (component2)
+			SnakeBossFence fence = col.gameObject.GetComponent<SnakeBossFence>();
+			if (fence)
 			{
-				component2.BreakSnakeFence();
+				fence.BreakSnakeFence();
 				this._audioSource.PlayOneShot(this.impactFence[UnityEngine.Random.Range(0, 2)]);
 				return;
 			}
 		}
 		else if (col.transform.CompareTag("Flamerock"))
 		{
-			EnemyFlameRock component3 = col.gameObject.GetComponent<EnemyFlameRock>();
-			if (component3)
+			EnemyFlameRock flameRock = col.gameObject.GetComponent<EnemyFlameRock>();
+			if (flameRock)
 			{
-				component3.Die();
+				flameRock.Die();
 				return;
 			}
 		}

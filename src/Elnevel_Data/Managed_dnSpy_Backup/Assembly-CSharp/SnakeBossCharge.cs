@@ -10,10 +10,10 @@ public class SnakeBossCharge : MonoBehaviour
 		if (!this._triggered && col.transform.CompareTag("Player"))
 		{
 			this._triggered = true;
-			float num = Vector3.Distance(base.transform.position, this.snakeBoss.transform.position);
-			if (num > 15f)
+			float distance = Vector3.Distance(base.transform.position, this.snakeBoss.transform.position);
+			if (distance > 15f)
 			{
-				snakeBoss.speedCharge = num / 2.5f;
+				snakeBoss.speedCharge = distance / 2.5f;
 			}
 			else
 			{

@@ -40,9 +40,9 @@ public class SnakeBossFence : MonoBehaviour
 		this.collider.enabled = false;
 		for (int i = 0; i < this.fences.Length; i++)
 		{
-			Rigidbody component = this.fences[i].GetComponent<Rigidbody>();
-			component.isKinematic = false;
-			component.AddForce(Vector3.up * this._breakForce, ForceMode.Acceleration);
+			Rigidbody plank = this.fences[i].GetComponent<Rigidbody>();
+			plank.isKinematic = false;
+			plank.AddForce(Vector3.up * this._breakForce, ForceMode.Acceleration);
 		}
 	}
 

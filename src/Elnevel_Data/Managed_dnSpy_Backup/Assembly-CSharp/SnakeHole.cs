@@ -48,10 +48,9 @@ public class SnakeHole : MonoBehaviour
 	// Token: 0x060026B4 RID: 9908 RVA: 0x0013C644 File Offset: 0x0013A844
 	private void ChangeColor()
 	{
-		Renderer[] array = this.tintedRenderers;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.tintedRenderers.Length; i++)
 		{
-			array[i].material.color = this.colors[this._colorIndex];
+			this.tintedRenderers[i].material.color = this.colors[this._colorIndex];
 		}
 		this._colorIndex = (this._colorIndex + 1) % this.colors.Length;
 	}

@@ -39,8 +39,7 @@ public class Room1InkGauntletController : MonoBehaviour
 		MainCamera.instance.StartCinematic(base.transform, 0.1f, true);
 		yield return new WaitForSeconds(0.25f);
 		inkTendrils.Show();
-		SpawnFromInk[] array = spawners;
-		foreach (SpawnFromInk spawner in array)
+		foreach (SpawnFromInk spawner in spawners)
 		{
 			spawner.Spawn();
 			yield return new WaitForSeconds(0.25f);

@@ -78,11 +78,11 @@ public class SpawnAtLastEnemyLocation : MonoBehaviour
 			{
 				moveTimer = moveTime;
 			}
-			float value = moveTimer / moveTime;
-			float z = Mathf.Lerp(startRoll, endRoll, value);
-			spawningObject.position = Vector3.Lerp(startPos, new Vector3(endPosition.x, spawnPathCurve.Evaluate(value) * targetHeightMax, endPosition.z), value);
+			float progress = moveTimer / moveTime;
+			float z = Mathf.Lerp(startRoll, endRoll, progress);
+			spawningObject.position = Vector3.Lerp(startPos, new Vector3(endPosition.x, spawnPathCurve.Evaluate(progress) * targetHeightMax, endPosition.z), progress);
 			spawningObject.rotation = Quaternion.Euler(0f, 0f, z);
-			spawningObject.localScale = Vector3.Lerp(startScale, endScale, value);
+			spawningObject.localScale = Vector3.Lerp(startScale, endScale, progress);
 			yield return new WaitForEndOfFrame();
 		}
 	}

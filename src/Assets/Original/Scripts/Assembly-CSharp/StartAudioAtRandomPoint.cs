@@ -4,7 +4,7 @@ public class StartAudioAtRandomPoint : MonoBehaviour
 {
 	private void Start()
 	{
-		AudioSource component = GetComponent<AudioSource>();
-		component.time = Random.Range(0f, component.clip.length);
+		AudioSource audioSource = GetComponent<AudioSource>();
+		audioSource.time = Random.Range(0f, audioSource.clip.length);
 	}
 }

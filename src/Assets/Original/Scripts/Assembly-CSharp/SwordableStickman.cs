@@ -31,10 +31,10 @@ public class SwordableStickman : InteractableObject
 	public override void OnInteraction()
 	{
 		stickman.Hurt(_damage, DamageSource.Sword);
-		float num = Mathf.Clamp(_damage * 10f, 15f, 50f);
-		Vector3 vector = (base.transform.position - Player.instance.transform.position).normalized * num;
-		vector.y = 0f;
-		stickman.rigidbody.AddForce(vector, ForceMode.Impulse);
+		float force = Mathf.Clamp(_damage * 10f, 15f, 50f);
+		Vector3 push = (base.transform.position - Player.instance.transform.position).normalized * force;
+		push.y = 0f;
+		stickman.rigidbody.AddForce(push, ForceMode.Impulse);
 		base.OnInteraction();
 	}
 }

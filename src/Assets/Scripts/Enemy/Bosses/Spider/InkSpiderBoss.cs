@@ -107,15 +107,14 @@ public class InkSpiderBoss : Creature
 	private Vector3 PickPosition()
 	{
 		List<Vector3> list = new List<Vector3>();
-		PressurePlate[] array = pressurePlates;
-		foreach (PressurePlate pressurePlate in array)
+		foreach (PressurePlate pressurePlate in pressurePlates)
 		{
 			if (!pressurePlate.activated && !(pressurePlate.transform.position == _lastPosition))
 			{
 				if (Physics.Raycast(pressurePlate.transform.position + Vector3.up * 20f, Vector3.down, out var hitInfo, 20f, LayerMaskConstants.Default, QueryTriggerInteraction.Collide))
 				{
-					DamageCreatureTrigger component = hitInfo.collider.gameObject.GetComponent<DamageCreatureTrigger>();
-					if (component)
+					DamageCreatureTrigger fireTrigger = hitInfo.collider.gameObject.GetComponent<DamageCreatureTrigger>();
+					if (fireTrigger)
 					{
 						Debug.Log("Rejecting position thanks to fire. Thanks fire!");
 						continue;
@@ -171,9 +170,9 @@ public class InkSpiderBoss : Creature
 			inkBall = Instantiate(inkBallPrefab);
 			_inkBalls.Add(inkBall);
 		}
-		Vector3 vector = Player.instance.transform.position;
-		vector.y = 0f;
-		Vector3 normalized = (vector - transform.position).normalized;
+		Vector3 target = Player.instance.transform.position;
+		target.y = 0f;
+		Vector3 normalized = (target - transform.position).normalized;
 		inkBall.spawnTime = 0.25f;
 		inkBall.Shoot(transform.position, normalized);
 		yield return new WaitForSeconds(2f);

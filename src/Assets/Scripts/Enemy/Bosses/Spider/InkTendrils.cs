@@ -23,8 +23,7 @@ public class InkTendrils : MonoBehaviour
 		_audioSource = GetComponent<AudioSource>();
 		if (startHidden)
 		{
-			Transform[] array = tendrils;
-			foreach (Transform transform in array)
+			foreach (Transform transform in tendrils)
 			{
 				transform.localScale = new Vector3(1f, 0f, 1f);
 			}
@@ -34,8 +33,7 @@ public class InkTendrils : MonoBehaviour
 
 	public void DisableCollsion()
 	{
-		Collider[] array = collision;
-		foreach (Collider obj in array)
+		foreach (Collider obj in collision)
 		{
 			obj.gameObject.SetActive(value: false);
 		}
@@ -43,8 +41,7 @@ public class InkTendrils : MonoBehaviour
 
 	public void EnabledCollision()
 	{
-		Collider[] array = collision;
-		foreach (Collider obj in array)
+		foreach (Collider obj in collision)
 		{
 			obj.gameObject.SetActive(value: true);
 		}
@@ -54,8 +51,7 @@ public class InkTendrils : MonoBehaviour
 	{
 		EnabledCollision();
 		_audioSource.PlayOneShot(show);
-		Transform[] array = tendrils;
-		foreach (Transform tendril in array)
+		foreach (Transform tendril in tendrils)
 		{
 			StartCoroutine(TendrilShow(tendril));
 		}
@@ -69,8 +65,7 @@ public class InkTendrils : MonoBehaviour
 
 	public IEnumerator TendrilHide()
 	{
-		Transform[] array = tendrils;
-		foreach (Transform tendril in array)
+		foreach (Transform tendril in tendrils)
 		{
 			StartCoroutine(TendrilHide(tendril));
 		}
