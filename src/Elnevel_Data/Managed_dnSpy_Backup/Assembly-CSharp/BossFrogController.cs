@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Token: 0x020006E2 RID: 1762
 public class BossFrogController : MonoBehaviour
 {
-	// Token: 0x06002CF0 RID: 11504 RVA: 0x0014C070 File Offset: 0x0014A270
 	private void Start()
 	{
 		this._collider = base.GetComponent<Collider>();
@@ -21,7 +19,6 @@ public class BossFrogController : MonoBehaviour
 		this._weatherPole = base.GetComponentInChildren<WeatherPole>();
 	}
 
-	// Token: 0x06002CF1 RID: 11505 RVA: 0x0014C118 File Offset: 0x0014A318
 	private void Update()
 	{
 		if (this.currentAction == CreatureAction.Hiding)
@@ -113,7 +110,6 @@ public class BossFrogController : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002CF2 RID: 11506 RVA: 0x0014C450 File Offset: 0x0014A650
 	public IEnumerator BossMusic()
 	{
 		yield return new WaitForSeconds(2f);
@@ -121,7 +117,6 @@ public class BossFrogController : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x06002CF3 RID: 11507 RVA: 0x0014C45C File Offset: 0x0014A65C
 	public void RemoveDeadFrogs()
 	{
 		this._deadFrogs.Clear();
@@ -179,54 +174,38 @@ public class BossFrogController : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002CF4 RID: 11508 RVA: 0x0014C6D4 File Offset: 0x0014A8D4
 	public void SkipToLeap()
 	{
 		this._cycleCounter = this.leapLick1Time;
 	}
 
-	// Token: 0x0400307E RID: 12414
 	public float cycleTime = 20f;
 
-	// Token: 0x0400307F RID: 12415
 	public float chaseTime;
 
-	// Token: 0x04003080 RID: 12416
 	public float leapLick1Time = 10f;
 
-	// Token: 0x04003081 RID: 12417
 	public float appearTime = 3f;
 
-	// Token: 0x04003082 RID: 12418
 	public CreatureAction currentAction;
 
-	// Token: 0x04003083 RID: 12419
 	public NPC scientist;
 
-	// Token: 0x04003084 RID: 12420
 	public Transform fleePoint;
 
-	// Token: 0x04003085 RID: 12421
 	public TextAsset easterEgg;
 
-	// Token: 0x04003086 RID: 12422
 	private List<int> _deadFrogs = new List<int>();
 
-	// Token: 0x04003087 RID: 12423
 	private Collider _collider;
 
-	// Token: 0x04003088 RID: 12424
 	private float _appearCounter;
 
-	// Token: 0x04003089 RID: 12425
 	private float _cycleCounter;
 
-	// Token: 0x0400308A RID: 12426
 	private List<EnemyBossFrog> bossFrogs;
 
-	// Token: 0x0400308B RID: 12427
 	private PlayerTrigger _playerTrigger;
 
-	// Token: 0x0400308C RID: 12428
 	private WeatherPole _weatherPole;
 }

@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Token: 0x020006EB RID: 1771
 public class BubbleManager : MonoBehaviour
 {
-	// Token: 0x06002D1B RID: 11547 RVA: 0x0014CD38 File Offset: 0x0014AF38
 	private void Start()
 	{
 		if (this.getPositionsFromTransforms)
@@ -29,7 +27,6 @@ public class BubbleManager : MonoBehaviour
 		base.StartCoroutine(this.SpawnBubbles());
 	}
 
-	// Token: 0x06002D1C RID: 11548 RVA: 0x0014CDFC File Offset: 0x0014AFFC
 	public IEnumerator SpawnBubbles()
 	{
 		while (this._listPositions.Count > 0)
@@ -71,27 +68,19 @@ public class BubbleManager : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x040030B5 RID: 12469
 	public float spawnFactor = 1f;
 
-	// Token: 0x040030B6 RID: 12470
 	public bool getPositionsFromTransforms;
 
-	// Token: 0x040030B7 RID: 12471
 	public Vector3[] positions;
 
-	// Token: 0x040030B8 RID: 12472
 	public SwampBubble bubblePrefab;
 
-	// Token: 0x040030B9 RID: 12473
 	private List<Vector3> _listPositions;
 
-	// Token: 0x040030BA RID: 12474
 	private List<SwampBubble> _michaelBubles = new List<SwampBubble>();
 
-	// Token: 0x040030BB RID: 12475
 	private float _availablePointTotal;
 
-	// Token: 0x040030BC RID: 12476
 	private float _pointScarcityMultiplier = 1f;
 }

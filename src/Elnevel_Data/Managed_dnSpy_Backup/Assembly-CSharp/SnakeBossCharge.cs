@@ -1,10 +1,8 @@
 using System.Collections;
 using UnityEngine;
 
-// Token: 0x020004EC RID: 1260
 public class SnakeBossCharge : MonoBehaviour
 {
-	// Token: 0x06002668 RID: 9832 RVA: 0x0013A9CC File Offset: 0x00138BCC
 	private void OnTriggerEnter(Collider col)
 	{
 		if (!this._triggered && col.transform.CompareTag("Player"))
@@ -24,7 +22,6 @@ public class SnakeBossCharge : MonoBehaviour
 		}
 	}
 
-	// Token: 0x06002669 RID: 9833 RVA: 0x0013AADA File Offset: 0x00138CDA
 	private IEnumerator Charge()
 	{
 		yield return new WaitForSeconds(0.25f);
@@ -32,9 +29,7 @@ public class SnakeBossCharge : MonoBehaviour
 		yield break;
 	}
 
-	// Token: 0x04002708 RID: 9992
 	public SnakeBoss snakeBoss;
 
-	// Token: 0x04002709 RID: 9993
 	private bool _triggered;
 }
