@@ -123,6 +123,8 @@ public class WireTests
         Assert.Equal(WireState.NoPower, loose.wireState);
         Assert.True(loose.destroying);
         Assert.Empty(loose.GetComponentsInChildren<ParticleSystem>());
+        Line dying = loose.lines[0];
+        Assert.NotEqual(dying.mesh.vertices[0] - dying.preDeathVertices[0], dying.mesh.vertices[1] - dying.preDeathVertices[1]);
         Assert.False(unwired.powered);
 
         Runner.Run(5);

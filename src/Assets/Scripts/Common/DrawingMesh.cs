@@ -415,9 +415,9 @@ public class DrawingMesh {
         }
 
         var newVectors = new Vector3[originalVertices.Length];
+        Random.seed = 0;
         for (int i = 0; i < originalVertices.Length; i++) {
             var vertex = originalVertices[i];
-            Random.seed = 0;
             switch (_meshType) {
                 case LineMeshType.XY:
                     vertex.x += Random.Range(-range, range);
