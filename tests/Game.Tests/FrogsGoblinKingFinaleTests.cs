@@ -144,12 +144,14 @@ public class FrogsGoblinKingFinaleTests
     {
         GoblinKing king = FinaleScene.GoblinKing(Level());
         List<string> heard = StoryScene.Heard("test");
+        king.hitSequences[0].positions = new[] { new Vector3(5, 0, 0), new Vector3(-5, 0, 0) };
         Runner.Frame();
         king.EnableActions();
         Runner.Run(0.5f);
         Assert.True(king.controller.left.hitting || king.controller.right.hitting);
         Runner.Run(3f);
-        Assert.True(king.controller.anim.StandInIsTriggerSet("StuckRight"));
+        Assert.True(king.controller.anim.StandInIsTriggerSet("StuckLeft"));
+        Assert.False(king.controller.anim.StandInIsTriggerSet("StuckRight"));
         king.SwordHit();
         Runner.Run(3.5f);
         Assert.True(king.nests[0].broken && king.nests[0].GetComponent<Nest>().enabled);

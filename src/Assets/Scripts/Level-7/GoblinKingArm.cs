@@ -194,7 +194,7 @@ public class GoblinKingArm : MonoBehaviour
 						MainCamera.instance.Shake(0.5f, 0.5f);
                         handLock.locked = true;
 
-						_controller.anim.SetTrigger("StuckRight");
+						_controller.anim.SetTrigger(_isLeft ? "StuckLeft" : "StuckRight");
                     }
                     else
                     {
